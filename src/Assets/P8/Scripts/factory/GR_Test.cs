@@ -1,0 +1,19 @@
+using UnityEngine;
+using P8;
+
+public class GR_Test : MonoBehaviour 
+{
+	
+
+	// Use this for initialization
+	void Start () 
+	{
+	
+	}
+	
+	// Update is called once per frame
+	void Update () 
+	{
+	
+	}
+}

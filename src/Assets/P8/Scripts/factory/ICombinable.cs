@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ICombinable : MonoBehaviour 
+{
+	public bool HasDepth = true;
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+using P8Core;
+
+public class CleanCoreScenesStack : MonoBehaviour {
+
+	// Use this for initialization
+	void OnEnable()
+	{
+		Core.SINGLETON.CleanScenesStack();
+	}
+
+
+}

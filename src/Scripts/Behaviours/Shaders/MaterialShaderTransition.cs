@@ -1,0 +1,78 @@
+using UnityEngine;
+using System.Collections;
+using P8Core;
+using P8Core.P8Time;
+
+public class MaterialShaderTransition : P8Component {
+	
+    public Material MarkMaterial;
+    public float MaxValue = 1;
+    public float PingPongTime = 1;
+    public float TransitionTime = 2;
+
+    private float _accumTime;
+    private bool _doingPingPong;
+    private float _dir = 1;
+
+    private void OnEnable ()
+    {
+        if(MarkMaterial == null)
+            MarkMaterial = GetComponent<Renderer>().material;
+        MarkMaterial.SetFloat ("_Distance", 0);
+
+        TimeToUpdate = TransitionTime;
+        ResetUpdatedTime ();
+    }
+
+    private void OnDisable ()
+    {
+        MarkMaterial.SetFloat ("_Distance", 0);
+    }
+
+    protected override void UpdateByTime (float timePassed)
+    {
+        base.UpdateByTime (timePassed);
+
+        if (!_doingPingPong)
+        {
+            StartCoroutine (CoPingPong ());
+        }
+    }
+
+    private IEnumerator CoPingPong()
+    {
+        if(!_doingPingPong)
+        {
+            _doingPingPong = true;
+
+            int passes = 2;
+
+            while(passes > 0)
+            {
+                float deltaTime = Mathf.Min(TimeServer.DeltaTime, PingPongTime);
+                
+                _accumTime += deltaTime * _dir;
+
+                float pingPongFactor = (_accumTime / PingPongTime);
+
+                ApplyFactor(pingPongFactor);
+                
+                if(_accumTime > PingPongTime || _accumTime < 0)
+                {
+                    _accumTime = (_accumTime > PingPongTime) ? PingPongTime : (_accumTime < 0) ? 0 : _accumTime;
+                    _dir *= -1;
+                    passes--;
+                }
+                
+                yield return null;
+            }
+			
+            _doingPingPong = false;
+        }
+    }
+
+    private void ApplyFactor(float pingPongFactor)
+    {
+        MarkMaterial.SetFloat ("_Distance", (pingPongFactor) * MaxValue);
+    }
+}

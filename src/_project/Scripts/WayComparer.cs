@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+
+public class WayComparer : IComparer<Way>
+{
+
+	public int Compare(Way x, Way y)
+	{
+		return x.Distance - y.Distance;
+	}
+
+}
