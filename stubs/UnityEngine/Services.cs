@@ -1,0 +1,206 @@
+// Stand-in for UnityEngine's static services: Time, Input, Screen, Application, Resources, PlayerPrefs, Debug.
+// The host sets Input and Screen; Resources reads TextAssets from the game's Resources folder; PlayerPrefs is a file.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public static class Time
+    {
+        public static float deltaTime, unscaledDeltaTime, time, unscaledTime, realtimeSinceStartup, timeSinceLevelLoad;
+        public static float timeScale = 1f, fixedDeltaTime = 0.02f;
+        public static int frameCount;
+        public static float smoothDeltaTime { get { return deltaTime; } }
+        internal static void Advance(float dt)
+        {
+            unscaledDeltaTime = dt; deltaTime = dt * timeScale; fixedDeltaTime = deltaTime;
+            time += deltaTime; unscaledTime += dt; realtimeSinceStartup += dt; timeSinceLevelLoad += deltaTime; frameCount++;
+        }
+        internal static void Reset() { deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = timeSinceLevelLoad = 0; timeScale = 1; frameCount = 0; }
+    }
+
+    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public struct Touch { public int fingerId; public Vector2 position, deltaPosition; public TouchPhase phase; public int tapCount; }
+
+    public static class Input
+    {
+        static readonly bool[] _mouse = new bool[3], _prevMouse = new bool[3];
+        static readonly HashSet<KeyCode> _keys = new HashSet<KeyCode>(), _prevKeys = new HashSet<KeyCode>();
+        static readonly Dictionary<string, float> _axes = new Dictionary<string, float>();
+        public static Vector3 mousePosition;
+        public static bool simulateMouseWithTouches = true;
+        public static int touchCount { get { return 0; } }
+        public static Touch[] touches { get { return new Touch[0]; } }
+        public static Touch GetTouch(int i) { throw new IndexOutOfRangeException("no touches: the host drives the mouse"); }
+        public static bool anyKey { get { return _keys.Count > 0 || _mouse.Any(m => m); } }
+        public static bool anyKeyDown { get { return _keys.Except(_prevKeys).Any(); } }
+        public static bool GetMouseButton(int b) { return _mouse[b]; }
+        public static bool GetMouseButtonDown(int b) { return _mouse[b] && !_prevMouse[b]; }
+        public static bool GetMouseButtonUp(int b) { return !_mouse[b] && _prevMouse[b]; }
+        public static bool GetKey(KeyCode k) { return _keys.Contains(k); }
+        public static bool GetKeyDown(KeyCode k) { return _keys.Contains(k) && !_prevKeys.Contains(k); }
+        public static bool GetKeyUp(KeyCode k) { return !_keys.Contains(k) && _prevKeys.Contains(k); }
+        public static float GetAxis(string axis) { float v; return _axes.TryGetValue(axis, out v) ? v : 0f; }
+
+        // ---- the host's side ----
+        public static void SetMouseButton(int b, bool down) { _mouse[b] = down; }
+        public static void SetKey(KeyCode k, bool down) { if (down) _keys.Add(k); else _keys.Remove(k); }
+        public static void SetAxis(string axis, float v) { _axes[axis] = v; }
+        internal static void EndFrame()
+        {
+            Array.Copy(_mouse, _prevMouse, 3);
+            _prevKeys.Clear(); _prevKeys.UnionWith(_keys);
+        }
+        internal static void Reset() { Array.Clear(_mouse, 0, 3); Array.Clear(_prevMouse, 0, 3); _keys.Clear(); _prevKeys.Clear(); _axes.Clear(); mousePosition = Vector3.zero; }
+    }
+
+    public struct Resolution { public int width, height, refreshRate; }
+    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
+
+    public static class Screen
+    {
+        public static int width = 1280, height = 720;
+        public static float dpi = 0f;
+        public static int sleepTimeout;
+        public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
+        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+    }
+
+    public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
+
+    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WebGLPlayer = 17 }
+    public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Icelandic = 19, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18 }
+
+    public static class Application
+    {
+        public static string loadedLevelName;
+        public static int loadedLevel;
+        public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
+        public static SystemLanguage systemLanguage = SystemLanguage.English;
+        public static bool isEditor = false, isLoadingLevel = false, runInBackground;
+        public static int targetFrameRate = -1;
+        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
+        public static string persistentDataPath { get { return AppContext.BaseDirectory; } }
+        public static string dataPath { get { return AppContext.BaseDirectory; } }
+        public static void LoadLevel(string name) { Engine.RequestLoad(name, false); }
+        public static void LoadLevelAdditive(string name) { Engine.RequestLoad(name, true); }
+        public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
+        public static bool quitRequested;
+        public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
+    }
+
+    public static class Resources
+    {
+        /// <summary>The folder that stands for the game's Resources (the host may point it elsewhere).</summary>
+        public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
+        static readonly string[] _textExt = { ".txt", ".json", ".xml", ".bytes", ".csv", ".html" };
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+        public static Object Load(string path, Type type)
+        {
+            string name = Path.GetFileName(path);
+            if (type == typeof(Object) || type == typeof(TextAsset))
+            {
+                foreach (string ext in _textExt)
+                {
+                    string f = Path.Combine(Root, path + ext);
+                    if (File.Exists(f)) return new TextAsset(File.ReadAllText(f)) { name = name };
+                }
+                return null;
+            }
+            // Art and sound are not shipped: blank placeholders.
+            if (typeof(Texture).IsAssignableFrom(type)) return new Texture2D(1, 1) { name = name };
+            if (type == typeof(AudioClip)) return new AudioClip { name = name };
+            if (type == typeof(Material)) return new Material((Shader)null) { name = name };
+            return null;
+        }
+        public static void UnloadAsset(Object o) { }
+        public static void UnloadUnusedAssets() { }
+    }
+
+    public static class PlayerPrefs
+    {
+        /// <summary>The file the preferences live in (the host may point it elsewhere).</summary>
+        public static string FilePath = Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt");
+        static Dictionary<string, string> _data;
+        static string _loadedFrom;
+        static Dictionary<string, string> Data()
+        {
+            if (_data != null && _loadedFrom == FilePath) return _data;
+            _data = new Dictionary<string, string>();
+            _loadedFrom = FilePath;
+            if (File.Exists(FilePath))
+                foreach (string line in File.ReadAllLines(FilePath))
+                {
+                    int i = line.IndexOf('\t');
+                    if (i > 0) _data[Unescape(line.Substring(0, i))] = Unescape(line.Substring(i + 1));
+                }
+            return _data;
+        }
+        static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
+        static string Unescape(string s)
+        {
+            var b = new System.Text.StringBuilder();
+            for (int i = 0; i < s.Length; i++)
+            {
+                if (s[i] == '\\' && i + 1 < s.Length) { char c = s[++i]; b.Append(c == 't' ? '\t' : c == 'n' ? '\n' : c == 'r' ? '\r' : c); }
+                else b.Append(s[i]);
+            }
+            return b.ToString();
+        }
+        static void Set(string k, string v) { Data()[k] = v; Save(); }
+        static string Get(string k) { string v; return Data().TryGetValue(k, out v) ? v : null; }
+        public static void Save()
+        {
+            string dir = Path.GetDirectoryName(FilePath);
+            if (!string.IsNullOrEmpty(dir)) Directory.CreateDirectory(dir);
+            File.WriteAllLines(FilePath, Data().Select(p => Escape(p.Key) + "\t" + Escape(p.Value)));
+        }
+        public static bool HasKey(string k) { return Data().ContainsKey(k); }
+        public static void DeleteKey(string k) { Data().Remove(k); Save(); }
+        public static void DeleteAll() { Data().Clear(); Save(); }
+        public static void SetInt(string k, int v) { Set(k, v.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
+        public static int GetInt(string k) { return GetInt(k, 0); }
+        public static int GetInt(string k, int d) { int v; return int.TryParse(Get(k), System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : d; }
+        public static void SetFloat(string k, float v) { Set(k, v.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
+        public static float GetFloat(string k) { return GetFloat(k, 0f); }
+        public static float GetFloat(string k, float d) { float v; return float.TryParse(Get(k), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : d; }
+        public static void SetString(string k, string v) { Set(k, v ?? ""); }
+        public static string GetString(string k) { return GetString(k, ""); }
+        public static string GetString(string k, string d) { return Get(k) ?? d; }
+    }
+
+    public static class Debug
+    {
+        static void Write(string s) { if (Engine.Output != null) Engine.Output.WriteLine(s); }
+        public static void Log(object m) { Write(m == null ? "Null" : m.ToString()); }
+        public static void Log(object m, Object context) { Log(m); }
+        public static void LogWarning(object m) { Write("Warning: " + m); }
+        public static void LogWarning(object m, Object context) { LogWarning(m); }
+        public static void LogError(object m) { Write("Error: " + m); }
+        public static void LogError(object m, Object context) { LogError(m); }
+        public static void LogException(Exception e) { Write("Exception: " + e); }
+        public static void DrawLine(Vector3 a, Vector3 b) { }
+        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
+        public static void DrawLine(Vector3 a, Vector3 b, Color c, float d) { }
+        public static void DrawRay(Vector3 a, Vector3 d) { }
+        public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
+        public static void Break() { }
+        public static bool isDebugBuild { get { return true; } }
+    }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Plus = 43, Comma = 44, Minus = 45, Period = 46,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Delete = 127, Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
+        KeypadPeriod = 266, KeypadDivide, KeypadMultiply, KeypadMinus, KeypadPlus, KeypadEnter,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
+        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
+        Mouse0 = 323, Mouse1, Mouse2, Menu = 319
+    }
+}
