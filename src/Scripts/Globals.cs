@@ -29,9 +29,9 @@ public static class GLOBALS {
     public static string TOTAL_STARS = "TOTAL_STARS";
     public static string MAIN_SECTION = "MAIN_SECTION";
     
-    public static string MEDAL_GOLD = "MEDAL_GOLD";
-    public static string MEDAL_SILVER = "MEDAL_SILVER";
-    public static string MEDAL_BRONZE = "MEDAL_BRONZE";
+    public const string MEDAL_GOLD = "MEDAL_GOLD";
+    public const string MEDAL_SILVER = "MEDAL_SILVER";
+    public const string MEDAL_BRONZE = "MEDAL_BRONZE";
     public static string MEDAL_NONE = "MEDAL_NONE";
 
     //MAP CONDITIONS

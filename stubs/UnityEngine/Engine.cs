@@ -306,6 +306,8 @@ namespace UnityEngine
                 try { _scenes[load.Key](); }
                 finally { EndBuild(); }
                 Application.loadedLevel = _sceneOrder.IndexOf(load.Key);
+                if (!load.Value)
+                    foreach (MonoBehaviour b in Live().ToArray()) Message(b, "OnLevelWasLoaded", Application.loadedLevel, false);
             }
         }
 

@@ -68,6 +68,6 @@ public class LavasplashBehaviour : MonoBehaviour
 
     private void DestroyLavasplash()
     {
-        P8Utils.FactoryRelease(gameObject, null, null);
+        P8Utils.FactoryRelease(gameObject);
     }
 }

@@ -23,7 +23,7 @@ public class LockUnlockButtonGallery : P8Component, IButton
 
     void Awake()
     {
-        ConfigServer.SINGLETON.PersistentBoard.GetInt(GLOBALS.TOTAL_STARS, out _totalStars);
+        ConfigServer.SINGLETON.PersistentBoard.GetInt(GLOBALS.TOTAL_STARS, ref _totalStars);
         _currentPic = GalleryServer.SINGLETON.GetPicFromString(Pic);
 
         bool lockPic = _currentPic.StarsToUnlock > _totalStars;

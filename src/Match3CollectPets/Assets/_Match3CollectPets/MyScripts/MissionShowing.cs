@@ -15,7 +15,7 @@ public class MissionShowing : P8Core.P8Component
 		MissionText.text = nextState.ToString();
 		
 		int seconds = 0;
-		ConfigServer.SINGLETON.LightBoard.GetInt(GLOBALS.TIME_CONDITION,out seconds);
+		ConfigServer.SINGLETON.LightBoard.GetInt(GLOBALS.TIME_CONDITION,ref seconds);
 		Timer.SetActive(seconds > 0);
 		Gas.SetActive(seconds <= 0);
 	}

@@ -27,7 +27,7 @@ public class TimerBladesManager : P8Component
 	protected override void Start()
 	{
 		base.Start();
-		ConfigServer.SINGLETON.LightBoard.GetInt(GLOBALS.TIME_CONDITION,out _totalSeconds);
+		ConfigServer.SINGLETON.LightBoard.GetInt(GLOBALS.TIME_CONDITION,ref _totalSeconds);
 		_bladeSeconds = _totalSeconds / 6f;
 		_deleteBladeAtSeconds = _bladeSeconds;
 		Speed.RotationAngles = 360f/((_totalSeconds/7f));

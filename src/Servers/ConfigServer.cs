@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The game's settings: LightBoard lives for the session, PersistentBoard is saved; parameters hand objects from
+/// one scene to the next.
+/// </summary>
+public class ConfigServer : P8Core.P8Component
+{
+	static ConfigServer _instance = null;
+
+	ConfigBoard _lightBoard = new ConfigBoard(null);
+	ConfigBoard _persistentBoard;
+	readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
+
+	public static ConfigServer SINGLETON {
+		get { return _instance; }
+	}
+
+	public ConfigBoard LightBoard {
+		get { return _lightBoard; }
+	}
+
+	public ConfigBoard PersistentBoard {
+		get { return _persistentBoard; }
+	}
+
+	void Awake()
+	{
+		if (_instance != null && _instance != this) {
+			Destroy(gameObject);
+			return;
+		}
+		_instance = this;
+		_persistentBoard = new ConfigBoard("PersistentBoard");
+		DontDestroyOnLoad(gameObject);
+	}
+
+	protected override void OnDestroy()
+	{
+		if (_instance == this)
+			_instance = null;
+		base.OnDestroy();
+	}
+
+	public object GetParameter(string name)
+	{
+		object value;
+		return _parameters.TryGetValue(name, out value) ? value : null;
+	}
+
+	public void AddParameter(string name, object value)
+	{
+		_parameters[name] = value;
+	}
+
+	public void Save()
+	{
+		_persistentBoard.Save();
+		PlayerPrefs.Save();
+	}
+}
