@@ -67,7 +67,10 @@ namespace UnityEngine
                     if (t.IsInstanceOfType(go)) r.Add(go);
                     foreach (Component c in go._components) if (t.IsInstanceOfType(c) && !c._destroyed) r.Add(c);
                 }
-            return r.ToArray();
+            // Unity hands back an array of the type asked for, so callers may cast it (as T[]).
+            Object[] typed = typeof(Object).IsAssignableFrom(t) ? (Object[])Array.CreateInstance(t, r.Count) : new Object[r.Count];
+            r.CopyTo(typed);
+            return typed;
         }
         public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
     }
