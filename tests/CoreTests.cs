@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using System.IO;
+using P8Core;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class CoreTests
+{
+    const float Dt = 1f / 30f;
+
+    [Fact]
+    public void ScenesLoadSubScenesComeAndGoAndGoBackReturns()
+    {
+        Engine.Reset();
+        Engine.RegisterScene("A", () => {
+            new GameObject("Core").AddComponent<Core>();
+            var key = new GameObject("Go").AddComponent<GoOnPressKey>();
+            key.Key = KeyCode.Space;
+            key.SceneToGo = "B";
+        });
+        Engine.RegisterScene("B", () => {
+            new GameObject("Loader").AddComponent<SubSceneLoader>().SUBSCENE_TO_LOAD = "Sub";
+            new GameObject("Back").AddComponent<GoBackOnNoSubscene>();
+        });
+        Engine.RegisterScene("Sub", () => { new GameObject("Sub"); });
+        Engine.LoadNow("A");
+        var events = new List<string>();
+        Core.SINGLETON.OnLoadLevel += () => events.Add("before " + Application.loadedLevelName);
+        Core.SINGLETON.OnLevelLoaded += () => events.Add("after " + Application.loadedLevelName);
+
+        Input.SetKey(KeyCode.Space, true);
+        Engine.Step(Dt);
+        Input.SetKey(KeyCode.Space, false);
+        Assert.Equal(new[] { "before A", "after B" }, events);
+        Engine.Step(Dt);
+        Assert.Equal("B", Core.SINGLETON.CurrentScene);
+        Assert.Equal("Sub", Core.SINGLETON.CurrentSubScene);
+        Assert.NotNull(GameObject.Find("Sub"));
+
+        Assert.True(Core.SINGLETON.RemoveSubScene());
+        Assert.False(Core.SINGLETON.RemoveSubScene());
+        Engine.Step(Dt);   // GoBackOnNoSubscene goes back
+        Engine.Step(Dt);
+        Assert.Null(GameObject.Find("Sub"));
+        Assert.Equal("A", Application.loadedLevelName);
+        Assert.Equal("A", Core.SINGLETON.CurrentScene);
+    }
+
+    [Fact]
+    public void PersistentBoardHoldsAfterARestart()
+    {
+        string prefs = Path.Combine(Path.GetTempPath(), "config-" + System.Guid.NewGuid() + ".txt");
+        PlayerPrefs.FilePath = prefs;
+        Engine.Reset();
+        Engine.RegisterScene("T", () => { new GameObject("Config").AddComponent<ConfigServer>(); });
+        Engine.LoadNow("T");
+        ConfigServer.SINGLETON.PersistentBoard.SetInt(GLOBALS.TOTAL_STARS, 7);
+        ConfigServer.SINGLETON.PersistentBoard.SetInt(GLOBALS.TOTAL_GOLD_MEDALS, 3);
+
+        // a new player reads the saved file
+        PlayerPrefs.FilePath = prefs + ".2";
+        File.Copy(prefs, PlayerPrefs.FilePath);
+        Engine.Reset();
+        ShowingStatistics stats = null;
+        Engine.RegisterScene("T", () => {
+            new GameObject("Config").AddComponent<ConfigServer>();
+            stats = new GameObject("Stats").AddComponent<ShowingStatistics>();
+            stats.StarsText = new GameObject("Stars").AddComponent<TextMesh>();
+            stats.MedalsText = new GameObject("Medals").AddComponent<TextMesh>();
+        });
+        Engine.LoadNow("T");
+        Engine.Step(Dt);
+        Assert.Equal("7", stats.StarsText.text);
+        Assert.Equal("3", stats.MedalsText.text);
+    }
+}
