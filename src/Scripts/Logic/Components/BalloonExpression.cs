@@ -27,6 +27,7 @@ public class ExpressionOnBalloon : P8Core.P8Component
 		SPEEDER,
 		SPLASH,
 		UNTOUCH,
+		NONE,
 	}
 	
 	public Material ChasingMat;

@@ -1,0 +1,7 @@
+/// <summary>A rule of the level set on the Grid (time limit, fuel, ...), started and ended with the mission.</summary>
+public interface IGameCondition
+{
+	bool IsInitialized { get; }
+	void Initialize();
+	void Release();
+}

@@ -1,0 +1,7 @@
+namespace P8Core.Interface
+{
+	/// <summary>Marks a component that animates an avatar's body.</summary>
+	public interface IAnimatedAvatar
+	{
+	}
+}

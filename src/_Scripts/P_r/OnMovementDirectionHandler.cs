@@ -1,0 +1,2 @@
+/// <summary>Handler of an ICar's events.</summary>
+public delegate void OnMovementDirectionHandler( ICar owner );
