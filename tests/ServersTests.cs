@@ -113,6 +113,40 @@ public class ServersTests
         Assert.False(Open(buttons["map_104"]));
     }
 
+    static void CopyDir(string from, string to)
+    {
+        foreach (string f in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+        {
+            string t = Path.Combine(to, Path.GetRelativePath(from, f));
+            Directory.CreateDirectory(Path.GetDirectoryName(t));
+            File.Copy(f, t);
+        }
+    }
+
+    [Fact]
+    public void ALockedMapThatNeedsMoreGoldMedalsShowsHowManyOnItsButton()
+    {
+        string root = Resources.Root;
+        Resources.Root = Path.Combine(Path.GetTempPath(), "servers-res-" + System.Guid.NewGuid());
+        try
+        {
+            CopyDir(root, Resources.Root);
+            File.AppendAllText(Path.Combine(Resources.Root, "Maps", "map_105.txt"), "\nGOLD_MEDALS: 2\n");
+            PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "servers-" + System.Guid.NewGuid() + ".txt");
+            LockUnlockButtonLevel button = LevelMap("map_105")["map_105"];
+            Assert.True(button.MedalLock.activeSelf);
+            Assert.Equal("x2", button.MedalLockText.text);
+            Assert.False(button.Info.activeSelf);
+
+            Saved.SetInt(GLOBALS.TOTAL_GOLD_MEDALS, 2);
+            button = LevelMap("map_105")["map_105"];
+            Assert.False(button.MedalLock.activeSelf);
+            Assert.True(button.Info.activeSelf);
+            Assert.Equal(0, LevelServer.SINGLETON.MedalsNeeded("map_104"));
+        }
+        finally { Resources.Root = root; }
+    }
+
     [Fact]
     public void TheMissionNameShowsTheShipAndLevelOfTheMapInTheDevicesLanguage()
     {
