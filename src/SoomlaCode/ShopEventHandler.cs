@@ -1,0 +1,5 @@
+namespace SoomlaCode
+{
+	/// <summary>A shop event: initialized, a transaction started or finished, an error, a restart, a refused purchase.</summary>
+	public delegate void ShopEventHandler();
+}
