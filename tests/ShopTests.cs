@@ -95,7 +95,7 @@ public class ShopTests : IDisposable
 	}
 
 	[Fact]
-	public void UnpaidPurchaseLeavesTheBalanceAndEndsTheTransactionWithoutLoggingABuy()
+	public void UnpaidPurchaseLeavesTheBalanceAndRaisesTheShopsFailure()
 	{
 		int before = Shop.GetCurrencyBalance();
 
@@ -103,8 +103,8 @@ public class ShopTests : IDisposable
 
 		Assert.Equal(before, Shop.GetCurrencyBalance());
 		Assert.False(Shop.InTransaction);
-		Assert.Equal(1, _finished);   // a cancelled purchase ends with OnFinishTransaction, not OnError
-		Assert.Equal(0, _errors);
+		Assert.Equal(1, _errors);     // the billing stand-in fails the purchase: the shop's OnError
+		Assert.Equal(0, _finished);
 		Assert.DoesNotContain("[Flurry] " + FLURRY_EVENTS.PLAYER_BUY_ITEM, _log.ToString());
 		Assert.False(NoAds);
 	}

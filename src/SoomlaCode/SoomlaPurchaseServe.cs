@@ -15,7 +15,7 @@ namespace SoomlaCode
 		public SoomlaPurchaseServe()
 		{
 			StoreEvents.OnMarketPurchase += onMarketPurchase;
-			StoreEvents.OnMarketPurchaseCancelled += onMarketPurchaseCancelled;
+			StoreEvents.OnMarketPurchaseFailed += onMarketPurchaseFailed;
 		}
 
 		public void BuyItem(string itemId)
@@ -28,9 +28,9 @@ namespace SoomlaCode
 			if (OnMarket_Purchased != null) OnMarket_Purchased(true, item.ItemId);
 		}
 
-		private void onMarketPurchaseCancelled(PurchasableVirtualItem item)
+		private void onMarketPurchaseFailed(PurchasableVirtualItem item)
 		{
-			if (OnMarket_PurchaseCancelled != null) OnMarket_PurchaseCancelled(item.ItemId);
+			if (OnMarket_Purchased != null) OnMarket_Purchased(false, item.ItemId);
 		}
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for SOOMLA Store's billing service (Soomla.Store.SoomlaStore) and its inventory (StoreInventory).
 // There is no app store behind it: it answers unpaid. A market purchase (StoreInventory.BuyItem) ends
-// cancelled (StoreEvents.OnMarketPurchaseCancelled) unless a test called SoomlaStore.CompleteNextPurchaseForTest()
+// failed (StoreEvents.OnMarketPurchaseFailed: no billing service) unless a test called SoomlaStore.CompleteNextPurchaseForTest()
 // first; then that one purchase delivers and raises StoreEvents.OnMarketPurchase. Balances live in memory.
 using System;
 using System.Collections.Generic;
@@ -38,8 +38,8 @@ namespace Soomla.Store
         {
             if (!_paidNext)
             {
-                Debug.Log("[Soomla stand-in] purchase of " + item.ItemId + " not paid: cancelled");
-                StoreEvents.MarketPurchaseCancelled(item);
+                Debug.Log("[Soomla stand-in] purchase of " + item.ItemId + " not paid: failed");
+                StoreEvents.MarketPurchaseFailed(item);
                 return;
             }
             _paidNext = false;
@@ -64,7 +64,7 @@ namespace Soomla.Store
         public static void TakeItem(string itemId, int amount) { Change(itemId, -amount); }
 
         /// <summary>Starts a market purchase of a currency pack or good of the catalogue, by item id. Ends with
-        /// StoreEvents.OnMarketPurchaseCancelled (unpaid), OnMarketPurchase (paid, tests only), or OnItemCantPurchase
+        /// StoreEvents.OnMarketPurchaseFailed (unpaid), OnMarketPurchase (paid, tests only), or OnItemCantPurchase
         /// (lifetime good already owned). Unknown id: ArgumentException.</summary>
         public static void BuyItem(string itemId)
         {

@@ -18,13 +18,13 @@ namespace Soomla.Store
         /// <summary>A market purchase was paid and delivered.</summary>
         public static event Action<PurchasableVirtualItem> OnMarketPurchase;
         /// <summary>A market purchase ended unpaid.</summary>
-        public static event Action<PurchasableVirtualItem> OnMarketPurchaseCancelled;
+        public static event Action<PurchasableVirtualItem> OnMarketPurchaseFailed;
 
         internal static void SoomlaStoreInitialized() { if (OnSoomlaStoreInitialized != null) OnSoomlaStoreInitialized(); }
         internal static void RestoreTransactionsFinished(bool success) { if (OnRestoreTransactionsFinished != null) OnRestoreTransactionsFinished(success, new JSONObject()); }
         internal static void CurrencyBalanceChanged(VirtualCurrency c, int balance, int added) { if (OnCurrencyBalanceChanged != null) OnCurrencyBalanceChanged(c, balance, added); }
         internal static void ItemCantPurchase(PurchasableVirtualItem item) { if (OnItemCantPurchase != null) OnItemCantPurchase(item); }
         internal static void MarketPurchase(PurchasableVirtualItem item) { if (OnMarketPurchase != null) OnMarketPurchase(item); }
-        internal static void MarketPurchaseCancelled(PurchasableVirtualItem item) { if (OnMarketPurchaseCancelled != null) OnMarketPurchaseCancelled(item); }
+        internal static void MarketPurchaseFailed(PurchasableVirtualItem item) { if (OnMarketPurchaseFailed != null) OnMarketPurchaseFailed(item); }
     }
 }
