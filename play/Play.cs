@@ -89,6 +89,7 @@ public static class Play
         foreach (string c in GUI.Drawn) b.AppendLine("gui " + c);
         return b.ToString();
     }
+    static readonly System.Reflection.FieldInfo MaterialProps = typeof(Material).GetField("_props", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
     static void Describe(GameObject go, int depth, StringBuilder b)
     {
         if (!go.activeInHierarchy) return;
@@ -104,6 +105,9 @@ public static class Play
         }
         Renderer r = go.GetComponent<Renderer>();
         if (r != null && !r.enabled) b.Append(" [hidden]");
+        if (r != null && r.sharedMaterial != null)
+            foreach (var prop in (System.Collections.Generic.Dictionary<string, object>)MaterialProps.GetValue(r.sharedMaterial))
+                if (prop.Value is float) b.Append(string.Format(CultureInfo.InvariantCulture, " {0}={1:0.##}", prop.Key, prop.Value));
         b.AppendLine();
         foreach (Transform c in go.transform) Describe(c.gameObject, depth + 1, b);
     }

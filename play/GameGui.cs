@@ -1,0 +1,226 @@
+using P8Core;
+using UnityEngine;
+
+/// <summary>
+/// SGame's sub-scenes, loaded by name by the game states (Core.AddSubScene): the mission presentation, the in-game
+/// GUI, and the win and lose screens. Each lives under one root named after its scene, on the UI layer, seen by the
+/// GUI camera of the in-game GUI (which stays loaded under the win and lose screens).
+/// </summary>
+public static class GameGui
+{
+	public const string PRESENTATION = "SGamePresentation";
+	public const string HUD = "SGameGUI";
+	public const string WIN = "SGameWin";
+	public const string LOSE = "SGameLose";
+
+	static GameObject Root(string scene)
+	{
+		GameObject root = new GameObject(scene);
+		root.layer = LayerMask.NameToLayer("UI");
+		return root;
+	}
+
+	static TextMesh Text(GameObject parent, string name, Vector3 at, string text = "")
+	{
+		GameObject go = Prefabs.Child(parent, name, at);
+		Prefabs.Quad(go, name);
+		TextMesh mesh = go.AddComponent<TextMesh>();
+		mesh.text = text;
+		return mesh;
+	}
+
+	static GameObject Button(GameObject parent, string name, Vector3 at)
+	{
+		GameObject go = Prefabs.Child(parent, name, at);
+		go.transform.localScale = new Vector3(2f, 2f, 1f);
+		Prefabs.Quad(go, name);
+		go.AddComponent<BoxCollider>();
+		return go;
+	}
+
+	/// <summary>The mission shown before the level starts.</summary>
+	public static void BuildPresentation()
+	{
+		GameObject root = Root(PRESENTATION);
+		MissionShowing mission = Prefabs.Child(root, "Mission", Vector3.zero).AddComponent<MissionShowing>();
+		mission.MissionText = Text(mission.gameObject, "MissionText", Vector3.zero);
+		mission.Timer = Prefabs.Sprite(Prefabs.Child(mission.gameObject, "Timer", new Vector3(0, -3, 0)), "timer_6-6.png").gameObject;
+		mission.Gas = Prefabs.Child(mission.gameObject, "Gas", new Vector3(0, -3, 0));
+	}
+
+	/// <summary>The in-game GUI: its camera and server, the HUD, and the screen-wide pad that hands swipes to Soot.</summary>
+	public static void BuildHud()
+	{
+		GameObject root = Root(HUD);
+
+		GameObject camGo = Prefabs.Child(root, "GUI Camera", new Vector3(0, 0, -100));
+		Camera camera = camGo.AddComponent<Camera>();
+		camera.orthographic = true;
+		camera.orthographicSize = 10f;
+		camera.depth = 1f;
+		camera.clearFlags = CameraClearFlags.Depth;
+		camera.cullingMask = 1 << root.layer;
+
+		GameObject percent = Prefabs.Child(root, "PercentBar", new Vector3(-12, 8.5f, 0));
+		PercentCleaned cleaned = percent.AddComponent<PercentCleaned>();
+		GameObject bar = Prefabs.Child(percent, "Bar", Vector3.zero);
+		Prefabs.Quad(bar, "PercentBar");
+		cleaned.PercentBar = bar;
+		cleaned.MinPercent = 0f;
+		cleaned.Min_TextureOffset = 0f;
+		cleaned.Max_TextureOffset = 1f;
+
+		GameObject timer = Prefabs.Child(root, "Timer", new Vector3(0, 8.5f, 0));
+		Prefabs.Quad(timer, "Timer");
+		TimeCounter counter = timer.AddComponent<TimeCounter>();
+		counter.TextMesh = timer.AddComponent<TextMesh>();
+		timer.AddComponent<Intermittent>().enabled = false;
+		GameObject blades = Prefabs.Child(timer, "Blades", new Vector3(-2, 0, 0));
+		Prefabs.Sprite(blades, "timer_6-6.png");
+		blades.AddComponent<TimerBladesManager>().Speed = blades.AddComponent<RotatingByTime>();
+
+		GameObject gasoline = Prefabs.Child(root, "Gasoline", new Vector3(0, 8.5f, 0));
+		GameObject gasBar = Prefabs.Child(gasoline, "Bar", Vector3.zero);
+		gasBar.transform.localScale = new Vector3(6, 1, 1);
+		Prefabs.Quad(gasBar, "GasolineBar");
+		gasoline.AddComponent<BatteryDecreaser>().BarTransform = gasBar.transform;
+
+		GameObject enemies = Prefabs.Child(root, "Enemies", new Vector3(-12, 6.5f, 0));
+		GameObject enemyCounter = Prefabs.Child(enemies, "Counter", Vector3.zero);
+		EnemyCounter enemyCount = enemyCounter.AddComponent<EnemyCounter>();
+		GameObject icon = new GameObject("EnemyIcon");
+		icon.layer = root.layer;
+		Prefabs.Sprite(icon, "thiefpet.png");
+		enemyCount.PrefabEnemyIcon = Engine.Prefab(icon);
+		enemyCount.IconCapsule = enemyCounter.transform;
+		enemyCount.Padding = 1.5f;
+
+		GameObject countdown = Prefabs.Child(root, "Countdown", new Vector3(0, 3, 0));
+		CountdownManager countdownManager = countdown.AddComponent<CountdownManager>();
+		countdownManager.InitCountTime = 10;
+		countdownManager.CountTimeCondition = Text(countdown, "TimeCountdown", Vector3.zero).gameObject.AddComponent<TenToOneCounter>();
+		countdownManager.CountTimeCondition.CountdownText = countdownManager.CountTimeCondition.GetComponent<TextMesh>();
+		countdownManager.CountLostPet = Text(countdown, "PetCountdown", Vector3.zero).gameObject.AddComponent<RecoverPetCountdown>();
+		countdownManager.CountLostPet.CountdownText = countdownManager.CountLostPet.GetComponent<TextMesh>();
+
+		Wallet(root, new Vector3(12, 8.5f, 0));
+
+		GameObject medal = Prefabs.Child(root, "Medal", new Vector3(8, 8.5f, 0));
+		MedalsInGame medals = medal.AddComponent<MedalsInGame>();
+		Prefabs.Sprite(medal, "medal_gold.png");
+		medals.Gold = "medal_gold.png";
+		medals.Silver = "medal_silver.png";
+		medals.Bronze = "medal_bronze.png";
+		medals.Display = medal;
+
+		TextMesh missionText = Text(root, "Mission", new Vector3(-12, -8.5f, 0));
+		missionText.gameObject.AddComponent<SetMissionText>().MissionText = missionText;
+
+		Button(root, "Pause", new Vector3(15.5f, -8.5f, 0)).AddComponent<BPause>();
+		GameObject mute = Button(root, "Mute", new Vector3(12.5f, -8.5f, 0));
+		BMuteSound muteSound = mute.AddComponent<BMuteSound>();
+		muteSound.Icon = mute;
+		muteSound.VolumeOnIcon = Prefabs.Material("volume_on");
+		muteSound.VolumeOffIcon = Prefabs.Material("volume_off");
+
+		ItemBoxManager items = Prefabs.Child(root, "ItemBoxManager", Vector3.zero).AddComponent<ItemBoxManager>();
+		items.ShopBox = Prefabs.Child(root, "ShopBox", new Vector3(15.5f, 0, 0));
+		items.ItemBox = Prefabs.Child(root, "ItemBox", new Vector3(15.5f, 3, 0));
+
+		GUIGameServer server = Prefabs.Child(root, "GUIGameServer", Vector3.zero).AddComponent<GUIGameServer>();
+		server.GUICamera = camera;
+		server.GUIPercentBar = percent;
+		server.GUITimer = timer;
+		server.GUIGasoline = gasoline;
+		server.GUIEnemies = enemies;
+		server.GUICountdown = countdown;
+
+		GameObject pad = Prefabs.Child(root, "SwipePad", new Vector3(0, 0, 50));
+		pad.AddComponent<BoxCollider>().size = new Vector3(40, 22, 1);
+		pad.AddComponent<SliderPropagator>();
+		pad.AddComponent<SliderPlugAvatar>();
+	}
+
+	static Wallet Wallet(GameObject root, Vector3 at)
+	{
+		GameObject go = Prefabs.Child(root, "Wallet", at);
+		Prefabs.Quad(go, "Wallet");
+		Wallet wallet = go.AddComponent<Wallet>();
+		wallet.MoneyCounter = go.AddComponent<TextMesh>();
+		wallet.Positive = Color.green;
+		wallet.Negative = Color.red;
+		return wallet;
+	}
+
+	static void EndButtons(GameObject root, out GameObject reset, out GameObject exit)
+	{
+		reset = Button(root, "Reset", new Vector3(-3, -6, -1));
+		reset.AddComponent<BResetCurrentLevel>();
+		reset.AddComponent<OnPressResetButton>();
+		exit = Button(root, "Exit", new Vector3(3, -6, -1));
+		exit.AddComponent<BGoContinueEndMission>();
+		exit.AddComponent<OnPressExitButton>();
+	}
+
+	/// <summary>The results of a mission won: time, medal, star, record, the rat's comment, and the credits.</summary>
+	public static void BuildWin()
+	{
+		GameObject root = Root(WIN);
+		GameObject results = Prefabs.Child(root, "Results", new Vector3(0, 0, -1));
+		MedalCount count = results.AddComponent<MedalCount>();
+
+		count.MedalDisplay = Prefabs.Sprite(Prefabs.Child(results, "Medal", new Vector3(-4, 2, 0)), "medal_gold.png").gameObject;
+		count.Gold = "medal_gold.png";
+		count.Silver = "medal_silver.png";
+		count.Bronze = "medal_bronze.png";
+		count.Star = Prefabs.Child(results, "Star", new Vector3(-4, -1, 0));
+		count.NewRecord = Text(results, "NewRecord", new Vector3(3, 2, 0), "NEW RECORD").gameObject;
+		count.TimeObject = Prefabs.Child(results, "Time", new Vector3(3, 2, 0));
+		count.TimeText = Text(count.TimeObject, "TimeText", Vector3.zero);
+
+		GameObject rays = Prefabs.Child(results, "MedalRays", new Vector3(-4, 2, 1));
+		RotatingRaysOnMedal medalRays = rays.AddComponent<RotatingRaysOnMedal>();
+		GameObject rotating = Prefabs.Child(rays, "Rays", Vector3.zero);
+		Prefabs.Quad(rotating, "Rays");
+		medalRays.RotatingRays = rotating;
+		medalRays.Gold = Prefabs.Material("rays_gold");
+		medalRays.Silver = Prefabs.Material("rays_silver");
+		medalRays.Bronze = Prefabs.Material("rays_bronze");
+		count.MedalRays = medalRays;
+
+		GameObject codec = Prefabs.Child(results, "RatComment", new Vector3(0, -3, 0));
+		RatCommentsAtEnd rat = codec.AddComponent<RatCommentsAtEnd>();
+		rat.CommentText = Text(codec, "Comment", Vector3.zero);
+		rat.CommentAutoType = rat.CommentText.gameObject.AddComponent<AutoType>();
+		rat.Character1 = Prefabs.Sprite(Prefabs.Child(codec, "Rat", new Vector3(-6, 0, 0)), "rat_happy.png").gameObject;
+		rat.Tips = new string[10];
+		for (int i = 0; i < rat.Tips.Length; i++)
+			rat.Tips[i] = "TIP_" + (i + 1);
+		rat.StartPosition = new Vector3(0, -12, 0);
+		rat.EndPosition = new Vector3(0, -3, 0);
+		count.VideoCodec = codec;
+
+		GameObject reset, exit;
+		EndButtons(results, out reset, out exit);
+		count.ResetButton = reset;
+		count.ExitButton = exit;
+
+		Wallet(root, new Vector3(12, 6, -1)).name = "Credits";
+	}
+
+	/// <summary>The mission lost: the credits it costs, and again (when they are enough) or shop.</summary>
+	public static void BuildLose()
+	{
+		GameObject root = Root(LOSE);
+		GameObject results = Prefabs.Child(root, "Results", new Vector3(0, 0, -1));
+		PenaltyOnLose penalty = results.AddComponent<PenaltyOnLose>();
+		GameObject reset, exit;
+		EndButtons(results, out reset, out exit);
+		penalty.ResetButton = reset;
+		GameObject shop = Button(results, "Shop", new Vector3(-3, -6, -1));
+		shop.AddComponent<BLoadSubSceneOnUp>().SceneToLoad = "SShop";
+		penalty.ShopButton = shop;
+
+		Wallet(root, new Vector3(12, 6, -1)).name = "Credits";
+	}
+}
