@@ -18,7 +18,7 @@ public static class Play
     {
         Engine.Reset();
         Scenes.Register(args);
-        Engine.LoadNow(Engine.Scenes[0]);
+        Engine.LoadNow(Scenes.FIRST);
     }
 
     public static void Wait(float seconds)

@@ -14,6 +14,8 @@ using UnityEngine;
 public static class Scenes
 {
 	public const string GAME = "SGame";
+	/// <summary>The scene the player loads first (Engine.Scenes keeps what earlier players in the same process registered).</summary>
+	public const string FIRST = GAME;
 	public const string DEFAULT_MAP = "map_101";
 
 	public static void Register(string[] args)
