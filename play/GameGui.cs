@@ -126,6 +126,8 @@ public static class GameGui
 		ItemBoxManager items = Prefabs.Child(root, "ItemBoxManager", Vector3.zero).AddComponent<ItemBoxManager>();
 		items.ShopBox = Prefabs.Child(root, "ShopBox", new Vector3(15.5f, 0, 0));
 		items.ItemBox = Prefabs.Child(root, "ItemBox", new Vector3(15.5f, 3, 0));
+		items.ShopBox.SetActive(false);
+		items.ItemBox.SetActive(false);
 
 		GUIGameServer server = Prefabs.Child(root, "GUIGameServer", Vector3.zero).AddComponent<GUIGameServer>();
 		server.GUICamera = camera;

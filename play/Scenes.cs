@@ -80,17 +80,18 @@ public static class Scenes
 		board.SetBool(GLOBALS.LEVEL_STAR, parts != null && parts[2] == "True");
 	}
 
-	/// <summary>SGame: the level's servers, the grid prefabs, the game camera and the game states.</summary>
+	/// <summary>SGame: the level's servers, the grid prefabs, the game camera and the game states, under one root.</summary>
 	static void BuildGame()
 	{
-		new GameObject("TimeServer").AddComponent<TimeServer>();
-		Prefabs.Particles(new GameObject("ParticlesServer"));
-		new GameObject("GameplayTimeServer").AddComponent<GameplayTimeServer>();
-		new GameObject("PetSourcesManager").AddComponent<PetSourcesManager>().PrefabParticles = "PETSOURCEEXPLOSION";
-		new GameObject("AvatarManager").AddComponent<AvatarManager>();
-		Prefabs.Grid(new GameObject("GridPrefabsServer"));
+		GameObject root = new GameObject(GAME);
+		Prefabs.Child(root, "TimeServer", Vector3.zero).AddComponent<TimeServer>();
+		Prefabs.Particles(Prefabs.Child(root, "ParticlesServer", Vector3.zero));
+		Prefabs.Child(root, "GameplayTimeServer", Vector3.zero).AddComponent<GameplayTimeServer>();
+		Prefabs.Child(root, "PetSourcesManager", Vector3.zero).AddComponent<PetSourcesManager>().PrefabParticles = "PETSOURCEEXPLOSION";
+		Prefabs.Child(root, "AvatarManager", Vector3.zero).AddComponent<AvatarManager>();
+		Prefabs.Grid(Prefabs.Child(root, "GridPrefabsServer", Vector3.zero));
 
-		GameObject cam = new GameObject("GameCamera");
+		GameObject cam = Prefabs.Child(root, "GameCamera", Vector3.zero);
 		cam.tag = "MainCamera";
 		cam.transform.position = new Vector3(0f, 20f, 0f);
 		cam.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
@@ -102,7 +103,8 @@ public static class Scenes
 		gameCamera.LimitCols = 5;
 		gameCamera.LimitRows = 5;
 
-		GameObject gsm = new GameObject("GameStateManager");
+		// GSMain puts the grid beside it, under the scene's root.
+		GameObject gsm = Prefabs.Child(root, "GameStateManager", Vector3.zero);
 		GSMain main = gsm.AddComponent<GSMain>();
 		GSStart start = gsm.AddComponent<GSStart>();
 		GS_Target target = gsm.AddComponent<GS_Target>();
