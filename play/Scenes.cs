@@ -66,7 +66,7 @@ public static class Scenes
 	}
 
 	/// <summary>What the level selection and the level preview (GetSavedMapInfo) leave on the LightBoard.</summary>
-	public static void ChooseMap(string map)
+	static void ChooseMap(string map)
 	{
 		ConfigBoard board = ConfigServer.SINGLETON.LightBoard;
 		board[GLOBALS.CHOSEN_MAP] = map;
