@@ -27,31 +27,33 @@ public class SoundServerTests
         Engine.LoadNow("T");
     }
 
-    static void Ticker() { var s = new GameObject("Ticker").AddComponent<SoundPerTime>(); s.SoundToPlay = "Tutorial"; s.TimeToPlaySound = 0.2f; }
+
+    static string MuteIcon() { return GameObject.Find("Mute").GetComponent<Renderer>().sharedMaterial.name; }
 
     [Fact]
-    public void MuteSilencesTheGameAndHoldsAfterARestart()
+    public void BMuteSoundsPressMutesAndUnmutesItsIconFollowsAndTheChoiceHoldsAfterARestart()
     {
         string prefs = Path.Combine(Path.GetTempPath(), "sound-" + System.Guid.NewGuid() + ".txt");
         PlayerPrefs.FilePath = prefs;
-        Load(Ticker);
-        Run(0.3f);
-        Assert.True(Playing("Tutorial"));
-
-        SoundServer.SINGLETON.Mute();
-        Assert.False(Playing("Tutorial"));
+        Play.Start(new[] { "map_101" });
+        Play.Wait(3f);
+        Assert.True(Play.Tap("Mute"));
+        Assert.True(SoundServer.SINGLETON.IsMute);
+        Assert.Equal("volume_off", MuteIcon());
+        Assert.Null(SoundServer.SINGLETON.PlaySound("Points"));
 
         // a new player reads the saved choice from the file
         PlayerPrefs.FilePath = prefs + ".2";
         File.Copy(prefs, PlayerPrefs.FilePath);
-        Load(Ticker);
-        Run(0.5f);
+        Play.Start(new[] { "map_101" });
+        Play.Wait(3f);
         Assert.True(SoundServer.SINGLETON.IsMute);
-        Assert.False(Playing("Tutorial"));
+        Assert.Equal("volume_off", MuteIcon());
 
-        SoundServer.SINGLETON.Unmute();
-        Run(0.3f);
-        Assert.True(Playing("Tutorial"));
+        Assert.True(Play.Tap("Mute"));
+        Assert.False(SoundServer.SINGLETON.IsMute);
+        Assert.Equal("volume_on", MuteIcon());
+        Assert.True(SoundServer.SINGLETON.PlaySound("Points").isPlaying);
     }
 
     [Fact]
