@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class GUIStyleState { public Color textColor = Color.white; public Texture2D background; }
+    public class GUIStyleState { public Color textColor = Color.white; }
     public class GUIStyle
     {
         public GUIStyleState normal = new GUIStyleState();
@@ -18,22 +18,13 @@ namespace UnityEngine
     }
     public class GUISkin : Object
     {
-        public GUIStyle label = new GUIStyle(), button = new GUIStyle(), textField = new GUIStyle(), box = new GUIStyle(), toggle = new GUIStyle();
-    }
-    public class GUIContent
-    {
-        public string text;
-        public Texture image;
-        public GUIContent(string text) { this.text = text; }
-        public GUIContent(Texture image) { this.image = image; }
-        public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
+        public GUIStyle textField = new GUIStyle();
     }
     public sealed class GUILayoutOption { internal GUILayoutOption() { } }
 
     public static class GUI
     {
         public static bool enabled = true;
-        public static Color color = Color.white;
         public static GUISkin skin = new GUISkin();
         static readonly List<string> _clicks = new List<string>();
         static readonly Dictionary<string, string> _typed = new Dictionary<string, string>();
@@ -66,35 +57,17 @@ namespace UnityEngine
         }
 
         public static bool Button(Rect r, string text) { Shown("button", text); return Clicked(text); }
-        public static bool Button(Rect r, GUIContent c) { return Button(r, c.text); }
-        public static bool Button(Rect r, Texture t) { return Button(r, t == null ? null : t.name); }
-        public static bool Button(Rect r, string text, GUIStyle s) { return Button(r, text); }
         public static void Label(Rect r, string text) { Labelled(text); }
-        public static void Label(Rect r, string text, GUIStyle s) { Labelled(text); }
-        public static void Label(Rect r, Texture t) { }
-        public static void Box(Rect r, string text) { Shown("box", text); }
-        public static void DrawTexture(Rect r, Texture t) { }
-        public static string TextField(Rect r, string text) { return Field(text); }
     }
 
     public static class GUILayout
     {
         public static GUILayoutOption Width(float w) { return new GUILayoutOption(); }
         public static GUILayoutOption Height(float h) { return new GUILayoutOption(); }
-        public static GUILayoutOption ExpandWidth(bool e) { return new GUILayoutOption(); }
         public static bool Button(string text, params GUILayoutOption[] o) { return GUI.Button(new Rect(), text); }
-        public static bool Button(GUIContent c, params GUILayoutOption[] o) { return GUI.Button(new Rect(), c); }
-        public static bool Button(Texture t, params GUILayoutOption[] o) { return GUI.Button(new Rect(), t); }
-        public static bool Button(string text, GUIStyle s, params GUILayoutOption[] o) { return GUI.Button(new Rect(), text); }
         public static void Label(string text, params GUILayoutOption[] o) { GUI.Labelled(text); }
-        public static void Label(string text, GUIStyle s, params GUILayoutOption[] o) { GUI.Labelled(text); }
-        public static void Label(Texture t, params GUILayoutOption[] o) { }
-        public static void Label(GUIContent c, params GUILayoutOption[] o) { GUI.Labelled(c.text); }
-        public static string TextField(string text, params GUILayoutOption[] o) { return GUI.Field(text); }
         public static string TextField(string text, GUIStyle s, params GUILayoutOption[] o) { return GUI.Field(text); }
-        public static string TextField(string text, int max, params GUILayoutOption[] o) { return GUI.Field(text); }
         public static bool Toggle(bool value, string text, params GUILayoutOption[] o) { GUI.Shown("toggle", text + " = " + value); return GUI.Clicked(text) ? !value : value; }
-        public static bool Toggle(bool value, GUIContent c, params GUILayoutOption[] o) { return Toggle(value, c.text, o); }
         public static float HorizontalSlider(float value, float min, float max, params GUILayoutOption[] o)
         {
             string v = GUI.Field(value.ToString(System.Globalization.CultureInfo.InvariantCulture));
@@ -106,35 +79,11 @@ namespace UnityEngine
             for (int i = 0; i < texts.Length; i++) { GUI.Shown(i == selected ? "selected" : "cell", texts[i]); if (GUI.Clicked(texts[i])) selected = i; }
             return selected;
         }
-        public static int SelectionGrid(int selected, GUIContent[] contents, int xCount, params GUILayoutOption[] o)
-        {
-            string[] t = new string[contents.Length];
-            for (int i = 0; i < t.Length; i++) t[i] = contents[i].text ?? (contents[i].image != null ? contents[i].image.name : null);
-            return SelectionGrid(selected, t, xCount, o);
-        }
-        public static int SelectionGrid(int selected, GUIContent[] contents, int xCount, GUIStyle s, params GUILayoutOption[] o) { return SelectionGrid(selected, contents, xCount, o); }
         public static void BeginHorizontal(params GUILayoutOption[] o) { }
-        public static void BeginHorizontal(GUIStyle s, params GUILayoutOption[] o) { }
         public static void EndHorizontal() { }
-        public static void BeginVertical(params GUILayoutOption[] o) { }
         public static void BeginVertical(GUIStyle s, params GUILayoutOption[] o) { }
         public static void EndVertical() { }
         public static Vector2 BeginScrollView(Vector2 pos, params GUILayoutOption[] o) { return pos; }
         public static void EndScrollView() { }
-        public static void BeginArea(Rect r) { }
-        public static void EndArea() { }
-        public static void Space(float p) { }
-        public static void FlexibleSpace() { }
-    }
-
-    public enum EventType { MouseDown, MouseUp, MouseMove, MouseDrag, KeyDown, KeyUp, ScrollWheel, Repaint, Layout }
-    public class Event
-    {
-        public static Event current { get { return new Event(); } }
-        public EventType type = EventType.Repaint;
-        public Vector2 mousePosition { get { return new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y); } }
-        public KeyCode keyCode;
-        public int button;
-        public void Use() { }
     }
 }
