@@ -14,7 +14,7 @@ using UnityEngine;
 public static class Scenes
 {
 	public const string GAME = "SGame";
-	/// <summary>The scene the player loads first (Engine.Scenes keeps what earlier players in the same process registered).</summary>
+	/// <summary>The scene the player loads first (the engine keeps what earlier players in the same process registered).</summary>
 	public const string FIRST = GAME;
 	public const string DEFAULT_MAP = "map_101";
 

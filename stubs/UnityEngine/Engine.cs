@@ -30,7 +30,6 @@ namespace UnityEngine
 
         // ---- the host's side ----
         public static void RegisterScene(string name, Action build) { if (!_scenes.ContainsKey(name)) _sceneOrder.Add(name); _scenes[name] = build; }
-        public static IList<string> Scenes { get { return _sceneOrder; } }
         /// <summary>Loads a scene now (as the player does for the first one).</summary>
         public static void LoadNow(string name) { RequestLoad(name, false); ProcessLoads(); }
         /// <summary>Destroys every object and forgets pending work: a fresh player.</summary>
@@ -177,7 +176,6 @@ namespace UnityEngine
             _invokes.Add(new InvokeEntry { owner = b, method = method, due = Time.time + time, rate = rate });
         }
         internal static void CancelInvoke(MonoBehaviour b, string method) { _invokes.RemoveAll(i => i.owner == b && (method == null || i.method == method)); }
-        internal static bool IsInvoking(MonoBehaviour b, string method) { return _invokes.Any(i => i.owner == b && i.method == method); }
         static void RunInvokes()
         {
             foreach (InvokeEntry i in _invokes.ToArray())

@@ -4,12 +4,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 4, NotEditable = 8, HideAndDontSave = 13 }
+    public enum HideFlags { HideAndDontSave = 13 }
 
     public class Object
     {
@@ -19,7 +18,6 @@ namespace UnityEngine
         string _name = "";
         public virtual string name { get { return _name; } set { _name = value; } }
         public HideFlags hideFlags;
-        public int GetInstanceID() { return _id; }
 
         static bool Dead(Object o) { return ReferenceEquals(o, null) || o._destroyed; }
         public static bool operator ==(Object a, Object b)
@@ -46,7 +44,6 @@ namespace UnityEngine
             if (go != null) go.transform.root.gameObject._keepOnLoad = true;
         }
 
-        public static Object Instantiate(Object original) { return Engine.Clone(original, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {
             Object o = Engine.Clone(original, null);
@@ -84,7 +81,6 @@ namespace UnityEngine
         public int layer;
         public bool isStatic;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -102,7 +98,6 @@ namespace UnityEngine
         {
             get { return !_asset && !_destroyed && _activeSelf && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy); }
         }
-        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
         public void SetActive(bool value)
         {
             if (_activeSelf == value) return;
@@ -110,7 +105,6 @@ namespace UnityEngine
             _activeSelf = value;
             if (was != activeInHierarchy) Engine.Activation(this, !was);
         }
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
         public Component AddComponent(Type t)
@@ -128,15 +122,12 @@ namespace UnityEngine
         public Component GetComponent(string type) { return _components.FirstOrDefault(c => c.GetType().Name == type && !c._destroyed); }
         public Component[] GetComponents(Type t) { return _components.Where(c => t.IsInstanceOfType(c) && !c._destroyed).ToArray(); }
         public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
-        public Component GetComponentInChildren(Type t) { return GetComponentsInChildren(t, false).FirstOrDefault(); }
-        public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
         public Component[] GetComponentsInChildren(Type t, bool includeInactive)
         {
             var r = new List<Component>();
             Collect(t, includeInactive, r);
             return r.ToArray();
         }
-        public Component[] GetComponentsInChildren(Type t) { return GetComponentsInChildren(t, false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         void Collect(Type t, bool inactive, List<Component> r)
@@ -145,12 +136,6 @@ namespace UnityEngine
             r.AddRange(GetComponents(t));
             foreach (Transform c in _transform._children.ToArray()) c.gameObject.Collect(t, inactive, r);
         }
-        public Component GetComponentInParent(Type t)
-        {
-            for (Transform p = _transform; p != null; p = p.parent) { Component c = p.gameObject.GetComponent(t); if (c != null) return c; }
-            return null;
-        }
-        public T GetComponentInParent<T>() { return (T)(object)GetComponentInParent(typeof(T)); }
 
         public void SendMessage(string method) { SendMessage(method, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string method, object value) { SendMessage(method, value, SendMessageOptions.RequireReceiver); }
@@ -164,7 +149,6 @@ namespace UnityEngine
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + method + " has no receiver on " + name);
         }
-        public void BroadcastMessage(string method) { BroadcastMessage(method, null, SendMessageOptions.RequireReceiver); }
         public void BroadcastMessage(string method, object value) { BroadcastMessage(method, value, SendMessageOptions.RequireReceiver); }
         public void BroadcastMessage(string method, SendMessageOptions options) { BroadcastMessage(method, null, options); }
         public void BroadcastMessage(string method, object value, SendMessageOptions options)
@@ -190,15 +174,6 @@ namespace UnityEngine
             return Engine.Scene().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
         }
         public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.Scene().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-
-        public Renderer renderer { get { return GetComponent<Renderer>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
-        public Camera camera { get { return GetComponent<Camera>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-        public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-        public Animation animation { get { return GetComponent<Animation>(); } }
     }
 
     public class Component : Object
@@ -208,33 +183,16 @@ namespace UnityEngine
         public Transform transform { get { return _go.transform; } }
         public override string name { get { return _go.name; } set { _go.name = value; } }
         public string tag { get { return _go.tag; } set { _go.tag = value; } }
-        public bool CompareTag(string t) { return _go.tag == t; }
-        public Component GetComponent(Type t) { return _go.GetComponent(t); }
         public T GetComponent<T>() { return _go.GetComponent<T>(); }
-        public Component GetComponent(string t) { return _go.GetComponent(t); }
-        public Component[] GetComponents(Type t) { return _go.GetComponents(t); }
         public T[] GetComponents<T>() { return _go.GetComponents<T>(); }
-        public Component GetComponentInChildren(Type t) { return _go.GetComponentInChildren(t); }
-        public T GetComponentInChildren<T>() { return _go.GetComponentInChildren<T>(); }
-        public Component[] GetComponentsInChildren(Type t) { return _go.GetComponentsInChildren(t); }
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive) { return _go.GetComponentsInChildren(t, includeInactive); }
         public T[] GetComponentsInChildren<T>() { return _go.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return _go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return _go.GetComponentInParent<T>(); }
         public void SendMessage(string m) { _go.SendMessage(m); }
         public void SendMessage(string m, object v) { _go.SendMessage(m, v); }
         public void SendMessage(string m, SendMessageOptions o) { _go.SendMessage(m, o); }
         public void SendMessage(string m, object v, SendMessageOptions o) { _go.SendMessage(m, v, o); }
-        public void BroadcastMessage(string m) { _go.BroadcastMessage(m); }
         public void BroadcastMessage(string m, object v) { _go.BroadcastMessage(m, v); }
         public void BroadcastMessage(string m, SendMessageOptions o) { _go.BroadcastMessage(m, o); }
         public void BroadcastMessage(string m, object v, SendMessageOptions o) { _go.BroadcastMessage(m, v, o); }
-        public Renderer renderer { get { return _go.renderer; } }
-        public Collider collider { get { return _go.collider; } }
-        public Camera camera { get { return _go.camera; } }
-        public AudioSource audio { get { return _go.audio; } }
-        public ParticleSystem particleSystem { get { return _go.particleSystem; } }
-        public Animation animation { get { return _go.animation; } }
     }
 
     public class Behaviour : Component
@@ -251,43 +209,21 @@ namespace UnityEngine
                     Engine.Message(this, value ? "OnEnable" : "OnDisable", null, false);
             }
         }
-        public bool isActiveAndEnabled { get { return _enabled && _go.activeInHierarchy; } }
     }
 
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float _s; public WaitForSeconds(float seconds) { _s = seconds; } }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class Coroutine : YieldInstruction { internal bool _done; internal MonoBehaviour _owner; internal Stack<IEnumerator> _stack = new Stack<IEnumerator>(); internal object _wait; internal float _until; internal string _name; }
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout = true;
-        public static void print(object message) { Debug.Log(message); }
         public void Invoke(string method, float time) { Engine.AddInvoke(this, method, time, -1f); }
-        public void InvokeRepeating(string method, float time, float rate) { Engine.AddInvoke(this, method, time, rate); }
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
         public void CancelInvoke(string method) { Engine.CancelInvoke(this, method); }
-        public bool IsInvoking(string method) { return Engine.IsInvoking(this, method); }
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine, null); }
-        public Coroutine StartCoroutine(string method) { return StartCoroutine(method, null); }
-        public Coroutine StartCoroutine(string method, object value)
-        {
-            MethodInfo m = Engine.Find(GetType(), method, value == null ? 0 : 1);
-            return m == null ? null : Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, value == null ? null : new[] { value }), method);
-        }
-        public void StopCoroutine(string method) { Engine.StopCoroutines(this, method); }
-        public void StopCoroutine(Coroutine c) { if (c != null) c._done = true; }
         public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
-    [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { internal Type[] _types; public RequireComponent(Type t) { _types = new[] { t }; } public RequireComponent(Type a, Type b) { _types = new[] { a, b }; } }
     [AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string m) { } }
-    [AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-    [AttributeUsage(AttributeTargets.Method)] public sealed class ContextMenu : Attribute { public ContextMenu(string m) { } }
 }

@@ -12,7 +12,6 @@ namespace UnityEngine
         public static float deltaTime, unscaledDeltaTime, time, unscaledTime, realtimeSinceStartup, timeSinceLevelLoad;
         public static float timeScale = 1f, fixedDeltaTime = 0.02f;
         public static int frameCount;
-        public static float smoothDeltaTime { get { return deltaTime; } }
         internal static void Advance(float dt)
         {
             unscaledDeltaTime = dt; deltaTime = dt * timeScale; fixedDeltaTime = deltaTime;
@@ -21,9 +20,6 @@ namespace UnityEngine
         internal static void Reset() { deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = timeSinceLevelLoad = 0; timeScale = 1; frameCount = 0; }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public struct Touch { public int fingerId; public Vector2 position, deltaPosition; public TouchPhase phase; public int tapCount; }
-
     public static class Input
     {
         static readonly bool[] _mouse = new bool[3], _prevMouse = new bool[3];
@@ -31,23 +27,16 @@ namespace UnityEngine
         static readonly Dictionary<string, float> _axes = new Dictionary<string, float>();
         public static Vector3 mousePosition;
         public static bool simulateMouseWithTouches = true;
-        public static int touchCount { get { return 0; } }
-        public static Touch[] touches { get { return new Touch[0]; } }
-        public static Touch GetTouch(int i) { throw new IndexOutOfRangeException("no touches: the host drives the mouse"); }
-        public static bool anyKey { get { return _keys.Count > 0 || _mouse.Any(m => m); } }
-        public static bool anyKeyDown { get { return _keys.Except(_prevKeys).Any(); } }
         public static bool GetMouseButton(int b) { return _mouse[b]; }
         public static bool GetMouseButtonDown(int b) { return _mouse[b] && !_prevMouse[b]; }
         public static bool GetMouseButtonUp(int b) { return !_mouse[b] && _prevMouse[b]; }
         public static bool GetKey(KeyCode k) { return _keys.Contains(k); }
         public static bool GetKeyDown(KeyCode k) { return _keys.Contains(k) && !_prevKeys.Contains(k); }
-        public static bool GetKeyUp(KeyCode k) { return !_keys.Contains(k) && _prevKeys.Contains(k); }
         public static float GetAxis(string axis) { float v; return _axes.TryGetValue(axis, out v) ? v : 0f; }
 
         // ---- the host's side ----
         public static void SetMouseButton(int b, bool down) { _mouse[b] = down; }
         public static void SetKey(KeyCode k, bool down) { if (down) _keys.Add(k); else _keys.Remove(k); }
-        public static void SetAxis(string axis, float v) { _axes[axis] = v; }
         internal static void EndFrame()
         {
             Array.Copy(_mouse, _prevMouse, 3);
@@ -57,21 +46,16 @@ namespace UnityEngine
     }
 
     public struct Resolution { public int width, height, refreshRate; }
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = 3 }
 
     public static class Screen
     {
         public static int width = 1280, height = 720;
         public static float dpi = 0f;
-        public static int sleepTimeout;
-        public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
         public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1, SystemSetting = -2; }
-
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WebGLPlayer = 17 }
-    public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Icelandic = 19, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = 18 }
+    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum SystemLanguage { Chinese = 6, English = 10, Spanish = 34 }
 
     public static class Application
     {
@@ -79,16 +63,10 @@ namespace UnityEngine
         public static int loadedLevel;
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static SystemLanguage systemLanguage = SystemLanguage.English;
-        public static bool isEditor = false, isLoadingLevel = false, runInBackground;
-        public static int targetFrameRate = -1;
         public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
-        public static string persistentDataPath { get { return AppContext.BaseDirectory; } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
         public static void LoadLevel(string name) { Engine.RequestLoad(name, false); }
         public static void LoadLevelAdditive(string name) { Engine.RequestLoad(name, true); }
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
-        public static bool quitRequested;
-        public static void Quit() { quitRequested = true; Debug.Log("Application.Quit"); }
     }
 
     public static class Resources
@@ -97,7 +75,6 @@ namespace UnityEngine
         public static string Root = Path.Combine(AppContext.BaseDirectory, "Resources");
         static readonly string[] _textExt = { ".txt", ".json", ".xml", ".bytes", ".csv", ".html" };
         public static Object Load(string path) { return Load(path, typeof(Object)); }
-        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
         public static Object Load(string path, Type type)
         {
             string name = Path.GetFileName(path);
@@ -117,7 +94,6 @@ namespace UnityEngine
             return null;
         }
         public static void UnloadAsset(Object o) { }
-        public static void UnloadUnusedAssets() { }
     }
 
     public static class PlayerPrefs
@@ -159,16 +135,10 @@ namespace UnityEngine
             File.WriteAllLines(FilePath, Data().Select(p => Escape(p.Key) + "\t" + Escape(p.Value)));
         }
         public static bool HasKey(string k) { return Data().ContainsKey(k); }
-        public static void DeleteKey(string k) { Data().Remove(k); Save(); }
-        public static void DeleteAll() { Data().Clear(); Save(); }
         public static void SetInt(string k, int v) { Set(k, v.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
         public static int GetInt(string k) { return GetInt(k, 0); }
         public static int GetInt(string k, int d) { int v; return int.TryParse(Get(k), System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : d; }
-        public static void SetFloat(string k, float v) { Set(k, v.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
-        public static float GetFloat(string k) { return GetFloat(k, 0f); }
-        public static float GetFloat(string k, float d) { float v; return float.TryParse(Get(k), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out v) ? v : d; }
         public static void SetString(string k, string v) { Set(k, v ?? ""); }
-        public static string GetString(string k) { return GetString(k, ""); }
         public static string GetString(string k, string d) { return Get(k) ?? d; }
     }
 
@@ -176,31 +146,18 @@ namespace UnityEngine
     {
         static void Write(string s) { if (Engine.Output != null) Engine.Output.WriteLine(s); }
         public static void Log(object m) { Write(m == null ? "Null" : m.ToString()); }
-        public static void Log(object m, Object context) { Log(m); }
         public static void LogWarning(object m) { Write("Warning: " + m); }
-        public static void LogWarning(object m, Object context) { LogWarning(m); }
         public static void LogError(object m) { Write("Error: " + m); }
-        public static void LogError(object m, Object context) { LogError(m); }
         public static void LogException(Exception e) { Write("Exception: " + e); }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c, float d) { }
-        public static void DrawRay(Vector3 a, Vector3 d) { }
-        public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
-        public static void Break() { }
-        public static bool isDebugBuild { get { return true; } }
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Plus = 43, Comma = 44, Minus = 45, Period = 46,
+        Escape = 27, Space = 32, Plus = 43, Minus = 45,
         Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        Delete = 127, Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
-        KeypadPeriod = 266, KeypadDivide, KeypadMultiply, KeypadMinus, KeypadPlus, KeypadEnter,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Insert, Home, End, PageUp, PageDown,
-        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-        RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-        Mouse0 = 323, Mouse1, Mouse2, Menu = 319
+        KeypadMinus = 269, KeypadPlus,
+        UpArrow = 273, DownArrow, RightArrow, LeftArrow,
+        LeftShift = 304, LeftControl = 306
     }
 }
