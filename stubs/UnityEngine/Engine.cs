@@ -367,7 +367,7 @@ namespace UnityEngine
             for (Type t = from.GetType(); t != null && !_bases.Contains(t); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    bool serialized = engineType || (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsNotSerialized && !f.IsInitOnly;
+                    bool serialized = engineType || (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly;
                     object v = serialized ? Remap(f.GetValue(from), map, 0, engineType) : Skip;
                     if (v != Skip) f.SetValue(to, v);
                 }
