@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using P8Core.P8GUI;
 using P8Core.P8Input;
 using UnityEngine;
@@ -7,15 +6,6 @@ using Xunit;
 [Collection("Engine")]
 public class InputServerTests
 {
-    public class SlideRecorder : MonoBehaviour, IFingerSlider
-    {
-        public List<RoseDirection> Directions = new List<RoseDirection>();
-        public int Downs, Releases;
-        public void mButtonDown(Press press) { Downs++; }
-        public void mButtonRelease() { Releases++; }
-        public void mMovement(MovementStruct movement) { Directions.Add(movement.GetRoseDirection()); }
-    }
-
     static Camera NewCamera(string name, float depth, int cullingMask)
     {
         Camera c = new GameObject(name).AddComponent<Camera>();
@@ -119,27 +109,20 @@ public class InputServerTests
     }
 
     [Fact]
-    public void ASwipeReachesTheSlidersThroughSliderPropagatorWithItsRoseDirection()
+    public void ASwipeReachesSootsSliderPacmanThroughTheSwipePadWithItsRoseDirection()
     {
-        SlideRecorder recorder = null;
-        Load(() => {
-            recorder = new GameObject("Avatar").AddComponent<SlideRecorder>();
-            GameObject pad = new GameObject("Pad");
-            pad.transform.localScale = new Vector3(40, 20, 1);
-            pad.AddComponent<BoxCollider>();
-            pad.AddComponent<SliderPropagator>().TargetsToPropagate.Add(recorder.gameObject);
-        });
-
-        Play.Swipe("W");
-        Assert.Equal(1, recorder.Downs);
-        Assert.Equal(1, recorder.Releases);
-        Assert.NotEmpty(recorder.Directions);
-        Assert.All(recorder.Directions, d => Assert.Equal(RoseDirection.WEST, d));
-
-        recorder.Directions.Clear();
-        Play.Swipe("N");
-        Assert.NotEmpty(recorder.Directions);
-        Assert.All(recorder.Directions, d => Assert.Equal(RoseDirection.NORTH, d));
+        PlayerPrefs.FilePath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "input-" + System.Guid.NewGuid() + ".txt");
+        Play.Start(new[] { "map_100" });   // Soot starts at 0,3 on the 7x7 map_100
+        Play.Wait(3f);
+        GridController soot = AvatarManager.SINGLETON.Player0.GridController;
+        string[] swipes = { "S", "E", "N", "W" };
+        Vector2[] reached = { new Vector2(0, 0), new Vector2(6, 0), new Vector2(6, 6), new Vector2(0, 6) };
+        for (int i = 0; i < swipes.Length; i++)
+        {
+            Play.Swipe(swipes[i]);
+            Play.Wait(3f);
+            Assert.Equal(reached[i], soot.CurrentGridPosition);
+        }
     }
 
     [Fact]
