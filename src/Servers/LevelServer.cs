@@ -120,9 +120,9 @@ public class LevelServer : P8Core.P8Component
 		if (text == null)
 			return medals;
 		foreach (string line in text.text.Split('\n')) {
-			string[] keyValue = line.Split(':');
-			if (keyValue.Length == 2 && keyValue[0].Trim() == GOLD_MEDALS)
-				int.TryParse(keyValue[1].Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out medals);
+			string copy = line, key, value;
+			if (GridFileReader.GetKeyValue(ref copy, out key, out value) && key == GOLD_MEDALS)
+				int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out medals);
 		}
 		return medals;
 	}

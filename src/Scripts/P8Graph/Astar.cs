@@ -53,12 +53,7 @@ namespace P8Graph
 
 				if (current == targetNode)
 				{
-					List<Node> nodes = new List<Node>();
-					for (Node n = current; n != null; n = previous.ContainsKey(n.name) ? previous[n.name] : null)
-					{
-						nodes.Insert(0, n);
-					}
-					Way way = new Way(nodes);
+					Way way = Graph.WayTo(current, previous);
 					Debug.Log("ASTAR " + start + " -> " + target + ": " + way);
 					return way;
 				}

@@ -58,12 +58,7 @@ namespace P8Graph
 
 			foreach (KeyValuePair<string, int> d in distance)
 			{
-				List<Node> nodes = new List<Node>();
-				for (Node n = graph.GetNode(d.Key); n != null; n = previous.ContainsKey(n.name) ? previous[n.name] : null)
-				{
-					nodes.Insert(0, n);
-				}
-				ways[d.Key] = new Way(nodes);
+				ways[d.Key] = Graph.WayTo(graph.GetNode(d.Key), previous);
 				Debug.Log("DKJISTRA " + d.Key + " (" + d.Value + "): " + ways[d.Key]);
 			}
 			return ways;

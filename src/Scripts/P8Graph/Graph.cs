@@ -73,5 +73,18 @@ namespace P8Graph
 			}
 			return null;
 		}
+
+		/// <summary>
+		/// The way that ends at last, followed back through the node each node was reached from.
+		/// </summary>
+		internal static Way WayTo(Node last, Dictionary<string, Node> previous)
+		{
+			List<Node> nodes = new List<Node>();
+			for (Node n = last; n != null; n = previous.ContainsKey(n.name) ? previous[n.name] : null)
+			{
+				nodes.Insert(0, n);
+			}
+			return new Way(nodes);
+		}
 	}
 }
