@@ -13,14 +13,14 @@ public static class GameGui
 	public const string WIN = "SGameWin";
 	public const string LOSE = "SGameLose";
 
-	static GameObject Root(string scene)
+	public static GameObject Root(string scene)
 	{
 		GameObject root = new GameObject(scene);
 		root.layer = LayerMask.NameToLayer("UI");
 		return root;
 	}
 
-	static TextMesh Text(GameObject parent, string name, Vector3 at, string text = "")
+	public static TextMesh Text(GameObject parent, string name, Vector3 at, string text = "")
 	{
 		GameObject go = Prefabs.Child(parent, name, at);
 		Prefabs.Quad(go, name);
@@ -29,7 +29,7 @@ public static class GameGui
 		return mesh;
 	}
 
-	static GameObject Button(GameObject parent, string name, Vector3 at)
+	public static GameObject Button(GameObject parent, string name, Vector3 at)
 	{
 		GameObject go = Prefabs.Child(parent, name, at);
 		go.transform.localScale = new Vector3(2f, 2f, 1f);
@@ -143,7 +143,7 @@ public static class GameGui
 		pad.AddComponent<SliderPlugAvatar>();
 	}
 
-	static Wallet Wallet(GameObject root, Vector3 at)
+	public static Wallet Wallet(GameObject root, Vector3 at)
 	{
 		GameObject go = Prefabs.Child(root, "Wallet", at);
 		Prefabs.Quad(go, "Wallet");

@@ -17,8 +17,8 @@ public static class Play
     public static void Start(string[] args)
     {
         Engine.Reset();
-        Scenes.Register(args);
-        Engine.LoadNow(Scenes.FIRST);
+        Application.platform = RuntimePlatform.Android;
+        Engine.LoadNow(Scenes.Register(args));
     }
 
     public static void Wait(float seconds)

@@ -7,19 +7,18 @@ using UnityEngine;
 /// <summary>
 /// The game's scenes, built in code: the GameObjects, the project's components and the inspector values their
 /// code reads. Unity keeps these as scene assets, which are not part of the scripts.
-/// `play MAP` plays a level: the servers that live from scene to scene are made first, as the game's earlier scenes
-/// make them, the LightBoard is left as the level preview leaves it (the chosen map and its saved record), and SGame
-/// is loaded; it loads its sub-scenes by name (GameGui.cs).
+/// The servers that live from scene to scene are made first, then the first scene is loaded: the logo (Menus.cs),
+/// or the scene named by play's argument. `play MAP` plays a level: the LightBoard is left as the level preview
+/// leaves it (the chosen map and its saved record), and SGame is loaded; it loads its sub-scenes by name (GameGui.cs).
 /// </summary>
 public static class Scenes
 {
 	public const string GAME = "SGame";
-	/// <summary>The scene the player loads first (the engine keeps what earlier players in the same process registered).</summary>
-	public const string FIRST = GAME;
-	public const string DEFAULT_MAP = "map_101";
 
-	public static void Register(string[] args)
+	/// <summary>Registers the scenes, makes the persistent servers, and returns the scene to load first.</summary>
+	public static string Register(string[] args)
 	{
+		Menus.Register();
 		Engine.RegisterScene(GAME, BuildGame);
 		Engine.RegisterScene(GameGui.PRESENTATION, GameGui.BuildPresentation);
 		Engine.RegisterScene(GameGui.HUD, GameGui.BuildHud);
@@ -27,7 +26,11 @@ public static class Scenes
 		Engine.RegisterScene(GameGui.LOSE, GameGui.BuildLose);
 
 		PersistentServers();
-		ChooseMap(args != null && args.Length > 0 ? args[0] : DEFAULT_MAP);
+		string first = args != null && args.Length > 0 ? args[0] : Menus.LOGO;
+		if (!first.StartsWith(GLOBALS.MAP_STRING))
+			return first;
+		ChooseMap(first);
+		return GAME;
 	}
 
 	/// <summary>The servers kept across scenes (DontDestroyOnLoad), one object each.</summary>
@@ -35,6 +38,9 @@ public static class Scenes
 	{
 		new GameObject("Core").AddComponent<Core>();
 		new GameObject("ConfigServer").AddComponent<ConfigServer>();
+		new GameObject("ItemShopServer").AddComponent<ItemShopServer>();
+		new GameObject("PlayersServer").AddComponent<PlayersServer>();
+		new GameObject("LevelServer").AddComponent<LevelServer>();
 		new GameObject("InputServer").AddComponent<InputServer>();
 		new GameObject("SoundServer").AddComponent<SoundServer>();
 		new GameObject("LocalizationServer").AddComponent<LocalizationServer>();
@@ -42,18 +48,14 @@ public static class Scenes
 		quality.SetActive(false);
 		quality.AddComponent<QualityServer>().SHADOWS = false;
 		quality.SetActive(true);
-		new GameObject("PlayersServer").AddComponent<PlayersServer>();
-		new GameObject("ItemShopServer").AddComponent<ItemShopServer>();
-		new GameObject("LevelServer").AddComponent<LevelServer>();
+		new GameObject("GalleryServer").AddComponent<GalleryServer>();
+		new GameObject("AchivementServer").AddComponent<AchivementServer>();
+		new GameObject("TimeStampServer").AddComponent<TimeStampServer>();
+	}
 
-		// Economy read by the level (Pet, StealPet, PenaltyOnLose, MedalCount, ShowReset); no resource feeds them.
-		ConfigBoard board = ConfigServer.SINGLETON.LightBoard;
-		board.SetInt("CREDITS_MIN_FOR_PLAYING", 100);
-		board.SetInt("CREDITS_ON_LOSE", 100);
-		board.SetInt("CREDITS_ON_GET_VACCUM", 50);
-		board.SetInt("CREDITS_ON_LOSE_VACCUM", 50);
-		board.SetInt("CREDITS_ON_RECOVER_VACCUM", 25);
-
+	/// <summary>What the level selection and the level preview (GetSavedMapInfo) leave on the LightBoard.</summary>
+	static void ChooseMap(string map)
+	{
 		// A first-time player gets the starting credits, as the main menu (MenuButtonsManager) gives them.
 		bool firstTimePlaying = true;
 		ConfigServer.SINGLETON.PersistentBoard.GetBool(GLOBALS.FIRST_TIME_PLAYING, ref firstTimePlaying);
@@ -63,11 +65,6 @@ public static class Scenes
 			player.IncreaseWallet(1000 - player.Wallet);
 			player.SaveWalletInDB();
 		}
-	}
-
-	/// <summary>What the level selection and the level preview (GetSavedMapInfo) leave on the LightBoard.</summary>
-	static void ChooseMap(string map)
-	{
 		ConfigBoard board = ConfigServer.SINGLETON.LightBoard;
 		board[GLOBALS.CHOSEN_MAP] = map;
 		string saved = ConfigServer.SINGLETON.PersistentBoard[map];

@@ -62,6 +62,6 @@ public class PlayLevelTests
         Assert.True(Grid.SINGLETON.CleanPercent < 0.9f);
         Assert.NotNull(GameObject.Find("SGameLose"));
         Assert.Equal(credits - 100, AvatarManager.SINGLETON.Player0.Player.Wallet);
-        Assert.Null(ConfigServer.SINGLETON.PersistentBoard["map_102"]);
+        Assert.Equal("", ConfigServer.SINGLETON.PersistentBoard["map_102"]);
     }
 }

@@ -10,11 +10,12 @@ using Xunit;
 public class PlayersAndItemsTests
 {
     const float Dt = 1f / 30f;
-    const string Credits = ShopAssets.SOOT_CURRENCY_ITEM_ID;   // where the PC store keeps the balance
+    const string Credits = "Soomla." + ShopAssets.SOOT_CURRENCY_ITEM_ID;   // where the store stand-in keeps the balance
 
     static void Load(System.Action build)
     {
         Engine.Reset();
+        Application.platform = RuntimePlatform.Android;
         Engine.RegisterScene("T", () => {
             new GameObject("Core").AddComponent<Core>();
             new GameObject("ConfigServer").AddComponent<ConfigServer>();

@@ -219,7 +219,7 @@ public class ServersTests
 
         new GameObject("Save").AddComponent<SaveConfigOnStart>();
         Engine.Step(Dt);
-        Assert.Null(Saved[GLOBALS.UNLOCKED_ACHIVEMENTS]);
+        Assert.Equal("", Saved[GLOBALS.UNLOCKED_ACHIVEMENTS]);
 
         Win("map_107", true);
         new GameObject("Save").AddComponent<SaveConfigOnStart>();

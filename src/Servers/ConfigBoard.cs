@@ -26,11 +26,11 @@ public class ConfigBoard
 	static string Escape(string s) { return s.Replace("%", "%25").Replace("=", "%3D").Replace("\n", "%0A"); }
 	static string Unescape(string s) { return s.Replace("%0A", "\n").Replace("%3D", "=").Replace("%25", "%"); }
 
-	/// <summary>The value of key, null when absent; setting null removes it.</summary>
+	/// <summary>The value of key, "" when absent; setting null removes it.</summary>
 	public string this[string key] {
 		get {
 			string value;
-			return _values.TryGetValue(key, out value) ? value : null;
+			return _values.TryGetValue(key, out value) ? value : "";
 		}
 		set {
 			if (value == null)
@@ -51,13 +51,13 @@ public class ConfigBoard
 		return true;
 	}
 
+	/// <summary>Reads key into value (left unchanged when the key is absent) and returns the value.</summary>
 	public bool GetBool(string key, ref bool value)
 	{
 		bool read;
-		if (!bool.TryParse(this[key], out read))
-			return false;
-		value = read;
-		return true;
+		if (bool.TryParse(this[key], out read))
+			value = read;
+		return value;
 	}
 
 	/// <summary>The bool at key, false when absent.</summary>

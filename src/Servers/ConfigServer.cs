@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The game's settings: LightBoard lives for the session, PersistentBoard is saved; parameters hand objects from
-/// one scene to the next.
+/// one scene to the next. LightBoard starts with the values of Resources/settings (KEY: value, one a line).
 /// </summary>
 public class ConfigServer : P8Core.P8Component
 {
@@ -34,6 +34,12 @@ public class ConfigServer : P8Core.P8Component
 		_instance = this;
 		_persistentBoard = new ConfigBoard("PersistentBoard");
 		DontDestroyOnLoad(gameObject);
+		TextAsset settings = Resources.Load("settings") as TextAsset;
+		foreach (string line in settings.text.Split('\n')) {
+			string copy = line, key, value;
+			if (GridFileReader.GetKeyValue(ref copy, out key, out value))
+				_lightBoard[key] = value;
+		}
 	}
 
 	protected override void OnDestroy()

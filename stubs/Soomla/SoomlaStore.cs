@@ -1,7 +1,8 @@
 // Stand-in for SOOMLA Store's billing service (Soomla.Store.SoomlaStore) and its inventory (StoreInventory).
 // There is no app store behind it: it answers unpaid. A market purchase (StoreInventory.BuyItem) ends
 // failed (StoreEvents.OnMarketPurchaseFailed: no billing service) unless a test called SoomlaStore.CompleteNextPurchaseForTest()
-// first; then that one purchase delivers and raises StoreEvents.OnMarketPurchase. Balances live in memory.
+// first; then that one purchase delivers and raises StoreEvents.OnMarketPurchase. Balances are kept from one run
+// to the next, as the store keeps them on the phone (here in PlayerPrefs, under "Soomla." and the item id).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -52,13 +53,7 @@ namespace Soomla.Store
 
     public static class StoreInventory
     {
-        static readonly Dictionary<string, int> _balances = new Dictionary<string, int>();
-
-        public static int GetItemBalance(string itemId)
-        {
-            int b;
-            return _balances.TryGetValue(itemId, out b) ? b : 0;
-        }
+        public static int GetItemBalance(string itemId) { return PlayerPrefs.GetInt("Soomla." + itemId, 0); }
 
         public static void GiveItem(string itemId, int amount) { Change(itemId, amount); }
         public static void TakeItem(string itemId, int amount) { Change(itemId, -amount); }
@@ -79,7 +74,7 @@ namespace Soomla.Store
         static void Change(string itemId, int amount)
         {
             int balance = GetItemBalance(itemId) + amount;
-            _balances[itemId] = balance;
+            PlayerPrefs.SetInt("Soomla." + itemId, balance);
             VirtualCurrency currency = SoomlaStore.Assets == null ? null
                 : SoomlaStore.Assets.GetCurrencies().FirstOrDefault(c => c.ItemId == itemId);
             if (currency != null) StoreEvents.CurrencyBalanceChanged(currency, balance, amount);

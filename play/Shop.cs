@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>The shop section of MenuIni (x +100).</summary>
+public static class Shop
+{
+	public const string SECTION = "SShop";
+
+	public static void Register()
+	{
+		Engine.RegisterScene(SECTION, BuildSection);
+	}
+
+	static void BuildSection()
+	{
+		GameObject root = new GameObject(SECTION);
+		root.transform.position = new Vector3(100, 0, 0);
+		Menus.SectionButton(root, "Back", new Vector3(-12, 8, 0), Menus.MAIN).AddComponent<BEscape>();
+	}
+}
