@@ -1,10 +1,12 @@
 using UnityEngine;
 
-/// <summary>The gallery section of MenuIni (x -100) and the credits roll.</summary>
+/// <summary>The gallery section of MenuIni (x -100), its picture viewer, the new picture's alert and the credits roll.</summary>
 public static class Gallery
 {
 	public const string SECTION = "SGallery";
 	public const string CREDITS = "SCredits";
+	public const string VIEWER = "SGalleryPic";
+	public const string PIC_ALERT = "SPicAlert";
 
 	public static void Register()
 	{

@@ -1,9 +1,11 @@
 using UnityEngine;
 
-/// <summary>The shop section of MenuIni (x +100).</summary>
+/// <summary>The shop section of MenuIni (x +100) and the shop as a popup.</summary>
 public static class Shop
 {
 	public const string SECTION = "SShop";
+	/// <summary>The shop opened over a level's lose screen or the level preview; its close removes it.</summary>
+	public const string POPUP = "SShopPopup";
 
 	public static void Register()
 	{
