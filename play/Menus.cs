@@ -24,7 +24,7 @@ public static class Menus
 	}
 
 	/// <summary>A scene's root with its clock and a camera at (0, 0, -10) over the menus.</summary>
-	static GameObject Scene(string name, out Camera camera)
+	public static GameObject Scene(string name, out Camera camera)
 	{
 		GameObject root = new GameObject(name);
 		Prefabs.Child(root, "TimeServer", Vector3.zero).AddComponent<TimeServer>();
@@ -76,6 +76,7 @@ public static class Menus
 		root.AddComponent<MainSectionManaging>().MainCamera = camera;
 		root.AddComponent<CleanCoreScenesStack>();
 		root.AddComponent<OnEscape>();
+		root.AddComponent<SaveConfigOnStart>();
 	}
 
 	/// <summary>A button switching the main section, with an empty slide.</summary>

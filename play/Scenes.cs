@@ -48,7 +48,7 @@ public static class Scenes
 		quality.SetActive(false);
 		quality.AddComponent<QualityServer>().SHADOWS = false;
 		quality.SetActive(true);
-		new GameObject("GalleryServer").AddComponent<GalleryServer>();
+		Gallery.Pics(new GameObject("GalleryServer").AddComponent<GalleryServer>());
 		new GameObject("AchivementServer").AddComponent<AchivementServer>();
 		new GameObject("TimeStampServer").AddComponent<TimeStampServer>();
 	}

@@ -16,6 +16,7 @@ namespace P8Core
 		readonly List<string> _subScenes = new List<string>();
 		readonly Queue<string> _trace = new Queue<string>();
 		string _loading = null;
+		readonly Dictionary<string, string> _hosts = new Dictionary<string, string>();
 
 		public event Action OnLoadLevel;
 		public event Action OnLevelLoaded;
@@ -108,9 +109,12 @@ namespace P8Core
 			LoadScene(previous);
 		}
 
-		/// <summary>Returns to the named scene, dropping what was loaded after it; loads it in place of the current one when it was not visited.</summary>
+		/// <summary>Returns to the named scene (or the scene that held it as a sub-scene), dropping what was loaded after it; loads it in place of the current one when it was not visited.</summary>
 		public void GoBack(string name)
 		{
+			string host;
+			if (!_scenes.Contains(name) && _hosts.TryGetValue(name, out host))
+				name = host;
 			int index = _scenes.LastIndexOf(name);
 			if (index >= 0)
 				_scenes.RemoveRange(index, _scenes.Count - index);
@@ -129,6 +133,7 @@ namespace P8Core
 
 		public void AddSubScene(string name)
 		{
+			_hosts[name] = CurrentScene;
 			_subScenes.Add(name);
 			_trace.Enqueue(name);
 			Application.LoadLevelAdditive(name);

@@ -1,0 +1,137 @@
+using System.IO;
+using System.Linq;
+using P8Core;
+using P8Core.P8Event;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The gallery and its viewer, the picture alert, the achievements, the credits roll and the reset, through play's menus.</summary>
+[Collection("Engine")]
+public class GalleryTests
+{
+    static ConfigBoard Saved { get { return ConfigServer.SINGLETON.PersistentBoard; } }
+
+    /// <summary>MenuIni with SMainMenu, for a player who has played before and saved these stars.</summary>
+    static void Menu(int stars)
+    {
+        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "gallery-" + System.Guid.NewGuid() + ".txt");
+        Play.Start(new[] { Menus.MENU });
+        Saved.SetBool(GLOBALS.FIRST_TIME_PLAYING, false);
+        Saved.SetInt(GLOBALS.TOTAL_STARS, stars);
+        Saved.SetInt(GLOBALS.TOTAL_GOLD_MEDALS, 2);
+        Play.Start(new[] { Menus.MENU });
+        Play.Wait(1f);
+    }
+
+    [Fact]
+    public void WithThreeStarsTheGalleryUnlocksThePicturesOfUpToThreeStarsAndShowsTheStatistics()
+    {
+        Menu(3);
+        Assert.True(Play.Tap("GALLERY"));
+        Play.Wait(2f);
+        LockUnlockButtonGallery[] buttons = Object.FindObjectsOfType<LockUnlockButtonGallery>();
+        Assert.Equal(16, buttons.Length);
+        Assert.Equal(new[] { "Ship0", "Ship1" }, buttons.Where(b => b.UnlockCapsule.activeSelf).Select(b => b.Pic).OrderBy(p => p));
+        Assert.Equal("x 6", buttons.Single(b => b.Pic == "Ship2").StarsText.text);
+        Assert.Equal("Metal\nShip", buttons.Single(b => b.Pic == "Ship1").NameText.text);
+        ShowingStatistics statistics = Object.FindObjectOfType<ShowingStatistics>();
+        Assert.Equal(new[] { "3", "2" }, new[] { statistics.StarsText.text, statistics.MedalsText.text });
+    }
+
+    [Fact]
+    public void TheNewMarkShowsOnTheMainMenuUntilTheNewPicturesAreViewed()
+    {
+        Menu(3);
+        Assert.True(Object.FindObjectOfType<NewPicAlert>().ObjectNEW.activeSelf);
+        Play.Tap("GALLERY");
+        Play.Wait(2f);
+        Assert.False(Play.Tap("Ship2") && GameObject.Find(Gallery.VIEWER) != null);   // locked
+        Play.Tap("Ship1");
+        Play.Wait(1f);
+        Assert.Equal("Picture", GameObject.Find("Ship1(Clone)").transform.parent.name);
+        Play.Tap("Close");
+        Play.Wait(1f);
+        Assert.Null(GameObject.Find(Gallery.VIEWER));
+        Play.Tap("Ship0");
+        Play.Wait(1f);
+        Play.Key("Escape");
+        Play.Tap("Back");
+        Play.Wait(2f);
+        Assert.False(Object.FindObjectOfType<NewPicAlert>().ObjectNEW.activeSelf);
+    }
+
+    [Fact]
+    public void ThePictureAlertShowsTheNewPictureThatShowPicAlertAnnounces()
+    {
+        Menu(3);
+        ShowPicAlert alert = new GameObject("ShowPicAlert").AddComponent<ShowPicAlert>();
+        alert.AlertScene = Gallery.PIC_ALERT;
+        P8EventArgs args = new P8EventArgs { EventName = "ON_START_NOTIFICATIONS" };
+        EventServer.Launch(alert, args);
+        Assert.Equal(true, args["MANAGED"]);
+        Play.Wait(3f);
+        Assert.Equal("Ship1", ConfigServer.SINGLETON.LightBoard[GLOBALS.NEW_PIC_ALERT]);
+        Assert.Equal(Gallery.PIC_ALERT, GameObject.Find("Ship1(Clone)").transform.root.name);
+        Assert.False(GalleryServer.SINGLETON.GetPicFromString("Ship1").IsNew);
+        Play.Tap("Close");
+        Play.Wait(1f);
+        Assert.Null(GameObject.Find(Gallery.PIC_ALERT));
+    }
+
+    [Fact]
+    public void TheMenusSaveTheAchievementsOfAShipWhoseMapsHaveAllTheirStarsButNotAllGold()
+    {
+        Menu(0);
+        foreach (string map in LevelServer.SINGLETON.MapsInShip(1))
+            Saved[map] = (map == "map_105" ? "MEDAL_SILVER" : "MEDAL_GOLD") + ", 5, True";
+        Play.Start(new[] { Menus.MENU });
+        Play.Wait(1f);
+        Assert.Equal("ACHIEVE_STARS_Ship1", Saved[GLOBALS.UNLOCKED_ACHIVEMENTS]);
+    }
+
+    [Fact]
+    public void TheCreditsRollIsSkippedByATapThenSkipButtonAndWatchedToItsEndItUnlocksItsAchievementOnTheMainMenu()
+    {
+        Menu(3);
+        Play.Tap("Credits");
+        Play.Wait(1f);
+        Assert.False(Play.Tap("SkipButton"));
+        Play.Tap("Skip");
+        Assert.True(Play.Tap("SkipButton"));
+        Play.Wait(1f);
+        Assert.Equal(Menus.MENU, Core.SINGLETON.CurrentScene);
+        Assert.Equal("", Saved[GLOBALS.UNLOCKED_ACHIVEMENTS]);
+
+        Play.Wait(1f);
+        Play.Tap("Credits");
+        Play.Wait(62f);
+        ScriptingCredits credits = Object.FindObjectOfType<ScriptingCredits>();
+        Assert.Equal(new[] { 11 }, Enumerable.Range(0, 12).Where(i => credits.SheetArray[i].activeSelf));
+        Assert.Equal("ACHIEVE_CREDITS", Saved[GLOBALS.UNLOCKED_ACHIVEMENTS]);
+        Play.Wait(10f);
+        Assert.Equal(Menus.MENU, Core.SINGLETON.CurrentScene);
+        Assert.NotNull(GameObject.Find(Menus.MAIN));
+    }
+
+    [Fact]
+    public void TheResetEmptiesTheWalletAndTheProgressAndTheGalleryStillGoesBackToTheMainMenu()
+    {
+        Menu(3);
+        PlayerSoot player = PlayersServer.SINGLETON.Player0;
+        player.IncreaseWallet(500);
+        player.SaveWalletInDB();
+        LevelServer.SINGLETON.UnlockMap("map_101");
+        Play.Tap("GALLERY");
+        Play.Wait(2f);
+        Play.Tap("Reset");
+        Play.Wait(1f);
+        Assert.Equal(0, player.Wallet);
+        Assert.Equal("", Saved[GLOBALS.TOTAL_STARS]);
+        Assert.True(LevelServer.SINGLETON.IsLocked("map_101"));
+        Assert.False(LevelServer.SINGLETON.IsLocked("map_100"));
+        Assert.True(Play.Tap("Back"));
+        Play.Wait(2f);
+        Assert.NotNull(GameObject.Find(Menus.MAIN));
+        Assert.Null(GameObject.Find(Gallery.SECTION));
+    }
+}
