@@ -114,7 +114,7 @@ public class GalleryTests
     }
 
     [Fact]
-    public void TheResetEmptiesTheWalletAndTheProgressAndTheGalleryStillGoesBackToTheMainMenu()
+    public void TheResetEmptiesTheProgressAndGoesBackToTheMainMenuAsAFirstRun()
     {
         Menu(3);
         PlayerSoot player = PlayersServer.SINGLETON.Player0;
@@ -124,14 +124,14 @@ public class GalleryTests
         Play.Tap("GALLERY");
         Play.Wait(2f);
         Play.Tap("Reset");
-        Play.Wait(1f);
-        Assert.Equal(0, player.Wallet);
         Assert.Equal("", Saved[GLOBALS.TOTAL_STARS]);
         Assert.True(LevelServer.SINGLETON.IsLocked("map_101"));
         Assert.False(LevelServer.SINGLETON.IsLocked("map_100"));
-        Assert.True(Play.Tap("Back"));
-        Play.Wait(2f);
-        Assert.NotNull(GameObject.Find(Menus.MAIN));
+        Assert.Equal("Ship1", ConfigServer.SINGLETON.LightBoard[GLOBALS.CURRENT_SHIP]);   // the session's starting values stay
+        Play.Wait(1f);
+        Assert.NotNull(GameObject.Find(Menus.MAIN));   // a first run again: the starting credits, no gallery
+        Assert.Equal(1000, player.Wallet);
+        Assert.Null(GameObject.Find("GALLERY"));
         Assert.Null(GameObject.Find(Gallery.SECTION));
     }
 }

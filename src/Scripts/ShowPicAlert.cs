@@ -60,7 +60,7 @@ public class ShowPicAlert : MonoBehaviour {
 				// Show Window
 				GalleryServer.SINGLETON.ShowPicAlert(pic);
 				// Notify the Gallery Picture Server
-            ConfigServer.SINGLETON.LightBoard[GLOBALS.SELECTED_GALLERY_PIC] = ConfigServer.SINGLETON.LightBoard[GLOBALS.NEW_PIC_ALERT] = pic.PicID;
+            ConfigServer.SINGLETON.LightBoard[GLOBALS.NEW_PIC_ALERT] = pic.PicID;
 				// Continue with the scene
 				continue_this_scene = true;
 

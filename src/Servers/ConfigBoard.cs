@@ -4,16 +4,20 @@ using UnityEngine;
 
 /// <summary>
 /// A key/value board of ConfigServer. Values are kept as strings; a persistent board keeps them in PlayerPrefs
-/// under its own key, so they hold from one run to the next.
+/// under its own key, so they hold from one run to the next. A board may start with the values of a resource
+/// (KEY: value, one a line), and goes back to them when cleared.
 /// </summary>
 public class ConfigBoard
 {
 	readonly Dictionary<string, string> _values = new Dictionary<string, string>();
 	readonly string _prefsKey;
+	readonly string _startingValues;
 
-	public ConfigBoard(string prefsKey)
+	public ConfigBoard(string prefsKey, string startingValues = null)
 	{
 		_prefsKey = prefsKey;
+		_startingValues = startingValues;
+		ReadStartingValues();
 		if (_prefsKey == null)
 			return;
 		foreach (string line in PlayerPrefs.GetString(_prefsKey, "").Split('\n')) {
@@ -78,10 +82,24 @@ public class ConfigBoard
 		this[key] = value.ToString();
 	}
 
+	/// <summary>Empties the board, back to its starting values.</summary>
 	public void Clear()
 	{
 		_values.Clear();
+		ReadStartingValues();
 		Save();
+	}
+
+	void ReadStartingValues()
+	{
+		TextAsset text = _startingValues == null ? null : Resources.Load(_startingValues) as TextAsset;
+		if (text == null)
+			return;
+		foreach (string line in text.text.Split('\n')) {
+			string copy = line, key, value;
+			if (GridFileReader.GetKeyValue(ref copy, out key, out value))
+				_values[key] = value;
+		}
 	}
 
 	public void Save()

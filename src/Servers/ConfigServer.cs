@@ -9,7 +9,7 @@ public class ConfigServer : P8Core.P8Component
 {
 	static ConfigServer _instance = null;
 
-	ConfigBoard _lightBoard = new ConfigBoard(null);
+	ConfigBoard _lightBoard = new ConfigBoard(null, "settings");
 	ConfigBoard _persistentBoard;
 	readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
 
@@ -34,12 +34,6 @@ public class ConfigServer : P8Core.P8Component
 		_instance = this;
 		_persistentBoard = new ConfigBoard("PersistentBoard");
 		DontDestroyOnLoad(gameObject);
-		TextAsset settings = Resources.Load("settings") as TextAsset;
-		foreach (string line in settings.text.Split('\n')) {
-			string copy = line, key, value;
-			if (GridFileReader.GetKeyValue(ref copy, out key, out value))
-				_lightBoard[key] = value;
-		}
 	}
 
 	protected override void OnDestroy()

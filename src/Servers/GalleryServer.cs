@@ -68,10 +68,11 @@ public class GalleryServer : P8Core.P8Component
 		return toShow;
 	}
 
-	/// <summary>The picture is being announced: it is not announced again.</summary>
+	/// <summary>The picture is being announced (the alert shows it as the picture selected): it is not announced again.</summary>
 	public void ShowPicAlert(Pic pic)
 	{
 		pic.ShowAlert = false;
+		ConfigServer.SINGLETON.LightBoard[GLOBALS.SELECTED_GALLERY_PIC] = pic.PicID;
 	}
 
 	/// <summary>The picture has been seen in the gallery: it is no longer new.</summary>

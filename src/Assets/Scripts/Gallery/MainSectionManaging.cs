@@ -18,7 +18,7 @@ public class MainSectionManaging : P8Core.P8Component {
 	protected override void Update ()
 	{
 		base.Update();
-		if(ConfigServer.SINGLETON.LightBoard[GLOBALS.MAIN_SECTION] != _actualScene && ConfigServer.SINGLETON.LightBoard[GLOBALS.MAIN_SECTION] != "")
+		if(ConfigServer.SINGLETON.LightBoard[GLOBALS.MAIN_SECTION] != _actualScene)
 		{	
 			_actualScene = ConfigServer.SINGLETON.LightBoard[GLOBALS.MAIN_SECTION];
 			P8Core.Core.SINGLETON.RemoveSubScene();
