@@ -21,6 +21,7 @@ public static class Menus
 		Engine.RegisterScene(INTRO, BuildIntro);
 		Gallery.Register();
 		Shop.Register();
+		LevelMap.Register();
 	}
 
 	/// <summary>A scene's root with its clock and a camera at (0, 0, -10) over the menus.</summary>

@@ -8,8 +8,7 @@ using UnityEngine;
 /// The game's scenes, built in code: the GameObjects, the project's components and the inspector values their
 /// code reads. Unity keeps these as scene assets, which are not part of the scripts.
 /// The servers that live from scene to scene are made first, then the first scene is loaded: the logo (Menus.cs),
-/// or the scene named by play's argument. `play MAP` plays a level: the LightBoard is left as the level preview
-/// leaves it (the chosen map and its saved record), and SGame is loaded; it loads its sub-scenes by name (GameGui.cs).
+/// or the scene named by play's argument. SGame loads its sub-scenes by name (GameGui.cs).
 /// </summary>
 public static class Scenes
 {
@@ -26,11 +25,7 @@ public static class Scenes
 		Engine.RegisterScene(GameGui.LOSE, GameGui.BuildLose);
 
 		PersistentServers();
-		string first = args != null && args.Length > 0 ? args[0] : Menus.LOGO;
-		if (!first.StartsWith(GLOBALS.MAP_STRING))
-			return first;
-		ChooseMap(first);
-		return GAME;
+		return args != null && args.Length > 0 ? args[0] : Menus.LOGO;
 	}
 
 	/// <summary>The servers kept across scenes (DontDestroyOnLoad), one object each.</summary>
@@ -51,30 +46,6 @@ public static class Scenes
 		new GameObject("GalleryServer").AddComponent<GalleryServer>();
 		new GameObject("AchivementServer").AddComponent<AchivementServer>();
 		new GameObject("TimeStampServer").AddComponent<TimeStampServer>();
-	}
-
-	/// <summary>What the level selection and the level preview (GetSavedMapInfo) leave on the LightBoard.</summary>
-	static void ChooseMap(string map)
-	{
-		// A first-time player gets the starting credits, as the main menu (MenuButtonsManager) gives them.
-		bool firstTimePlaying = true;
-		ConfigServer.SINGLETON.PersistentBoard.GetBool(GLOBALS.FIRST_TIME_PLAYING, ref firstTimePlaying);
-		if (firstTimePlaying) {
-			ConfigServer.SINGLETON.PersistentBoard.SetBool(GLOBALS.FIRST_TIME_PLAYING, false);
-			PlayerSoot player = PlayersServer.SINGLETON.Player0;
-			player.IncreaseWallet(1000 - player.Wallet);
-			player.SaveWalletInDB();
-		}
-		ConfigBoard board = ConfigServer.SINGLETON.LightBoard;
-		board[GLOBALS.CHOSEN_MAP] = map;
-		string saved = ConfigServer.SINGLETON.PersistentBoard[map];
-		string[] parts = string.IsNullOrEmpty(saved) ? null : saved.Split(new[] { ", " }, System.StringSplitOptions.RemoveEmptyEntries);
-		int record = int.MaxValue;
-		if (parts != null)
-			int.TryParse(parts[1], out record);
-		board[GLOBALS.LEVEL_MEDAL] = parts != null ? parts[0] : GLOBALS.MEDAL_NONE;
-		board.SetInt(GLOBALS.LEVEL_RECORD, record);
-		board.SetBool(GLOBALS.LEVEL_STAR, parts != null && parts[2] == "True");
 	}
 
 	/// <summary>SGame: the level's servers, the grid prefabs, the game camera and the game states, under one root.</summary>

@@ -112,7 +112,7 @@ public class InputServerTests
     public void ASwipeReachesSootsSliderPacmanThroughTheSwipePadWithItsRoseDirection()
     {
         PlayerPrefs.FilePath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "input-" + System.Guid.NewGuid() + ".txt");
-        Play.Start(new[] { "map_100" });   // Soot starts at 0,3 on the 7x7 map_100
+        Levels.Play("map_100");   // Soot starts at 0,3 on the 7x7 map_100
         Play.Wait(3f);
         GridController soot = AvatarManager.SINGLETON.Player0.GridController;
         string[] swipes = { "S", "E", "N", "W" };

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Shipped maps played through play's scenes (SGame and its sub-scenes), by swipes and time.</summary>
+/// <summary>Shipped maps reached from the level map and played through play's scenes (SGame and its sub-scenes), by swipes and time.</summary>
 [Collection("Engine")]
 public class PlayLevelTests
 {
@@ -17,7 +17,7 @@ public class PlayLevelTests
     public void Map101IsWonBySwipesThePetCleansTheTilesAndTheRecordIsKeptForTheNextRun()
     {
         string save = FreshSave();
-        Play.Start(new[] { "map_101" });
+        Levels.Play("map_101");
         Play.Wait(3f);
         Avatar soot = AvatarManager.SINGLETON.Player0;
         Assert.True(soot.HasPet);
@@ -38,20 +38,20 @@ public class PlayLevelTests
         string[] saved = ConfigServer.SINGLETON.PersistentBoard["map_101"].Split(new[] { ", " }, System.StringSplitOptions.None);
         Assert.Equal(new[] { "MEDAL_GOLD", "True" }, new[] { saved[0], saved[2] });   // gold, never robbed
         Assert.InRange(int.Parse(saved[1]), 1, 8);
+        Assert.False(LevelServer.SINGLETON.IsLocked("map_102"));
 
         PlayerPrefs.FilePath = save + ".2";
         File.Copy(save, PlayerPrefs.FilePath);
-        Play.Start(new[] { "map_101" });
+        Levels.Play("map_101");
         Assert.Equal(saved[1], ConfigServer.SINGLETON.LightBoard[GLOBALS.LEVEL_RECORD]);
         Assert.True(LevelServer.SINGLETON.HasBeenFinished("map_101"));
-        Assert.False(LevelServer.SINGLETON.IsLocked("map_102"));
     }
 
     [Fact]
     public void Map102IsLostWhenItsTimeRunsOutWithTheFloorDirtyAndTheLossCostsCredits()
     {
         FreshSave();
-        Play.Start(new[] { "map_102" });
+        Levels.Play("map_102");
         Play.Wait(3f);
         int credits = AvatarManager.SINGLETON.Player0.Player.Wallet;
         Play.Wait(8f);

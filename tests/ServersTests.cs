@@ -274,7 +274,7 @@ public class ServersTests
             line.AddComponent<LineRenderer>();
             viewer.Prefab_ConnectionGameObject = Engine.Prefab(line);
         });
-        Assert.Equal(10 + 9, viewer.transform.childCount);
+        Assert.Equal(13 + 12, viewer.transform.childCount);
         Assert.Equal(new Vector3(4, 0, 0), viewer.transform.Find("map_102").localPosition);
 
         var log = new StringWriter();

@@ -35,7 +35,7 @@ public class SoundServerTests
     {
         string prefs = Path.Combine(Path.GetTempPath(), "sound-" + System.Guid.NewGuid() + ".txt");
         PlayerPrefs.FilePath = prefs;
-        Play.Start(new[] { "map_101" });
+        Levels.Play("map_101");
         Play.Wait(3f);
         Assert.True(Play.Tap("Mute"));
         Assert.True(SoundServer.SINGLETON.IsMute);
@@ -45,7 +45,7 @@ public class SoundServerTests
         // a new player reads the saved choice from the file
         PlayerPrefs.FilePath = prefs + ".2";
         File.Copy(prefs, PlayerPrefs.FilePath);
-        Play.Start(new[] { "map_101" });
+        Levels.Play("map_101");
         Play.Wait(3f);
         Assert.True(SoundServer.SINGLETON.IsMute);
         Assert.Equal("volume_off", MuteIcon());

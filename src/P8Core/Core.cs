@@ -130,7 +130,6 @@ namespace P8Core
 		public void AddSubScene(string name)
 		{
 			_subScenes.Add(name);
-			_trace.Enqueue(name);
 			Application.LoadLevelAdditive(name);
 		}
 
