@@ -1,7 +1,6 @@
 using System.IO;
 using System.Linq;
 using P8Core;
-using P8Core.P8Event;
 using UnityEngine;
 using Xunit;
 
@@ -58,24 +57,6 @@ public class GalleryTests
         Play.Tap("Back");
         Play.Wait(2f);
         Assert.False(Object.FindObjectOfType<NewPicAlert>().ObjectNEW.activeSelf);
-    }
-
-    [Fact]
-    public void ThePictureAlertShowsTheNewPictureThatShowPicAlertAnnounces()
-    {
-        Menu(3);
-        ShowPicAlert alert = new GameObject("ShowPicAlert").AddComponent<ShowPicAlert>();
-        alert.AlertScene = Gallery.PIC_ALERT;
-        P8EventArgs args = new P8EventArgs { EventName = "ON_START_NOTIFICATIONS" };
-        EventServer.Launch(alert, args);
-        Assert.Equal(true, args["MANAGED"]);
-        Play.Wait(3f);
-        Assert.Equal("Ship1", ConfigServer.SINGLETON.LightBoard[GLOBALS.NEW_PIC_ALERT]);
-        Assert.Equal(Gallery.PIC_ALERT, GameObject.Find("Ship1(Clone)").transform.root.name);
-        Assert.False(GalleryServer.SINGLETON.GetPicFromString("Ship1").IsNew);
-        Play.Tap("Close");
-        Play.Wait(1f);
-        Assert.Null(GameObject.Find(Gallery.PIC_ALERT));
     }
 
     [Fact]

@@ -135,7 +135,6 @@ namespace P8Core
 		{
 			_hosts[name] = CurrentScene;
 			_subScenes.Add(name);
-			_trace.Enqueue(name);
 			Application.LoadLevelAdditive(name);
 		}
 
