@@ -220,7 +220,7 @@ public static class GameGui
 		EndButtons(results, out reset, out exit);
 		penalty.ResetButton = reset;
 		GameObject shop = Button(results, "Shop", new Vector3(-3, -6, -1));
-		shop.AddComponent<BLoadSubSceneOnUp>().SceneToLoad = "SShop";
+		shop.AddComponent<BLoadSubSceneOnUp>().SceneToLoad = Shop.POPUP;
 		penalty.ShopButton = shop;
 
 		Wallet(root, new Vector3(12, 6, -1)).name = "Credits";

@@ -50,7 +50,7 @@ public static class Scenes
 		quality.SetActive(true);
 		new GameObject("GalleryServer").AddComponent<GalleryServer>();
 		new GameObject("AchivementServer").AddComponent<AchivementServer>();
-		new GameObject("TimeStampServer").AddComponent<TimeStampServer>();
+		new GameObject("TimeStampServer").AddComponent<TimeStampServer>().ScenesWhereNotIncomes.Add(GAME);
 	}
 
 	/// <summary>What the level selection and the level preview (GetSavedMapInfo) leave on the LightBoard.</summary>

@@ -1,140 +1,212 @@
 using System;
 using System.IO;
 using System.Linq;
-using P8Core.P8Input;
-using SoomlaCode;
+using P8Core;
+using Soomla.Store;
 using UnityEngine;
 using Xunit;
 
-// The credit shop of the mobile game: ItemShopServer's MobileShop over SoomlaPurchaseServe and the billing stand-in,
-// and a CurrencyPack row per pack whose buy button (BuyItemOnPress) is tapped through InputServer.
-// The stand-in's balances are static (one process), so the tests compare balances before and after.
+/// <summary>
+/// The shop through play's scenes: MenuIni's SShop section (its packs, billing, the offer, the timed income, the free
+/// credits) and the shop popup of a level's lose screen.
+/// </summary>
 [Collection("Engine")]
 public class ShopTests : IDisposable
 {
-	readonly RuntimePlatform _platform = Application.platform;
-	readonly StringWriter _log = new StringWriter();
-	readonly CurrencyPack[] _rows = new CurrencyPack[4];
-	int _finished, _errors, _cantPurchase;
+    readonly StringWriter _log = new StringWriter();
+    string _save;
 
-	static Mesh Quad()
-	{
-		Mesh m = new Mesh();
-		m.vertices = new[] { new Vector3(-1, 0, -1), new Vector3(1, 0, -1), new Vector3(-1, 0, 1), new Vector3(1, 0, 1) };
-		m.uv = new Vector2[4];
-		return m;
-	}
+    public ShopTests()
+    {
+        Engine.Output = _log;
+        _save = PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "shop-" + Guid.NewGuid() + ".txt");
+    }
 
-	/// <summary>A row of the credit shop: price, description, the credits drawing and its buy button.</summary>
-	static CurrencyPack Row(int i)
-	{
-		CurrencyPack row = new GameObject("Pack" + i).AddComponent<CurrencyPack>();
-		row.Price = new GameObject("Price").AddComponent<TextMesh>();
-		row.Description = new GameObject("Description").AddComponent<TextMesh>();
-		row.Draw = new GameObject("Draw");
-		row.Draw.AddComponent<MeshFilter>().sharedMesh = Quad();
-		row.Draw.AddComponent<MeshRenderer>();
-		SpriteComponent sprite = row.Draw.AddComponent<SpriteComponent>();
-		sprite.m_folderSpriteSheet = "Sprites";
-		sprite.m_spriteSheetInfoName = "atlas.json";
-		row.Credits = new[] { "credits_1.png", "credits_2.png", "credits_3.png" };
-		GameObject buy = new GameObject("Buy" + i);
-		buy.transform.position = new Vector3(2 * i - 3, 0, 0);
-		buy.AddComponent<BoxCollider>();
-		row.OnPressAction = buy.AddComponent<BuyItemOnPress>();
-		return row;
-	}
+    public void Dispose() { Engine.Output = Console.Out; }
 
-	public ShopTests()
-	{
-		Engine.Reset();
-		Engine.Output = _log;
-		PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "shop-tests-" + Guid.NewGuid() + ".txt");
-		Application.platform = RuntimePlatform.Android;
-		Engine.RegisterScene("TShop", () => {
-			new GameObject("Input").AddComponent<InputServer>();
-			Camera camera = new GameObject("Main Camera").AddComponent<Camera>();
-			camera.orthographic = true;
-			camera.transform.position = new Vector3(0, 0, -10);
-			camera.tag = "MainCamera";
-			new GameObject("ConfigServer").AddComponent<ConfigServer>();
-			new GameObject("ItemShopServer").AddComponent<ItemShopServer>();
-			for (int i = 0; i < _rows.Length; i++) _rows[i] = Row(i);
-		});
-		Engine.LoadNow("TShop");
-		Engine.Step(Play.Step);
-		CurrencyPackInfo[] packs = Shop.GetCurrencyPackInfo();
-		for (int i = 0; i < _rows.Length; i++) _rows[i].mSetPack(packs[i]);
-		Shop.OnFinishTransaction += () => _finished++;
-		Shop.OnError += () => _errors++;
-		Shop.OnCantPurchase += () => _cantPurchase++;
-	}
+    static PlayerSoot Player { get { return PlayersServer.SINGLETON.Player0; } }
 
-	public void Dispose()
-	{
-		Application.platform = _platform;
-		Engine.Reset();
-		Engine.Output = Console.Out;
-		File.Delete(PlayerPrefs.FilePath);
-	}
+    static string Text(string name) { return GameObject.Find(name).GetComponent<TextMesh>().text; }
 
-	static IShop Shop { get { return ItemShopServer.SINGLETON.Shop; } }
+    /// <summary>A player back with three stars saved (the main menu shows SHOP) taps SHOP, until the shop is loaded.</summary>
+    static void OpenShop()
+    {
+        Play.Start(new[] { Menus.MENU });
+        Play.Wait(0.1f);   // the first run: 1,000 credits
+        ConfigServer.SINGLETON.PersistentBoard.SetInt(GLOBALS.TOTAL_STARS, 3);
+        Play.Start(new[] { Menus.MENU });
+        Play.Wait(0.5f);
+        Assert.True(Play.Tap("SHOP"));
+        for (int i = 0; i < 60 && Core.SINGLETON.CurrentSubScene != Shop.SECTION; i++) Play.Wait(Play.Step);
+        Assert.Equal(Shop.SECTION, Core.SINGLETON.CurrentSubScene);
+    }
 
-	static bool NoAds { get { return ConfigServer.SINGLETON.PersistentBoard.SureGetBool(GLOBALS.NO_ADS); } }
+    /// <summary>The offer comes up over the shop: closed.</summary>
+    static void CloseOffer()
+    {
+        Play.Wait(1.6f);
+        Assert.True(Play.Tap("OfferClose"));
+    }
 
-	[Fact]
-	public void CreditRowsShowShopAssetsPacks()
-	{
-		Assert.IsType<MobileShop<SoomlaPurchaseServe>>(Shop);
-		Assert.Equal(new[] { ShopAssets.SOOT_15000_PACK_PRODUCT_ID, ShopAssets.SOOT_50000_PACK_PRODUCT_ID, ShopAssets.SOOT_200000_PACK_PRODUCT_ID, ShopAssets.SOOT_500000_PACK_PRODUCT_ID },
-			_rows.Select(r => r.OnPressAction.ItemID));
-		Assert.Equal(new[] { "credits_1.png", "credits_2.png", "credits_3.png", "credits_3.png" },
-			_rows.Select(r => r.Draw.GetComponent<SpriteComponent>().CurrentFrame));
-		Assert.Equal("+200,000", _rows[2].Description.text);
-		Assert.Equal(1.99.ToString(), _rows[1].Price.text);   // no app store price came: the catalogue price
-	}
+    [Fact]
+    public void ShopFromTheMainMenuShowsTheFourCreditPacksOfTheCatalogueWithPricesAndBackReturns()
+    {
+        OpenShop();
+        Play.Wait(1f);
+        Assert.Equal(new[] { "+15,000", "+50,000", "+200,000", "+500,000" }, Enumerable.Range(1, 4).Select(i => Text("SShop/Packs/Pack" + i + "/Description")));
+        Assert.Equal(new[] { 0.5, 1.99, 2.99, 5.99 }.Select(p => p.ToString()), Enumerable.Range(1, 4).Select(i => Text("SShop/Packs/Pack" + i + "/Price")));
+        Assert.Equal(ShopAssets.SOOT_200000_PACK_PRODUCT_ID, GameObject.Find("Buy3").GetComponent<BuyItemOnPress>().ItemID);
+        Assert.Equal("1,000", Text("SShop/Wallet"));
 
-	[Fact]
-	public void UnpaidPurchaseLeavesTheBalanceAndRaisesTheShopsFailure()
-	{
-		int before = Shop.GetCurrencyBalance();
+        Assert.True(Play.Tap("Back"));
+        Play.Wait(1f);
+        Assert.Equal(Menus.MAIN, Core.SINGLETON.CurrentSubScene);
+    }
 
-		Assert.True(Play.Tap("Buy0"));
+    [Fact]
+    public void TappedBuyFailsUnpaidWithWaitingShownMeanwhileAndLeavesTheWallet()
+    {
+        OpenShop();
+        CloseOffer();
+        bool waiting = false;
+        ItemShopServer.SINGLETON.Shop.OnStartTransaction += () => waiting = GameObject.Find("Waiting") != null;
 
-		Assert.Equal(before, Shop.GetCurrencyBalance());
-		Assert.False(Shop.InTransaction);
-		Assert.Equal(1, _errors);     // the billing stand-in fails the purchase: the shop's OnError
-		Assert.Equal(0, _finished);
-		Assert.DoesNotContain("[Flurry] " + FLURRY_EVENTS.PLAYER_BUY_ITEM, _log.ToString());
-		Assert.False(NoAds);
-	}
+        Assert.True(Play.Tap("Buy1"));
 
-	[Fact]
-	public void PaidPurchaseDeliversThePackLogsTheBuyAndTurnsAdsOff()
-	{
-		int before = Shop.GetCurrencyBalance();
-		Soomla.Store.SoomlaStore.CompleteNextPurchaseForTest();
+        Assert.True(waiting);
+        Assert.Null(GameObject.Find("Waiting"));
+        Assert.Contains("purchase of " + ShopAssets.SOOT_15000_PACK_PRODUCT_ID + " not paid: failed", _log.ToString());
+        Assert.Equal(1000, Player.Wallet);
+        Assert.Equal("1,000", Text("SShop/Wallet"));
+        Assert.False(ConfigServer.SINGLETON.LightBoard.SureGetBool(GLOBALS.ACHIEVE_IAP));
+    }
 
-		Assert.True(Play.Tap("Buy1"));
+    [Fact]
+    public void PaidPurchaseAddsThePackToTheShownWalletSetsTheIapAchievementAndStaysAfterARestart()
+    {
+        OpenShop();
+        CloseOffer();
+        SoomlaStore.CompleteNextPurchaseForTest();
 
-		Assert.Equal(before + 50000, Shop.GetCurrencyBalance());
-		Assert.Contains("[Flurry] " + FLURRY_EVENTS.PLAYER_BUY_ITEM + " {" + FLURR_EVENTS_PARAMETERS.ITEM_ID + "=" + ShopAssets.SOOT_50000_PACK_PRODUCT_ID + "}", _log.ToString());
-		Assert.Equal(1, _finished);
-		Assert.True(NoAds);
-	}
+        Assert.True(Play.Tap("Buy2"));
+        Play.Wait(0.2f);
 
-	[Fact]
-	public void NoAdsPackGivesItsCreditsOnceAndIsThenRefused()
-	{
-		int before = Shop.GetCurrencyBalance();
-		Soomla.Store.SoomlaStore.CompleteNextPurchaseForTest();
+        Assert.Equal(51000, Player.Wallet);
+        Assert.Equal("51,000", Text("SShop/Wallet"));
+        string unlocked = null;
+        AchivementServer.SINGLETON.CheckLockedAchievements(a => unlocked = unlocked ?? a.ID);
+        Assert.Equal("ACHIEVE_BANK", unlocked);
 
-		Shop.BuyCurrencyPack(ShopAssets.SOOT_NOADS_15000_PACK_PRODUCT_ID);
-		Assert.Equal(before + 15000, Shop.GetCurrencyBalance());
+        Player.SaveWalletInDB();
+        PlayerPrefs.FilePath = _save + ".2";
+        File.Copy(_save, PlayerPrefs.FilePath);
+        Play.Start(new[] { Menus.MENU });
+        Assert.Equal(51000, Player.Wallet);
+    }
 
-		Shop.BuyCurrencyPack(ShopAssets.SOOT_NOADS_15000_PACK_PRODUCT_ID);
-		Assert.Equal(before + 15000, Shop.GetCurrencyBalance());
-		Assert.Equal(1, _cantPurchase);
-		Assert.False(Shop.InTransaction);
-	}
+    [Fact]
+    public void OfferOfTheNoAdsGoodsOpensOneAndAHalfSecondsAfterTheShopAndClosesBack()
+    {
+        OpenShop();
+        Play.Wait(1.4f);
+        Assert.Null(GameObject.Find(Shop.OFFER));
+        Play.Wait(0.2f);
+
+        Assert.NotNull(GameObject.Find(Shop.OFFER));
+        Assert.Equal(ShopAssets.SOOT_NOADS_50000_PACK_PRODUCT_ID, GameObject.Find("OfferBuy2").GetComponent<BuyItemOnPress>().ItemID);
+        Assert.Equal("+50,000", Text(Shop.OFFER + "/Pack2/Description"));
+        Play.Key("Escape");
+        Assert.Null(GameObject.Find(Shop.OFFER));
+        Assert.Equal(Shop.SECTION, Core.SINGLETON.CurrentSubScene);
+    }
+
+    [Fact]
+    public void PaidNoAdsGoodGivesItsCreditsOnceThenIsRefusedAndTheOfferNoLongerOpens()
+    {
+        OpenShop();
+        Play.Wait(1.6f);
+        SoomlaStore.CompleteNextPurchaseForTest();
+        Assert.True(Play.Tap("OfferBuy1"));
+        Assert.Equal(16000, Player.Wallet);
+
+        Assert.True(Play.Tap("OfferBuy1"));   // a lifetime good already owned: refused
+        Assert.Equal(16000, Player.Wallet);
+        Assert.Null(GameObject.Find("Waiting"));
+
+        Assert.True(Play.Tap("OfferClose"));
+        Assert.True(Play.Tap("Back"));
+        Play.Wait(1f);
+        Assert.True(Play.Tap("SHOP"));
+        Play.Wait(3f);
+        Assert.Null(GameObject.Find(Shop.OFFER));
+    }
+
+    [Fact]
+    public void TimedIncomeCountsDownInTheShopAndPaysAfterSixtySecondsInTheMenus()
+    {
+        OpenShop();
+        Player.DecreaseWallet(800);
+        Player.SaveWalletInDB();
+        Play.Wait(0.5f);
+        Assert.Equal("00:59", Text("SShop/TimeLeft"));
+
+        Play.Wait(59f);
+        Assert.Equal(200, Player.Wallet);
+        Play.Wait(1f);
+        Assert.Equal(300, Player.Wallet);
+        Assert.Equal("300", Text("SShop/Wallet"));
+    }
+
+    [Fact]
+    public void FreeItemsVisitOpensItsUrlAndGivesItsCreditsOnce()
+    {
+        OpenShop();
+        CloseOffer();
+        Assert.True(Play.Tap("FreeCredits"));
+        Play.Wait(0.1f);
+        Assert.True(Play.Tap("Visit(Clone)"));
+
+        Assert.Equal(1200, Player.Wallet);
+        Assert.Contains("OpenURL: http://studio.example/", _log.ToString());
+        Assert.Equal("visit_studio", ConfigServer.SINGLETON.PersistentBoard[GLOBALS.FREE_CREDITS_USED]);
+        Assert.True(Play.Tap("FreeCreditsClose"));
+        Assert.True(Play.Tap("FreeCredits"));
+        Play.Wait(0.1f);
+        Assert.NotNull(GameObject.Find("Video(Clone)"));
+        Assert.Null(GameObject.Find("Visit(Clone)"));
+        Assert.Equal(1200, Player.Wallet);
+    }
+
+    [Fact]
+    public void RewardedVideoGivesItsCreditsOnceWatched()
+    {
+        OpenShop();
+        CloseOffer();
+        Assert.True(Play.Tap("FreeCredits"));
+        Play.Wait(0.1f);
+        Assert.True(Play.Tap("Video(Clone)"));
+        Assert.Equal(1000, Player.Wallet);
+
+        Play.Wait(1.2f);
+        Assert.Equal(1100, Player.Wallet);
+        Assert.NotNull(GameObject.Find("Video(Clone)"));
+    }
+
+    [Fact]
+    public void LoseScreensShopOpensTheShopPopupWhoseCloseReturnsToTheLoseScreen()
+    {
+        Play.Start(new[] { "map_102" });
+        Player.DecreaseWallet(850);
+        Play.Wait(14f);
+        Assert.True(Play.Tap("Shop"));
+        Play.Wait(0.2f);
+        Assert.Equal(Shop.POPUP, Core.SINGLETON.CurrentSubScene);
+        Assert.Equal("+15,000", Text(Shop.POPUP + "/Packs/Pack1/Description"));
+
+        Assert.True(Play.Tap("Close"));
+        Assert.Null(GameObject.Find(Shop.POPUP));
+        Assert.Equal(GameGui.LOSE, Core.SINGLETON.CurrentSubScene);
+        Assert.True(Play.Tap("Shop"));
+        Assert.Equal(Shop.POPUP, Core.SINGLETON.CurrentSubScene);
+    }
 }
