@@ -158,6 +158,17 @@ public class ShopTests : IDisposable
     }
 
     [Fact]
+    public void NoTimedIncomeWhileInALevel()
+    {
+        Play.Start(new[] { "map_102" });
+        Player.DecreaseWallet(750);   // 250: under the income's 300, enough to play again
+        Play.Wait(14f);               // lost: 150
+        Assert.True(Play.Tap("Reset"));   // SGame again, loaded through Core
+        Play.Wait(61f);               // lost again, and a minute passed
+        Assert.Equal(50, Player.Wallet);
+    }
+
+    [Fact]
     public void FreeItemsVisitOpensItsUrlAndGivesItsCreditsOnce()
     {
         OpenShop();
