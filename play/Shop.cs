@@ -121,8 +121,8 @@ public static class Shop
 		FreeItemsManager manager = root.AddComponent<FreeItemsManager>();
 		manager.CameraMovement = camera.gameObject.AddComponent<MapCameraMovement>();
 		manager.AllFreeItems = new[] {
-			FreeItem("Visit", "visit_studio", 200, "http://studio.example/index.php/en/games/germbusters", false),
-			FreeItem("Video", "vungle_video", 100, null, true),
+			FreeItemPrefab("Visit", "visit_studio", 200, "http://studio.example/index.php/en/games/germbusters", false),
+			FreeItemPrefab("Video", "vungle_video", 100, null, true),
 		};
 		manager.Slider = Prefabs.Child(root, "Slider", new Vector3(0, 0, 9.5f));
 		Prefabs.Quad(manager.Slider, "Slider");
@@ -131,7 +131,7 @@ public static class Shop
 	}
 
 	/// <summary>A free item's prefab: a visit of its URL, or the rewarded video when it has none.</summary>
-	static FreeItem FreeItem(string name, string id, int credits, string url, bool reusable)
+	static FreeItem FreeItemPrefab(string name, string id, int credits, string url, bool reusable)
 	{
 		GameObject go = new GameObject(name);
 		go.transform.localScale = new Vector3(20, 20, 1);
