@@ -45,7 +45,7 @@ public static class Scenes
 		quality.SetActive(true);
 		Gallery.Pics(new GameObject("GalleryServer").AddComponent<GalleryServer>());
 		new GameObject("AchivementServer").AddComponent<AchivementServer>();
-		new GameObject("TimeStampServer").AddComponent<TimeStampServer>();
+		new GameObject("TimeStampServer").AddComponent<TimeStampServer>().ScenesWhereNotIncomes.Add(GAME);
 	}
 
 	/// <summary>SGame: the level's servers, the grid prefabs, the game camera and the game states, under one root.</summary>
