@@ -1,4 +1,5 @@
 using P8Core;
+using P8Core.P8GUI;
 using UnityEngine;
 
 /// <summary>
@@ -12,6 +13,9 @@ public static class GameGui
 	public const string HUD = "SGameGUI";
 	public const string WIN = "SGameWin";
 	public const string LOSE = "SGameLose";
+	public const string ALERT = "SGUIAlertWindow";
+	static readonly string[] TUTORIALS = { "SWIPE_TUTORIAL", "STOP_TUTORIAL", "PETSOURCE_TUTORIAL", "SEAL_TUTORIAL", "GAS_TUTORIAL",
+		"M_PALL_TUTORIAL", "M_CATCH_TUTORIAL", "M_SURV_TUTORIAL", "M_PEND_TUTORIAL" };
 
 	static GameObject Root(string scene)
 	{
@@ -42,6 +46,7 @@ public static class GameGui
 	public static void BuildPresentation()
 	{
 		GameObject root = Root(PRESENTATION);
+		root.AddComponent<AvoidESC>();
 		MissionShowing mission = Prefabs.Child(root, "Mission", Vector3.zero).AddComponent<MissionShowing>();
 		mission.MissionText = Text(mission.gameObject, "MissionText", Vector3.zero);
 		mission.Timer = Prefabs.Sprite(Prefabs.Child(mission.gameObject, "Timer", new Vector3(0, -3, 0)), "timer_6-6.png").gameObject;
@@ -81,9 +86,15 @@ public static class GameGui
 
 		GameObject gasoline = Prefabs.Child(root, "Gasoline", new Vector3(0, 8.5f, 0));
 		GameObject gasBar = Prefabs.Child(gasoline, "Bar", Vector3.zero);
-		gasBar.transform.localScale = new Vector3(6, 1, 1);
-		Prefabs.Quad(gasBar, "GasolineBar");
-		gasoline.AddComponent<BatteryDecreaser>().BarTransform = gasBar.transform;
+		ProgressBarController fuel = gasoline.AddComponent<ProgressBarController>();
+		fuel.Bar = gasBar;
+		fuel.ProgressBarRenderer = Prefabs.Quad(gasBar, "GasolineBar");
+		fuel.MaxSizeBar = 6f;
+		fuel.AlertText = Text(gasoline, "AlertText", new Vector3(0, -1.5f, 0)).gameObject;
+		fuel.AlertText.AddComponent<LocalizedTextMesh>()._key = "ALERT";
+		fuel.NoEnergyIcon = Prefabs.Child(gasoline, "NoEnergyIcon", new Vector3(-4, 0, 0));
+		Prefabs.Quad(fuel.NoEnergyIcon, "NoEnergyIcon");
+		gasoline.SetActive(false);
 
 		GameObject enemies = Prefabs.Child(root, "Enemies", new Vector3(-12, 6.5f, 0));
 		GameObject enemyCounter = Prefabs.Child(enemies, "Counter", Vector3.zero);
@@ -116,7 +127,8 @@ public static class GameGui
 		TextMesh missionText = Text(root, "Mission", new Vector3(-12, -8.5f, 0));
 		missionText.gameObject.AddComponent<SetMissionText>().MissionText = missionText;
 
-		Button(root, "Pause", new Vector3(15.5f, -8.5f, 0)).AddComponent<BPause>();
+		GameObject pause = Button(root, "Pause", new Vector3(15.5f, -8.5f, 0));
+		pause.AddComponent<BPause>();
 		GameObject mute = Button(root, "Mute", new Vector3(12.5f, -8.5f, 0));
 		BMuteSound muteSound = mute.AddComponent<BMuteSound>();
 		muteSound.Icon = mute;
@@ -124,10 +136,41 @@ public static class GameGui
 		muteSound.VolumeOffIcon = Prefabs.Material("volume_off");
 
 		ItemBoxManager items = Prefabs.Child(root, "ItemBoxManager", Vector3.zero).AddComponent<ItemBoxManager>();
-		items.ShopBox = Prefabs.Child(root, "ShopBox", new Vector3(15.5f, 0, 0));
-		items.ItemBox = Prefabs.Child(root, "ItemBox", new Vector3(15.5f, 3, 0));
+		items.ShopBox = Button(root, "ShopBox", new Vector3(15.5f, 0, 0));
+		ItemShopBox shop = items.ShopBox.AddComponent<ItemShopBox>();
+		shop.Icon = Prefabs.Sprite(Prefabs.Child(items.ShopBox, "Icon", Vector3.zero), "item_random.png");
+		shop.Price = Text(items.ShopBox, "Price", new Vector3(0, -0.6f, 0));
+		items.ItemBox = Button(root, "ItemBox", new Vector3(15.5f, 3, 0));
+		items.ItemBox.AddComponent<P8Button>();
+		QuestBoxTravellingEffect travel = items.ItemBox.AddComponent<QuestBoxTravellingEffect>();
+		travel.ItemBoxOnLevelQuestAnimation = Prefabs.Sprite(Prefabs.Child(root, "ItemBoxTravelling", Vector3.zero), "itembox.png").gameObject;
+		travel.ItemBoxOnLevelQuestAnimation.SetActive(false);
+		items.ItemBox.AddComponent<ItemInventoryBox>().Icon = Prefabs.Sprite(Prefabs.Child(items.ItemBox, "Icon", Vector3.zero), "item_random.png");
 		items.ShopBox.SetActive(false);
 		items.ItemBox.SetActive(false);
+
+		GameObject info = Prefabs.Child(root, "InfoIcon", new Vector3(-15.5f, -8.5f, 0));
+		Prefabs.Quad(info, "InfoIcon");
+		info.SetActive(false);
+		TutorialManaging tutorials = Prefabs.Child(root, "TutorialManaging", new Vector3(0, -4, -1)).AddComponent<TutorialManaging>();
+		tutorials.Tutorials = new GameObject[TUTORIALS.Length];
+		for (int i = 0; i < TUTORIALS.Length; i++) {
+			GameObject tutorial = tutorials.Tutorials[i] = Prefabs.Child(tutorials.gameObject, TUTORIALS[i], Vector3.zero);
+			Prefabs.Quad(tutorial, TUTORIALS[i]);
+			tutorial.AddComponent<EnableTutorial>().KEY_TO_CHECK = TUTORIALS[i];
+			ActiveStateOnScreenTouch touch = tutorial.AddComponent<ActiveStateOnScreenTouch>();
+			touch.GameObject = tutorial;
+			touch.PauseButton = pause;
+			touch.MissionCapsule = missionText.gameObject;
+			touch.InfoIcon = info;
+		}
+		foreach (string key in new[] { "ITEM_TUTORIAL", "SHOP_TUTORIAL" }) {
+			EnableTutorialWithButton withButton = Prefabs.Child(tutorials.gameObject, key, Vector3.zero).AddComponent<EnableTutorialWithButton>();
+			withButton.KEY_TO_CHECK = key;
+			withButton.WaitForFirstTutorial = key == "SHOP_TUTORIAL";
+			withButton.Capsule = Prefabs.Child(withButton.gameObject, "Capsule", new Vector3(12, 4, 0));
+			Prefabs.Quad(withButton.Capsule, key);
+		}
 
 		GUIGameServer server = Prefabs.Child(root, "GUIGameServer", Vector3.zero).AddComponent<GUIGameServer>();
 		server.GUICamera = camera;
@@ -162,6 +205,8 @@ public static class GameGui
 		exit = Button(root, "Exit", new Vector3(3, -6, -1));
 		exit.AddComponent<BGoContinueEndMission>();
 		exit.AddComponent<OnPressExitButton>();
+		exit.AddComponent<BEscape>();
+		root.AddComponent<AvoidESC>();
 	}
 
 	/// <summary>The results of a mission won: time, medal, star, record, the rat's comment, and the credits.</summary>
@@ -224,5 +269,28 @@ public static class GameGui
 		penalty.ShopButton = shop;
 
 		Wallet(root, new Vector3(12, 6, -1)).name = "Credits";
+	}
+
+	/// <summary>The item just unlocked (LightBoard NEW_ITEM_ALERT): its icon, name and description; the game waits under it.</summary>
+	public static void BuildAlert()
+	{
+		GameObject root = Root(ALERT);
+		root.AddComponent<PauseGame>();
+		root.AddComponent<AvoidESC>();
+		GameObject window = Prefabs.Child(root, "AlertWindow", new Vector3(0, 0, -3));
+		AlertShowing alert = window.AddComponent<AlertShowing>();
+		alert.Button = Button(window, "Close", new Vector3(0, -5, 0));
+		alert.Button.AddComponent<BRemoveSubSceneOnUp>();
+		alert.Button.AddComponent<BEscape>();
+
+		GameObject item = new GameObject("ItemAlert");
+		item.layer = root.layer;
+		ItemAlertDescriptor descriptor = item.AddComponent<ItemAlertDescriptor>();
+		descriptor.Icon = Prefabs.Sprite(Prefabs.Child(item, "Icon", new Vector3(0, 2, 0)), "item_random.png");
+		descriptor.NameMesh = Text(item, "Name", new Vector3(0, 0, 0)).gameObject.AddComponent<LocalizedTextMesh>();
+		descriptor.DescriptorMesh = Text(item, "Description", new Vector3(0, -2, 0)).gameObject.AddComponent<LocalizedTextMesh>();
+		alert.Prebab_AlertItem = Engine.Prefab(item);
+		AlertPrefabServer alerts = root.AddComponent<AlertPrefabServer>();
+		alerts.soot_item_breaker = alerts.soot_item_compass = item;
 	}
 }

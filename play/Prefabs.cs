@@ -114,6 +114,12 @@ public static class Prefabs
 		turbo.AddComponent<PushOnOver>();
 		server.TURBO = turbo;
 
+		GameObject itemBox = New("ITEMBOX", assets);
+		Setter(itemBox, true, false);
+		Sprite(itemBox, "itembox.png");
+		itemBox.AddComponent<ItemBoxOnLevel>();
+		server.ITEMBOX = itemBox;
+
 		GameObject tile = New("TILE_METAL", assets);
 		TileColor color = tile.AddComponent<TileColor>();
 		color._sprite = Sprite(tile, "tile_clean.png");
@@ -153,6 +159,7 @@ public static class Prefabs
 		StealPet steal = go.AddComponent<StealPet>();
 		steal._avatar = avatar;
 		steal._overPetComponent = go.AddComponent<OnOverPet>();
+		go.AddComponent<Knuckeable>().ToDisableOnKnockedOut = new MonoBehaviour[] { pacman, steal };
 		return go;
 	}
 
@@ -169,6 +176,32 @@ public static class Prefabs
 		return go;
 	}
 
+	/// <summary>ItemShopServer with the items whose power the game holds (set before its Awake pools them).</summary>
+	public static void ItemShop(GameObject go)
+	{
+		GameObject breaker = Engine.Prefab(new GameObject("soot_item_breaker"));
+		breaker.AddComponent<Breaker>().ExplosionParticleSystem = "ITEM_BREAKER";
+		GameObject compass = Engine.Prefab(new GameObject("soot_item_compass"));
+		compass.AddComponent<Compass>();
+		go.SetActive(false);
+		go.AddComponent<ItemShopServer>().ItemsPrefabs = new List<Item> {
+			Item(breaker, "item_frosthene.png", 100, 5f, "ITEM_BREAKER"), Item(compass, "item_compass.png", 150, 2f, "ITEM_COMPASS") };
+		go.SetActive(true);
+	}
+
+	static Item Item(GameObject go, string icon, int price, float duration, string name)
+	{
+		Item item = go.AddComponent<Item>();
+		item.itemID = go.name;
+		item.IconFrame = icon;
+		item.Price = price;
+		item.ItemDuration = duration;
+		item.Name = name;
+		item.Description = name + "_DESC";
+		item.ItemPower = go.GetComponent<ItemPower>();
+		return item;
+	}
+
 	/// <summary>ParticlesServer and the effects the level plays.</summary>
 	public static ParticlesServer Particles(GameObject go)
 	{
@@ -177,6 +210,9 @@ public static class Prefabs
 		server.PETSOURCEEXPLOSION = Effect("PETSOURCEEXPLOSION");
 		server.PETSOURCELOCAL = Effect("PETSOURCELOCAL");
 		server.PETCATCHED = Effect("PETCATCHED");
+		server.KNOCKOUT = Effect("KNOCKOUT");
+		server.ITEM_BREAKER = Effect("ITEM_BREAKER");
+		server.ITEM_BREAKER.AddComponent<FreezeEffect>();
 		server.NUMBER_CREDITS_POSITIVE = Credits("NUMBER_CREDITS_POSITIVE");
 		server.NUMBER_CREDITS_NEGATIVE = Credits("NUMBER_CREDITS_NEGATIVE");
 		return server;

@@ -25,6 +25,7 @@ public static class Scenes
 		Engine.RegisterScene(GameGui.HUD, GameGui.BuildHud);
 		Engine.RegisterScene(GameGui.WIN, GameGui.BuildWin);
 		Engine.RegisterScene(GameGui.LOSE, GameGui.BuildLose);
+		Engine.RegisterScene(GameGui.ALERT, GameGui.BuildAlert);
 
 		PersistentServers();
 		ChooseMap(args != null && args.Length > 0 ? args[0] : DEFAULT_MAP);
@@ -43,7 +44,7 @@ public static class Scenes
 		quality.AddComponent<QualityServer>().SHADOWS = false;
 		quality.SetActive(true);
 		new GameObject("PlayersServer").AddComponent<PlayersServer>();
-		new GameObject("ItemShopServer").AddComponent<ItemShopServer>();
+		Prefabs.ItemShop(new GameObject("ItemShopServer"));
 		new GameObject("LevelServer").AddComponent<LevelServer>();
 
 		// Economy read by the level (Pet, StealPet, PenaltyOnLose, MedalCount, ShowReset); no resource feeds them.

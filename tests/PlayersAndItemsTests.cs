@@ -126,6 +126,7 @@ public class PlayersAndItemsTests
             exit = new GameObject("Exit").AddComponent<GSExit>();
         });
         AvatarManager.SINGLETON.InitializeAvatarsForPlayers(null);   // as GSMain does
+        Engine.RegisterScene("SGUIAlertWindow", () => { });   // play's alert window (it pauses the game) is not in this scene
         ItemShopServer.SINGLETON.UnlockItemForShop("soot_item_compass");
         ItemShopServer.SINGLETON.UnlockItemForShop("soot_item_swollotron");
         Assert.Equal("soot_item_swollotron", ConfigServer.SINGLETON.LightBoard[GLOBALS.NEW_ITEM_ALERT]);   // announced

@@ -151,6 +151,7 @@ public class PetSourcesManager : P8Component
     public void SacrifePet(Pet pet)
     {
         pet.Free();
+        pet.GridController.GridSetter.mFree();
         pet.transform.position = Vector3.zero;
         P8Utils.FactoryRelease(pet.gameObject);
     }
