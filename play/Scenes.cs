@@ -23,6 +23,7 @@ public static class Scenes
 		Engine.RegisterScene(GameGui.HUD, GameGui.BuildHud);
 		Engine.RegisterScene(GameGui.WIN, GameGui.BuildWin);
 		Engine.RegisterScene(GameGui.LOSE, GameGui.BuildLose);
+		Engine.RegisterScene(GameGui.ALERT, GameGui.BuildAlert);
 
 		PersistentServers();
 		return args != null && args.Length > 0 ? args[0] : Menus.LOGO;
@@ -33,7 +34,7 @@ public static class Scenes
 	{
 		new GameObject("Core").AddComponent<Core>();
 		new GameObject("ConfigServer").AddComponent<ConfigServer>();
-		new GameObject("ItemShopServer").AddComponent<ItemShopServer>();
+		Prefabs.ItemShop(new GameObject("ItemShopServer"));
 		new GameObject("PlayersServer").AddComponent<PlayersServer>();
 		new GameObject("LevelServer").AddComponent<LevelServer>();
 		new GameObject("InputServer").AddComponent<InputServer>();
