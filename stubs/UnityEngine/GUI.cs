@@ -43,9 +43,7 @@ namespace UnityEngine
         internal static void Shown(string kind, string text) { _frame.Add(kind + ": " + text); }
         internal static bool Clicked(string text)
         {
-            if (text == null || !enabled || !_clicks.Contains(text)) return false;
-            _clicks.Remove(text);
-            return true;
+            return text != null && enabled && _clicks.Remove(text.Trim());
         }
         internal static void Labelled(string text) { _lastLabel = text; Shown("label", text); }
         internal static string Field(string current)
@@ -72,7 +70,7 @@ namespace UnityEngine
         {
             string v = GUI.Field(value.ToString(System.Globalization.CultureInfo.InvariantCulture));
             float f;
-            return float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f) ? Mathf.Clamp(f, min, max) : value;
+            return float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f) ? Mathf.Clamp(f, Mathf.Min(min, max), Mathf.Max(min, max)) : value;
         }
         public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] o)
         {
