@@ -67,6 +67,8 @@ namespace UnityEngine
         public static void LoadLevel(string name) { Engine.RequestLoad(name, false); }
         public static void LoadLevelAdditive(string name) { Engine.RequestLoad(name, true); }
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
+        /// <summary>The folder holding the game's Resources.</summary>
+        public static string dataPath { get { return Path.GetDirectoryName(Resources.Root); } }
     }
 
     public static class Resources

@@ -142,10 +142,23 @@ public class GUIHelper  {
 		GUI.enabled = true;
 	}
 	
+	static string _file = string.Empty;
+
+	// A map's file: its name in a field, and the button, which calls back with its path under the game's maps.
 	public static void LoadBtn(string name , string filter , string localPath , OnButtomFilePressed btnPressed, bool enable){
+		GUILayout.BeginHorizontal();
+		_file = LabelTextField(_file, "File", 0.1f, enable);
+		GUI.enabled = enable;
+		if(GUILayout.Button(name) && btnPressed != null){
+			btnPressed(name, Application.dataPath + "/" + localPath + "/Maps/" + _file + "." + filter);
+		}
+		GUI.enabled = true;
+		GUILayout.EndHorizontal();
 	}
 	
 	public static void SaveBtn(string name , string filter , string localPath , string defaultName , OnButtomFilePressed btnPressed , bool enable){
+		if(_file == string.Empty) _file = defaultName;
+		LoadBtn(name, filter, localPath, btnPressed, enable);
 	}
 
 	public static int  BTNRadio(int indexSelected,string[] listBtnName , int groupBy , OnRadioButtomPressed onButton , object attr) {
