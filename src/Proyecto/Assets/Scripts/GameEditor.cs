@@ -698,35 +698,8 @@ public class GameEditor : P8Core.P8Component {
                             mission.Parameters = blackboard;
                         }
                     }
-                } else if (line != null && line.StartsWith("SCRIPTS")) {
-                    string[] split = (line.Split(':'));
-                    string name = split[1];
-                    name = name.Trim();
-                    string[] subSplit = name.Split('{');
-                    string parameter = string.Empty;
-                    if (subSplit.Length == 2) {
-                        name = subSplit[0];
-                        name = name.Trim();
-                        parameter = subSplit[1];
-                        parameter = parameter.Trim();
-                        if (!parameter.EndsWith("}")) {
-                            Debug.LogError("incorrect format " + parameter);
-                        }
-                        parameter = parameter.Substring(0, parameter.LastIndexOf("}"));
-                    }
-
-                    BlackBoard blackBoard = ProcessParameters(parameter);
-
-                    bool found = false;
-                    for (int i = 0; i < _scriptsList.Count && !found; i++) {
-                        TMacro mission = _scriptsList[i];
-                        if (mission.Name.CompareTo(name) == 0) {
-                            found = true;
-                            mission.Selected = true;
-                            mission.Parameters = blackBoard;
-                        }
-                    }
-                } else if (line != null && line.StartsWith("ITEM_BOX")) {
+                } else if (line != null && (line.StartsWith("ITEM_BOX") || line.StartsWith("SCRIPTS"))) {
+                    List<TMacro> macros = line.StartsWith("SCRIPTS") ? _scriptsList : _itemList;
                     string[] split = (line.Split(':'));
                     string name = split[1];
                     name = name.Trim();
@@ -748,8 +721,8 @@ public class GameEditor : P8Core.P8Component {
                         BlackBoard blackBoard = ProcessParameters(parameter);
 
                         bool found = false;
-                        for (int i = 0; i < _itemList.Count && !found; i++) {
-                            TMacro items = _itemList[i];
+                        for (int i = 0; i < macros.Count && !found; i++) {
+                            TMacro items = macros[i];
                             if (items.Name.CompareTo(names[j]) == 0) {
                                 found = true;
                                 items.Selected = true;
@@ -758,7 +731,14 @@ public class GameEditor : P8Core.P8Component {
                         }
                     }
                 } else if (line != null && !line.StartsWith("#")) {
-                    if (line.StartsWith("AVATAR")) {
+                    if (line.StartsWith("AVATAR_MAX_PETS")) {
+                        _maxPets = Convert.ToInt32(line.Split(':')[1].Trim());
+                    } else if (line.StartsWith("ROPE_DISTANCE")) {
+                        _ropDistance = Convert.ToInt32(line.Split(':')[1].Trim());
+                    } else if (line.StartsWith("DIRTY_LEVEL")) {
+                        _dirty = Convert.ToInt32(line.Split(':')[1].Trim());
+                        OnResetDirty(string.Empty, null);
+                    } else if (line.StartsWith("AVATAR")) {
                         string[] split = (line.Split(':'));
                         if (split.Length == 2) {
                             ProcessTileLine(split[1], split[0]);
@@ -832,7 +812,7 @@ public class GameEditor : P8Core.P8Component {
                 _grid[i * _rowsData + j].GetComponent<TileInfo>().EntityName = tool.m_entity;
 
                 if (xy.Length == 2) {
-                    _grid[i * _rowsData + j].GetComponent<TileInfo>().Dirty = _dirtyMin;
+                    _grid[i * _rowsData + j].GetComponent<TileInfo>().Dirty = _dirty;
                 } else if (xy.Length == 3) {
                     string parameter = xy[2];
                     parameter = parameter.Trim();
@@ -898,6 +878,7 @@ public class GameEditor : P8Core.P8Component {
 
             sw.WriteLine(string.Empty);
             sw.WriteLine("#Defines the Scripts which manages the conditions of the mission.");
+            string scriptsLine = string.Empty;
             foreach (TMacro scripts in _scriptsList) {
                 if (scripts.Selected) {
                     string line = string.Empty;
@@ -905,11 +886,14 @@ public class GameEditor : P8Core.P8Component {
                         line = ParseParameters(scripts.Parameters);
                     }
                     if (line == string.Empty) {
-                        sw.WriteLine("SCRIPTS : " + scripts.Name);
+                        scriptsLine += ", " + scripts.Name;
                     } else {
-                        sw.WriteLine("SCRIPTS : " + scripts.Name + " " + line);
+                        scriptsLine += ", " + scripts.Name + " " + line;
                     }
                 }
+            }
+            if (scriptsLine != string.Empty) {
+                sw.WriteLine("SCRIPTS : " + scriptsLine.Substring(2));
             }
 
             sw.WriteLine(string.Empty);
