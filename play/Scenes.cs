@@ -18,6 +18,7 @@ public static class Scenes
 	public static string Register(string[] args)
 	{
 		Menus.Register();
+		Tools.Register(args);
 		Engine.RegisterScene(GAME, BuildGame);
 		Engine.RegisterScene(GameGui.PRESENTATION, GameGui.BuildPresentation);
 		Engine.RegisterScene(GameGui.HUD, GameGui.BuildHud);
