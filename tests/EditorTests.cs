@@ -1,0 +1,111 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The level editor (play SEditor) and the level graph viewer (play SGraph) through play's scenes.</summary>
+[Collection("Engine")]
+public class EditorTests
+{
+    static string MapFile(string map) { return Path.Combine(Resources.Root, "Maps", map + ".txt"); }
+
+    static void Editor()
+    {
+        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "editor-" + System.Guid.NewGuid() + ".txt");
+        Play.Start(new[] { "SEditor" });
+        Play.Wait(0.1f);
+    }
+
+    static void LoadSave(string load, string save)
+    {
+        Play.Type("File", load);
+        Play.Gui("Load Scene");
+        Play.Type("File", save);
+        Play.Gui("Save Scene");
+    }
+
+    [Fact]
+    public void AMapMadeInTheEditorIsSavedLoadsBackAndPlaysAsALevel()
+    {
+        try
+        {
+            Editor();
+            Play.Type("Rows", "5");
+            Play.Type("Colls", "5");
+            Play.Gui("Create grid");
+            foreach (string tap in new[] { "wall.png", "tile:2:2", "pet_source_on.png", "tile:0:0", "pet_source_wall.png", "tile:0:1",
+                                           "tool_dirt_add.png", "tile:1:0", "tile:2:0", "tile:3:0", "tile:4:0" })
+                Assert.True(Play.Tap(tap));
+            Play.Gui("GS_PaintAll");
+            Play.Gui("GR_TimerCondition");
+            Play.Gui("GR_GasolineCondition");
+            Play.Gui("soot_item_compass");
+            GameEditor editor = Object.FindObjectOfType<GameEditor>();
+            editor._maxPets = 2;
+            Play.Type("File", "map_190");
+            Play.Gui("Save Scene");
+            Assert.Contains("SCRIPTS : GR_TimerCondition {time=60; }, GR_GasolineCondition {tiles=40; }", File.ReadAllLines(MapFile("map_190")));
+
+            Editor();
+            Play.Type("File", "map_190");
+            Play.Gui("Load Scene");
+            Play.Wait(0.1f);
+            Assert.Equal(2, Object.FindObjectOfType<GameEditor>()._maxPets);
+            Assert.Equal("WALL", GameObject.Find("tile:2:2").GetComponent<TileInfo>().ToolName);
+            Assert.Equal("AVATAR, PET_SOURCE", GameObject.Find("tile:0:0").GetComponent<TileInfo>().EntityName);
+            Assert.Equal(-1, GameObject.Find("tile:4:0").GetComponent<TileInfo>().Dirty);
+            Assert.Equal(4, GUI.Drawn.Count(c => c.StartsWith("toggle: ") && c.EndsWith("= True")));
+
+            Play.Start(new[] { "map_190" });
+            Play.Wait(3f);
+            Avatar soot = AvatarManager.SINGLETON.Player0;
+            Assert.True(soot.HasPet);
+            Assert.Equal(TileColor.TileStatus.DIRTY, Grid.SINGLETON.Tiles[2, 0].State);
+            Assert.NotNull(Grid.SINGLETON.GetComponent<GR_TimerCondition>());
+            Assert.NotNull(Grid.SINGLETON.GetComponent<GR_GasolineCondition>());
+            Assert.Equal("20", ConfigServer.SINGLETON.LightBoard["soot_item_compass"]);
+            Play.Swipe("E");
+            Play.Wait(3f);
+            Assert.True(Object.FindObjectOfType<GS_Win>().Active);
+        }
+        finally { File.Delete(MapFile("map_190")); }
+    }
+
+    [Fact]
+    public void AShippedMapLoadedAndSavedAgainPlaysWithSootOnHisPetSourceAndTheMapsDirt()
+    {
+        try
+        {
+            Editor();
+            LoadSave("map_105", "map_195");
+            foreach (string map in new[] { "map_105", "map_195" })
+            {
+                Play.Start(new[] { map });
+                Play.Wait(3f);
+                Assert.True(AvatarManager.SINGLETON.Player0.HasPet);
+                Assert.Equal(TileColor.TileStatus.DIRTY, Grid.SINGLETON.Tiles[5, 5].State);
+                Assert.Equal(TileColor.TileStatus.DIRTY, Grid.SINGLETON.Tiles[3, 0].State);
+            }
+        }
+        finally { File.Delete(MapFile("map_195")); }
+    }
+
+    [Fact]
+    public void TheGraphViewerDrawsTheLevelGraphAndPrintsItsThreeSearches()
+    {
+        StringWriter log = new StringWriter();
+        Engine.Output = log;
+        try
+        {
+            Play.Start(new[] { "SGraph", "map_100", "map_105" });
+            Play.Wait(0.1f);
+        }
+        finally { Engine.Output = System.Console.Out; }
+        Assert.Equal("map_109", GameObject.Find("map_109").GetComponent<TextMesh>().text);
+        Assert.Equal(9, Object.FindObjectsOfType<LineRenderer>().Length);
+        string way = "map_100, map_101, map_102, map_103, map_104, map_105";
+        Assert.Contains("DKJISTRA map_105 (5): " + way, log.ToString());
+        Assert.Contains("ALL WAYS map_100 -> map_105: " + way, log.ToString());
+        Assert.Contains("ASTAR map_100 -> map_105: " + way, log.ToString());
+    }
+}
