@@ -16,18 +16,18 @@ public class EditorTests
         Play.Wait(0.1f);
     }
 
-    static void LoadSave(string load, string save)
+    /// <summary>Runs the test with a map of that name saved by the editor, then puts the shipped one back.</summary>
+    static void WithMapSaved(string map, System.Action test)
     {
-        Play.Type("File", load);
-        Play.Gui("Load Scene");
-        Play.Type("File", save);
-        Play.Gui("Save Scene");
+        string shipped = File.ReadAllText(MapFile(map));
+        try { test(); }
+        finally { File.WriteAllText(MapFile(map), shipped); }
     }
 
     [Fact]
     public void AMapMadeInTheEditorIsSavedLoadsBackAndPlaysAsALevel()
     {
-        try
+        WithMapSaved("map_100", () =>
         {
             Editor();
             Play.Type("Rows", "5");
@@ -42,12 +42,12 @@ public class EditorTests
             Play.Gui("soot_item_compass");
             GameEditor editor = Object.FindObjectOfType<GameEditor>();
             editor._maxPets = 2;
-            Play.Type("File", "map_190");
+            Play.Type("File", "map_100");
             Play.Gui("Save Scene");
-            Assert.Contains("SCRIPTS : GR_TimerCondition {time=60; }, GR_GasolineCondition {tiles=40; }", File.ReadAllLines(MapFile("map_190")));
+            Assert.Contains("SCRIPTS : GR_TimerCondition {time=60; }, GR_GasolineCondition {tiles=40; }", File.ReadAllLines(MapFile("map_100")));
 
             Editor();
-            Play.Type("File", "map_190");
+            Play.Type("File", "map_100");
             Play.Gui("Load Scene");
             Play.Wait(0.1f);
             Assert.Equal(2, Object.FindObjectOfType<GameEditor>()._maxPets);
@@ -56,7 +56,7 @@ public class EditorTests
             Assert.Equal(-1, GameObject.Find("tile:4:0").GetComponent<TileInfo>().Dirty);
             Assert.Equal(4, GUI.Drawn.Count(c => c.StartsWith("toggle: ") && c.EndsWith("= True")));
 
-            Play.Start(new[] { "map_190" });
+            Levels.Play("map_100");
             Play.Wait(3f);
             Avatar soot = AvatarManager.SINGLETON.Player0;
             Assert.True(soot.HasPet);
@@ -67,27 +67,24 @@ public class EditorTests
             Play.Swipe("E");
             Play.Wait(3f);
             Assert.True(Object.FindObjectOfType<GS_Win>().Active);
-        }
-        finally { File.Delete(MapFile("map_190")); }
+        });
     }
 
     [Fact]
     public void AShippedMapLoadedAndSavedAgainPlaysWithSootOnHisPetSourceAndTheMapsDirt()
     {
-        try
+        WithMapSaved("map_105", () =>
         {
             Editor();
-            LoadSave("map_105", "map_195");
-            foreach (string map in new[] { "map_105", "map_195" })
-            {
-                Play.Start(new[] { map });
-                Play.Wait(3f);
-                Assert.True(AvatarManager.SINGLETON.Player0.HasPet);
-                Assert.Equal(TileColor.TileStatus.DIRTY, Grid.SINGLETON.Tiles[5, 5].State);
-                Assert.Equal(TileColor.TileStatus.DIRTY, Grid.SINGLETON.Tiles[3, 0].State);
-            }
-        }
-        finally { File.Delete(MapFile("map_195")); }
+            Play.Type("File", "map_105");
+            Play.Gui("Load Scene");
+            Play.Gui("Save Scene");
+            Levels.Play("map_105");
+            Play.Wait(3f);
+            Assert.True(AvatarManager.SINGLETON.Player0.HasPet);
+            Assert.Equal(TileColor.TileStatus.DIRTY, Grid.SINGLETON.Tiles[5, 5].State);   // DIRTY_LEVEL -1
+            Assert.Equal(TileColor.TileStatus.DIRTY, Grid.SINGLETON.Tiles[3, 0].State);   // under the push tile
+        });
     }
 
     [Fact]
@@ -101,8 +98,9 @@ public class EditorTests
             Play.Wait(0.1f);
         }
         finally { Engine.Output = System.Console.Out; }
-        Assert.Equal("map_109", GameObject.Find("map_109").GetComponent<TextMesh>().text);
-        Assert.Equal(9, Object.FindObjectsOfType<LineRenderer>().Length);
+        Assert.Equal("map_105", GameObject.Find("map_105").GetComponent<TextMesh>().text);
+        Assert.Equal(LevelServer.SINGLETON.Graph.NodesList.Length, Object.FindObjectsOfType<P8Graph.View.ShowName>().Length);
+        Assert.Contains(Object.FindObjectsOfType<LineRenderer>(), l => l.positions[1] == GameObject.Find("map_105").transform.position);
         string way = "map_100, map_101, map_102, map_103, map_104, map_105";
         Assert.Contains("DKJISTRA map_105 (5): " + way, log.ToString());
         Assert.Contains("ALL WAYS map_100 -> map_105: " + way, log.ToString());
