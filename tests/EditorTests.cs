@@ -63,7 +63,7 @@ public class EditorTests
             Assert.Equal(TileColor.TileStatus.DIRTY, Grid.SINGLETON.Tiles[2, 0].State);
             Assert.NotNull(Grid.SINGLETON.GetComponent<GR_TimerCondition>());
             Assert.NotNull(Grid.SINGLETON.GetComponent<GR_GasolineCondition>());
-            Assert.Equal("20", ConfigServer.SINGLETON.LightBoard["soot_item_compass"]);
+            Assert.Equal("50", ConfigServer.SINGLETON.LightBoard["soot_item_compass"]);
             Play.Swipe("E");
             Play.Wait(3f);
             Assert.True(Object.FindObjectOfType<GS_Win>().Active);
