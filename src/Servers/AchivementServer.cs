@@ -18,19 +18,8 @@ public class AchivementServer : P8Core.P8Component
 
 	void Awake()
 	{
-		if (_instance != null && _instance != this) {
-			Destroy(gameObject);
-			return;
-		}
 		_instance = this;
 		DontDestroyOnLoad(gameObject);
-	}
-
-	protected override void OnDestroy()
-	{
-		if (_instance == this)
-			_instance = null;
-		base.OnDestroy();
 	}
 
 	/// <summary>Built on first use, when the maps of the ships are known.</summary>
@@ -58,8 +47,7 @@ public class AchivementServer : P8Core.P8Component
 		foreach (Achivement achivement in Achivements) {
 			if (achivement.CheckUnlocked()) {
 				Debug.Log("ACHIEVEMENT UNLOCKED: " + achivement.ID);
-				if (onUnlocked != null)
-					onUnlocked(achivement);
+				onUnlocked(achivement);
 			}
 		}
 	}

@@ -27,20 +27,9 @@ public class ConfigServer : P8Core.P8Component
 
 	void Awake()
 	{
-		if (_instance != null && _instance != this) {
-			Destroy(gameObject);
-			return;
-		}
 		_instance = this;
 		_persistentBoard = new ConfigBoard("PersistentBoard");
 		DontDestroyOnLoad(gameObject);
-	}
-
-	protected override void OnDestroy()
-	{
-		if (_instance == this)
-			_instance = null;
-		base.OnDestroy();
 	}
 
 	public object GetParameter(string name)

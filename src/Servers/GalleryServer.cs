@@ -18,19 +18,8 @@ public class GalleryServer : P8Core.P8Component
 
 	void Awake()
 	{
-		if (_instance != null && _instance != this) {
-			Destroy(gameObject);
-			return;
-		}
 		_instance = this;
 		DontDestroyOnLoad(gameObject);
-	}
-
-	protected override void OnDestroy()
-	{
-		if (_instance == this)
-			_instance = null;
-		base.OnDestroy();
 	}
 
 	/// <summary>The picture with this ID, null if there is none.</summary>

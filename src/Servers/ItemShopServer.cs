@@ -30,10 +30,6 @@ public class ItemShopServer : P8Core.P8Component
 
 	void Awake()
 	{
-		if (_instance != null && _instance != this) {
-			Destroy(gameObject);
-			return;
-		}
 		_instance = this;
 		DontDestroyOnLoad(gameObject);
 
@@ -48,13 +44,6 @@ public class ItemShopServer : P8Core.P8Component
 		else
 			_shop = new PCShop<SoomlaPurchaseServe>();
 		_shop.Initialize(ShopAssets.Assets);
-	}
-
-	protected override void OnDestroy()
-	{
-		if (_instance == this)
-			_instance = null;
-		base.OnDestroy();
 	}
 
 	/// <summary>The prefab of the item, null if there is none.</summary>

@@ -33,20 +33,9 @@ public class LevelServer : P8Core.P8Component
 
 	void Awake()
 	{
-		if (_instance != null && _instance != this) {
-			Destroy(gameObject);
-			return;
-		}
 		_instance = this;
 		DontDestroyOnLoad(gameObject);
 		Initialize();
-	}
-
-	protected override void OnDestroy()
-	{
-		if (_instance == this)
-			_instance = null;
-		base.OnDestroy();
 	}
 
 	/// <summary>Reads the level graph and unlocks the maps that no other map leads to.</summary>

@@ -34,10 +34,6 @@ public class LocalizationServer : P8Core.P8Component
 
 	void Awake()
 	{
-		if (_instance != null && _instance != this) {
-			Destroy(gameObject);
-			return;
-		}
 		_instance = this;
 		DontDestroyOnLoad(gameObject);
 
@@ -55,12 +51,5 @@ public class LocalizationServer : P8Core.P8Component
 			if (i > 0)
 				_texts[line.Substring(0, i).Trim()] = line.Substring(i + 1).TrimEnd('\r');
 		}
-	}
-
-	protected override void OnDestroy()
-	{
-		if (_instance == this)
-			_instance = null;
-		base.OnDestroy();
 	}
 }

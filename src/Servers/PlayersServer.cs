@@ -24,19 +24,8 @@ public class PlayersServer : P8Core.P8Component
 
 	void Awake()
 	{
-		if (_instance != null && _instance != this) {
-			Destroy(gameObject);
-			return;
-		}
 		_instance = this;
 		_players.Add(new PlayerSoot());
 		DontDestroyOnLoad(gameObject);
-	}
-
-	protected override void OnDestroy()
-	{
-		if (_instance == this)
-			_instance = null;
-		base.OnDestroy();
 	}
 }

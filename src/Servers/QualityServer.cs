@@ -25,10 +25,6 @@ public class QualityServer : P8Core.P8Component
 
 	void Awake()
 	{
-		if (_instance != null && _instance != this) {
-			Destroy(gameObject);
-			return;
-		}
 		_instance = this;
 		DontDestroyOnLoad(gameObject);
 
@@ -36,12 +32,5 @@ public class QualityServer : P8Core.P8Component
 		_settings.SetBool("SHADOWS", SHADOWS);
 		_settings.SetBool("DEPTH", DEPTH);
 		_settings.SetBool("LOW_MATERIALS", LOW_MATERIALS);
-	}
-
-	protected override void OnDestroy()
-	{
-		if (_instance == this)
-			_instance = null;
-		base.OnDestroy();
 	}
 }

@@ -51,19 +51,8 @@ namespace P8Core.P8Input
 
 		void Awake()
 		{
-			if (_instance != null && _instance != this) {
-				Destroy(gameObject);
-				return;
-			}
 			_instance = this;
 			DontDestroyOnLoad(gameObject);
-		}
-
-		protected override void OnDestroy()
-		{
-			if (_instance == this)
-				_instance = null;
-			base.OnDestroy();
 		}
 
 		#region CAMERAS

@@ -42,22 +42,11 @@ namespace P8Core.P8Sound
 
 		void Awake()
 		{
-			if (_instance != null && _instance != this) {
-				Destroy(gameObject);
-				return;
-			}
 			_instance = this;
 			DontDestroyOnLoad(gameObject);
 			_music = NewSource("Music");
 			_music.loop = true;
 			_mute = PlayerPrefs.GetInt(MUTE_KEY, 0) == 1;
-		}
-
-		protected override void OnDestroy()
-		{
-			if (_instance == this)
-				_instance = null;
-			base.OnDestroy();
 		}
 
 		AudioSource NewSource(string name)
