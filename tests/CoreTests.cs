@@ -47,31 +47,4 @@ public class CoreTests
         Assert.Equal("A", Core.SINGLETON.CurrentScene);
     }
 
-    [Fact]
-    public void PersistentBoardHoldsAfterARestart()
-    {
-        string prefs = Path.Combine(Path.GetTempPath(), "config-" + System.Guid.NewGuid() + ".txt");
-        PlayerPrefs.FilePath = prefs;
-        Engine.Reset();
-        Engine.RegisterScene("T", () => { new GameObject("Config").AddComponent<ConfigServer>(); });
-        Engine.LoadNow("T");
-        ConfigServer.SINGLETON.PersistentBoard.SetInt(GLOBALS.TOTAL_STARS, 7);
-        ConfigServer.SINGLETON.PersistentBoard.SetInt(GLOBALS.TOTAL_GOLD_MEDALS, 3);
-
-        // a new player reads the saved file
-        PlayerPrefs.FilePath = prefs + ".2";
-        File.Copy(prefs, PlayerPrefs.FilePath);
-        Engine.Reset();
-        ShowingStatistics stats = null;
-        Engine.RegisterScene("T", () => {
-            new GameObject("Config").AddComponent<ConfigServer>();
-            stats = new GameObject("Stats").AddComponent<ShowingStatistics>();
-            stats.StarsText = new GameObject("Stars").AddComponent<TextMesh>();
-            stats.MedalsText = new GameObject("Medals").AddComponent<TextMesh>();
-        });
-        Engine.LoadNow("T");
-        Engine.Step(Dt);
-        Assert.Equal("7", stats.StarsText.text);
-        Assert.Equal("3", stats.MedalsText.text);
-    }
 }

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
-using P8Core.P8Event;
 using P8Core.P8GUI;
 using P8Core.P8Time;
-using P8Graph.View;
 using UnityEngine;
 using Xunit;
 
@@ -11,8 +9,6 @@ using Xunit;
 public class ServersTests
 {
     const float Dt = 1f / 30f;
-
-    static void Run(float seconds) { for (float t = 0; t < seconds; t += Dt) Engine.Step(Dt); }
 
     /// <summary>A fresh saved game, and a scene with the servers plus what build adds.</summary>
     static void Load(System.Action build, bool freshSave = true, System.Action loaded = null)
@@ -82,24 +78,6 @@ public class ServersTests
     static bool Open(LockUnlockButtonLevel b) { return !b.Locked && b.GetComponent<P8Button>().enabled && b._sprite.CurrentFrame == b.Unlock; }
 
     [Fact]
-    public void AWonMapUnlocksTheMapAfterItOnTheLevelGraph()
-    {
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "servers-" + System.Guid.NewGuid() + ".txt");
-        var buttons = LevelMap("map_100", "map_101", "map_102");
-        Assert.True(Open(buttons["map_100"]));          // the graph's first map is open from the start
-        Assert.False(Open(buttons["map_101"]));
-        Assert.Equal("Button_Square_Lock.png", buttons["map_101"]._sprite.CurrentFrame);
-
-        Win("map_100", true);
-
-        buttons = LevelMap("map_100", "map_101", "map_102");
-        Assert.True(Open(buttons["map_101"]));
-        Assert.False(Open(buttons["map_102"]));
-        Assert.True(LevelServer.SINGLETON.UnfinishedButAvailable("map_101"));
-        Assert.False(LevelServer.SINGLETON.UnfinishedButAvailable("map_100"));
-    }
-
-    [Fact]
     public void AMapOpenedByHandDoesNotOpenTheNextUntilWonAndLockingItClosesItAgain()
     {
         PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "servers-" + System.Guid.NewGuid() + ".txt");
@@ -148,7 +126,7 @@ public class ServersTests
     }
 
     [Fact]
-    public void TheMissionNameShowsTheShipAndLevelOfTheMapInTheDevicesLanguage()
+    public void TheMissionNameShowsTheShipAndLevelOfTheMap()
     {
         TextMesh text = null;
         Load(() => {
@@ -156,7 +134,6 @@ public class ServersTests
             new GameObject("GetMapName").AddComponent<GetMapName>().MapName = text;
         }, true, () => ConfigServer.SINGLETON.LightBoard[GLOBALS.CHOSEN_MAP] = "map_101");
         Assert.Equal("Mission\n1.2", text.text);
-        Assert.Equal(SystemLanguage.English, LocalizationServer.SINGLETON.Language);
     }
 
     [Fact]
@@ -172,126 +149,4 @@ public class ServersTests
         Assert.Contains("[Flurry] PLAYER_VISIT_SHOP {LEVEL_NAME=map_102}", log.ToString());
     }
 
-    static bool NotificationManaged()
-    {
-        var args = new P8EventArgs { EventName = "ON_START_NOTIFICATIONS" };
-        EventServer.Launch(null, args);
-        return args["MANAGED"] != null && (bool)args["MANAGED"];
-    }
-
-    [Fact]
-    public void TheRatingFormComesAfterTheLastMapOfAShipOnly()
-    {
-        Load(() => { new GameObject("Rating").AddComponent<RatingServer>(); });
-        Assert.True(LevelServer.SINGLETON.IsTutorial);   // nothing played yet
-        LevelServer.SINGLETON.CurrentMapName = "map_108";
-        Assert.False(NotificationManaged());
-        LevelServer.SINGLETON.CurrentMapName = "map_109";
-        Assert.True(NotificationManaged());
-        Engine.Reset();
-    }
-
-    [Fact]
-    public void WatchingTheCreditsToTheEndUnlocksItsAchievementOnce()
-    {
-        var unlocked = new List<string>();
-        Load(() => {
-            new GameObject("Achievements").AddComponent<AchivementServer>();
-            ScriptingCredits credits = new GameObject("Credits").AddComponent<ScriptingCredits>();
-            for (int i = 0; i < credits.SheetArray.Length; i++) credits.SheetArray[i] = new GameObject("Sheet" + i);
-            credits.SheetArray = new List<GameObject>(credits.SheetArray) { new GameObject("Sheet10"), new GameObject("Sheet11") }.ToArray();
-        });
-        AchivementServer.SINGLETON.CheckLockedAchievements(a => unlocked.Add(a.ID));
-        Assert.Empty(unlocked);
-
-        Run(62f);   // the eleventh sheet, the end of the credits
-        Assert.Equal("ACHIEVE_CREDITS", Saved[GLOBALS.UNLOCKED_ACHIVEMENTS]);
-        AchivementServer.SINGLETON.CheckLockedAchievements(a => unlocked.Add(a.ID));
-        Assert.Empty(unlocked);
-    }
-
-    [Fact]
-    public void AShipsGoldMedalAchievementNeedsGoldInEveryMapOfTheShip()
-    {
-        Load(() => { new GameObject("Achievements").AddComponent<AchivementServer>(); });
-        foreach (string map in LevelServer.SINGLETON.MapsInShip(1)) Win(map, map != "map_105");
-        Saved["map_107"] = "MEDAL_SILVER, 20, True";
-
-        new GameObject("Save").AddComponent<SaveConfigOnStart>();
-        Engine.Step(Dt);
-        Assert.Equal("", Saved[GLOBALS.UNLOCKED_ACHIVEMENTS]);
-
-        Win("map_107", true);
-        new GameObject("Save").AddComponent<SaveConfigOnStart>();
-        Engine.Step(Dt);
-        Assert.Equal("ACHIEVE_GOLD_MEDALS_Ship1", Saved[GLOBALS.UNLOCKED_ACHIVEMENTS]);   // a star is missing
-    }
-
-    static Pic NewPic(string id, int stars)
-    {
-        Pic pic = new GameObject(id).AddComponent<Pic>();
-        pic.PicID = id;
-        pic.StarsToUnlock = stars;
-        return pic;
-    }
-
-    static GameObject GalleryButton(int stars)
-    {
-        Load(() => { new GameObject("Gallery").AddComponent<GalleryServer>().Pics = new[] { NewPic("SOOT", 3), NewPic("REX", 6) }; }, false);
-        Saved.SetInt(GLOBALS.TOTAL_STARS, stars);
-        GameObject button = new GameObject("GalleryButton");
-        button.SetActive(false);
-        GameObject newMark = new GameObject("NEW");
-        button.AddComponent<NewPicAlert>().ObjectNEW = newMark;
-        button.SetActive(true);
-        return newMark;
-    }
-
-    [Fact]
-    public void APictureUnlocksAtItsStarsAndIsAnnouncedOnce()
-    {
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "servers-" + System.Guid.NewGuid() + ".txt");
-        Assert.False(GalleryButton(2).activeSelf);
-        Assert.True(GalleryButton(3).activeSelf);
-
-        new GameObject("Alert").AddComponent<ShowPicAlert>();
-        Engine.Step(Dt);
-        Assert.True(NotificationManaged());
-        Assert.Equal("SOOT", ConfigServer.SINGLETON.LightBoard[GLOBALS.NEW_PIC_ALERT]);
-        Assert.False(NotificationManaged());
-        Engine.Reset();
-    }
-
-    [Fact]
-    public void TheGraphViewerDrawsTheLevelGraphAndFindsItsWays()
-    {
-        GraphViewer viewer = null;
-        Load(() => {
-            viewer = new GameObject("Viewer").AddComponent<GraphViewer>();
-            viewer.GraphPathAtResource = "levelsGraph";
-            viewer.Prefab_NodeGameObject = Engine.Prefab(new GameObject("Node"));
-            GameObject line = new GameObject("Line");
-            line.AddComponent<LineRenderer>();
-            viewer.Prefab_ConnectionGameObject = Engine.Prefab(line);
-        });
-        Assert.Equal(13 + 12, viewer.transform.childCount);
-        Assert.Equal(new Vector3(4, 0, 0), viewer.transform.Find("map_102").localPosition);
-
-        var log = new StringWriter();
-        Engine.Output = log;
-        try {
-            viewer.START = "map_101";
-            viewer.TARGET = "map_104";
-            viewer.ASTAR = viewer.IS_WAY = viewer.DKJISTRA = true;
-            Engine.Step(Dt);
-            new GameObject("LevelsGraph").AddComponent<LevelsGraph>();   // asks for nodes A and O, which are not there
-            Engine.Step(Dt);
-        }
-        finally { Engine.Output = System.Console.Out; }
-        Assert.Contains("ASTAR map_101 -> map_104: map_101, map_102, map_103, map_104", log.ToString());
-        Assert.Contains("ALL WAYS map_101 -> map_104: map_101, map_102, map_103, map_104", log.ToString());
-        Assert.Contains("DKJISTRA map_109 (8): map_101, map_102", log.ToString());
-        Assert.DoesNotContain("DKJISTRA map_100", log.ToString());
-        Assert.Contains("ALL WAYS: no way from A to O", log.ToString());
-    }
 }

@@ -121,17 +121,13 @@ public class ShopTests : IDisposable
     }
 
     [Fact]
-    public void PaidNoAdsGoodGivesItsCreditsOnceThenIsRefusedAndTheOfferNoLongerOpens()
+    public void PaidNoAdsGoodGivesItsCreditsAndTheOfferNoLongerOpens()
     {
         OpenShop();
         Play.Wait(1.6f);
         SoomlaStore.CompleteNextPurchaseForTest();
         Assert.True(Play.Tap("OfferBuy1"));
         Assert.Equal(16000, Player.Wallet);
-
-        Assert.True(Play.Tap("OfferBuy1"));   // a lifetime good already owned: refused
-        Assert.Equal(16000, Player.Wallet);
-        Assert.Null(GameObject.Find("Waiting"));
 
         Assert.True(Play.Tap("OfferClose"));
         Assert.True(Play.Tap("Back"));

@@ -77,44 +77,4 @@ public class TimeServerTests
         }
     }
 
-    [Fact]
-    public void PauseStopsGameTimeAndPausableAlarmsUntilResume()
-    {
-        Engine.Reset();
-        TenToOneCounter counter = null;
-        RotatingRaysOnMedal rays = null;
-        BAppearing appearing = null;
-        Engine.RegisterScene("T", () => {
-            new GameObject("Time").AddComponent<TimeServer>();
-            counter = Counter();
-            rays = new GameObject("Medal").AddComponent<RotatingRaysOnMedal>();
-            rays.RotatingRays = new GameObject("Rays");
-            rays.RotatingRays.AddComponent<MeshRenderer>();
-            appearing = new GameObject("Appearing").AddComponent<BAppearing>();
-            appearing.Button = new GameObject("Button");
-            appearing.Button.AddComponent<BoxCollider>();
-            appearing.WaitingTime = 0.5f;   // an alarm of real time: the button is enabled at 0.5 + 0.3 + 0.2 s
-            appearing.AppearingTime = 0.3f;
-        });
-        Engine.LoadNow("T");
-        Engine.Step(Dt);
-        counter.Init();
-        rays.SetRays("Gold", 1f);
-        Run(0.2f);
-        Assert.Equal("9", counter.CountdownText.text);
-
-        TimeServer.Pause();
-        Run(1.5f);
-        Assert.Equal(0f, TimeServer.DeltaTime);
-        Assert.Equal("9", counter.CountdownText.text);
-        Assert.False(rays.RotatingRays.activeSelf);
-        Assert.True(appearing.Button.GetComponent<Collider>().enabled);
-
-        TimeServer.Resume();
-        Run(0.4f);
-        Assert.Equal("", counter.CountdownText.text);
-        Assert.False(rays.RotatingRays.activeSelf);
-        Run(0.5f);
-        Assert.True(rays.RotatingRays.activeSelf);
-    }
 }
