@@ -10,6 +10,8 @@ using P8Graph;
 /// are kept in PersistentBoard UNLOCKED_MAPS (comma-separated), the record of a map won under its name, and the map
 /// played last in CURRENT_MAP_PLAYING.
 /// A map needs the gold medals of its GOLD_MEDALS line (none when it has no such line).
+/// The maps of ship 0 (map_0NN) are not played: the level graph starts at GLOBALS.DEFAULT_MAP, the map played last
+/// until another is, which counts as won.
 /// </summary>
 public class LevelServer : P8Core.P8Component
 {
@@ -41,6 +43,8 @@ public class LevelServer : P8Core.P8Component
 	/// <summary>Reads the level graph and unlocks the maps that no other map leads to.</summary>
 	public void Initialize()
 	{
+		if (string.IsNullOrEmpty(CurrentMapName))
+			CurrentMapName = GLOBALS.DEFAULT_MAP;
 		_graph = new Graph();
 		_graph.ReadFromResources(GRAPH_RESOURCE);
 		_maps.Clear();
@@ -204,7 +208,7 @@ public class LevelServer : P8Core.P8Component
 	/// <summary>The map has been won: it has a record.</summary>
 	public bool HasBeenFinished(string mapName)
 	{
-		return !string.IsNullOrEmpty(ConfigServer.SINGLETON.PersistentBoard[mapName]);
+		return mapName.StartsWith(GLOBALS.START_NO_PLAYABLE_MAP) || !string.IsNullOrEmpty(ConfigServer.SINGLETON.PersistentBoard[mapName]);
 	}
 
 	public bool UnfinishedButAvailable(string mapName)
