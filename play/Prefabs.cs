@@ -19,7 +19,6 @@ public static class Prefabs
 				_quad.vertices = new[] { new Vector3(-0.5f, -0.5f, 0), new Vector3(0.5f, 0.5f, 0), new Vector3(0.5f, -0.5f, 0), new Vector3(-0.5f, 0.5f, 0) };
 				_quad.uv = new[] { new Vector2(0, 0), new Vector2(1, 1), new Vector2(1, 0), new Vector2(0, 1) };
 				_quad.triangles = new[] { 0, 1, 2, 1, 0, 3 };
-				_quad.RecalculateBounds();
 			}
 			return _quad;
 		}

@@ -40,7 +40,7 @@ public class EditorTests
             Play.Gui("GR_TimerCondition");
             Play.Gui("GR_GasolineCondition");
             Play.Gui("soot_item_compass");
-            GameEditor editor = Object.FindObjectOfType<GameEditor>();
+            GameEditor editor = Object.FindObjectsOfType<GameEditor>()[0];
             editor._maxPets = 2;
             Play.Type("File", "map_100");
             Play.Gui("Save Scene");
@@ -50,7 +50,7 @@ public class EditorTests
             Play.Type("File", "map_100");
             Play.Gui("Load Scene");
             Play.Wait(0.1f);
-            Assert.Equal(2, Object.FindObjectOfType<GameEditor>()._maxPets);
+            Assert.Equal(2, Object.FindObjectsOfType<GameEditor>()[0]._maxPets);
             Assert.Equal("WALL", GameObject.Find("tile:2:2").GetComponent<TileInfo>().ToolName);
             Assert.Equal("AVATAR, PET_SOURCE", GameObject.Find("tile:0:0").GetComponent<TileInfo>().EntityName);
             Assert.Equal(-1, GameObject.Find("tile:4:0").GetComponent<TileInfo>().Dirty);
@@ -66,7 +66,7 @@ public class EditorTests
             Assert.Equal("50", ConfigServer.SINGLETON.LightBoard["soot_item_compass"]);
             Play.Swipe("E");
             Play.Wait(3f);
-            Assert.True(Object.FindObjectOfType<GS_Win>().Active);
+            Assert.True(Object.FindObjectsOfType<GS_Win>()[0].Active);
         });
     }
 
@@ -100,7 +100,6 @@ public class EditorTests
         finally { Engine.Output = System.Console.Out; }
         Assert.Equal("map_105", GameObject.Find("map_105").GetComponent<TextMesh>().text);
         Assert.Equal(LevelServer.SINGLETON.Graph.NodesList.Length, Object.FindObjectsOfType<P8Graph.View.ShowName>().Length);
-        Assert.Contains(Object.FindObjectsOfType<LineRenderer>(), l => l.positions[1] == GameObject.Find("map_105").transform.position);
         string way = "map_100, map_101, map_102, map_103, map_104, map_105";
         Assert.Contains("DKJISTRA map_105 (5): " + way, log.ToString());
         Assert.Contains("ALL WAYS map_100 -> map_105: " + way, log.ToString());

@@ -33,7 +33,7 @@ public class GalleryTests
         Assert.Equal(new[] { "Ship0", "Ship1" }, buttons.Where(b => b.UnlockCapsule.activeSelf).Select(b => b.Pic).OrderBy(p => p));
         Assert.Equal("x 6", buttons.Single(b => b.Pic == "Ship2").StarsText.text);
         Assert.Equal("Metal\nShip", buttons.Single(b => b.Pic == "Ship1").NameText.text);
-        ShowingStatistics statistics = Object.FindObjectOfType<ShowingStatistics>();
+        ShowingStatistics statistics = Object.FindObjectsOfType<ShowingStatistics>()[0];
         Assert.Equal(new[] { "3", "2" }, new[] { statistics.StarsText.text, statistics.MedalsText.text });
     }
 
@@ -41,7 +41,7 @@ public class GalleryTests
     public void TheNewMarkShowsOnTheMainMenuUntilTheNewPicturesAreViewed()
     {
         Menu(3);
-        Assert.True(Object.FindObjectOfType<NewPicAlert>().ObjectNEW.activeSelf);
+        Assert.True(Object.FindObjectsOfType<NewPicAlert>()[0].ObjectNEW.activeSelf);
         Play.Tap("GALLERY");
         Play.Wait(2f);
         Assert.False(Play.Tap("Ship2") && GameObject.Find(Gallery.VIEWER) != null);   // locked
@@ -56,7 +56,7 @@ public class GalleryTests
         Play.Key("Escape");
         Play.Tap("Back");
         Play.Wait(2f);
-        Assert.False(Object.FindObjectOfType<NewPicAlert>().ObjectNEW.activeSelf);
+        Assert.False(Object.FindObjectsOfType<NewPicAlert>()[0].ObjectNEW.activeSelf);
     }
 
     [Fact]
@@ -86,7 +86,7 @@ public class GalleryTests
         Play.Wait(1f);
         Play.Tap("Credits");
         Play.Wait(62f);
-        ScriptingCredits credits = Object.FindObjectOfType<ScriptingCredits>();
+        ScriptingCredits credits = Object.FindObjectsOfType<ScriptingCredits>()[0];
         Assert.Equal(new[] { 11 }, Enumerable.Range(0, 12).Where(i => credits.SheetArray[i].activeSelf));
         Assert.Equal("ACHIEVE_CREDITS", Saved[GLOBALS.UNLOCKED_ACHIVEMENTS]);
         Play.Wait(10f);

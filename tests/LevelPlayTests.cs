@@ -37,7 +37,7 @@ public class LevelPlayTests
         PlayerSoot player = Soot.Player;
         Play.Swipe("N");                                   // over the box at 0,3
         Play.Wait(1f);
-        ItemInventoryBox inventory = Object.FindObjectOfType<ItemInventoryBox>();
+        ItemInventoryBox inventory = Object.FindObjectsOfType<ItemInventoryBox>()[0];
         Assert.False(inventory.GetComponent<P8Button>().enabled);   // spinning
         Play.Wait(2.5f);
         Assert.Equal("soot_item_breaker", player.CurrentItemAtInventory.itemID);
@@ -49,7 +49,7 @@ public class LevelPlayTests
 
         Play.Tap("ItemBox");
         Assert.Equal(0.5f, Thief.GridController.TimeToGo, 3);
-        Assert.True(Object.FindObjectOfType<FreezeEffect>().gameObject.activeInHierarchy);
+        Assert.True(Object.FindObjectsOfType<FreezeEffect>()[0].gameObject.activeInHierarchy);
         Play.Wait(5.2f);
         Assert.Equal(0.25f, Thief.GridController.TimeToGo, 3);
         Assert.Null(player.CurrentItemAtInventory);
@@ -73,7 +73,7 @@ public class LevelPlayTests
         Assert.False(Paused);
 
         float sootStep = Soot.GridController.TimeToGo;
-        GR_TimerCondition clock = Object.FindObjectOfType<GR_TimerCondition>();
+        GR_TimerCondition clock = Object.FindObjectsOfType<GR_TimerCondition>()[0];
         Play.Tap("ItemBox");
         float left = clock.TimeLeft;
         Play.Wait(10f);
@@ -90,7 +90,7 @@ public class LevelPlayTests
     {
         StartLevel("map_100");
         Play.Wait(3f);
-        GameObject[] tutorials = Object.FindObjectOfType<TutorialManaging>().Tutorials;
+        GameObject[] tutorials = Object.FindObjectsOfType<TutorialManaging>()[0].Tutorials;
         GameObject swipe = tutorials.First(t => t.name == "SWIPE_TUTORIAL"), paint = tutorials.First(t => t.name == "M_PALL_TUTORIAL");
         Assert.Equal(new[] { swipe }, tutorials.Where(t => t.activeSelf));
         Assert.False(ConfigServer.SINGLETON.LightBoard.SureGetBool("SWIPE_TUTORIAL"));
@@ -112,7 +112,7 @@ public class LevelPlayTests
         Play.Key("LeftArrow");                             // the thief to 4,6, its vacuum behind at 5,6
         Play.Wait(2f);
         foreach (string way in new[] { "N", "E", "N", "W" }) { Play.Swipe(way); Play.Wait(3f); }
-        Assert.True(Object.FindObjectOfType<GS_Win>().Active);
+        Assert.True(Object.FindObjectsOfType<GS_Win>()[0].Active);
         Assert.Equal(1, Soot.EnemiesKilled);
         Assert.Equal(0, Soot.TimesPetRobbed);
     }
@@ -158,7 +158,7 @@ public class LevelPlayTests
         Play.Key("RightArrow"); Play.Wait(1f);
         Play.Swipe("S"); Play.Wait(3f);                    // Soot onto the source
         Assert.Same(Soot, fresh.AvatarOwner);
-        Assert.Equal("pet_source_off.png", Object.FindObjectOfType<PetSource>().SpriteComponent.CurrentFrame);
+        Assert.Equal("pet_source_off.png", Object.FindObjectsOfType<PetSource>()[0].SpriteComponent.CurrentFrame);
         Assert.Equal(0, Soot.EnemiesKilled);
     }
 
@@ -178,7 +178,7 @@ public class LevelPlayTests
     {
         StartLevel("map_106");
         Play.Wait(3f);
-        ProgressBarController fuel = Object.FindObjectOfType<ProgressBarController>();
+        ProgressBarController fuel = Object.FindObjectsOfType<ProgressBarController>()[0];
         Play.Swipe("E"); Play.Wait(2f);                    // 6 of the 40 tiles
         Assert.Equal(6f * 34 / 40, fuel.Bar.transform.localScale.x, 3);
         Assert.False(fuel.AlertText.activeSelf);

@@ -11,7 +11,7 @@ public class PlayLevelTests
         return PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "play-" + System.Guid.NewGuid() + ".txt");
     }
 
-    static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
+    static T Find<T>() where T : Object { return Object.FindObjectsOfType<T>()[0]; }
 
     [Fact]
     public void Map101IsWonBySwipesThePetCleansTheTilesAndTheRecordIsKeptForTheNextRun()

@@ -4,11 +4,9 @@ namespace Soomla.Store
 {
     public interface IStoreAssets
     {
-        int GetVersion();
         VirtualCurrency[] GetCurrencies();
         VirtualGood[] GetGoods();
         VirtualCurrencyPack[] GetCurrencyPacks();
-        VirtualCategory[] GetCategories();
     }
 
     /// <summary>Common part of the catalogue items.</summary>
@@ -68,7 +66,7 @@ namespace Soomla.Store
         public string ProductId { get; private set; }
         public double Price { get; private set; }
         public string MarketPriceAndCurrency { get; set; }
-        public string MarketDescription { get; set; }
+        public string MarketDescription { get; }
         public MarketItem(string productId, double price) { ProductId = productId; Price = price; }
     }
 

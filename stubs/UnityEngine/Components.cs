@@ -13,35 +13,26 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> _props = new Dictionary<string, object>();
         public Shader shader;
-        public int renderQueue = 2000;
         public Material(Shader shader) { this.shader = shader; SetColor("_Color", Color.white); }
         public Material(Material source)
         {
-            shader = source.shader; renderQueue = source.renderQueue; name = source.name;
+            shader = source.shader; name = source.name;
             foreach (var p in source._props) _props[p.Key] = p.Value;
         }
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
+        public Texture mainTexture { set { SetTexture("_MainTex", value); } }
+        public Vector2 mainTextureScale { set { SetTextureScale("_MainTex", value); } }
         T Get<T>(string k, T d) { object v; return _props.TryGetValue(k, out v) && v is T ? (T)v : d; }
         public void SetColor(string p, Color c) { _props[p] = c; }
         public Color GetColor(string p) { return Get(p, Color.white); }
         public void SetFloat(string p, float f) { _props[p] = f; }
         public void SetTexture(string p, Texture t) { _props[p] = t; }
-        public Texture GetTexture(string p) { return Get<Texture>(p, null); }
         public void SetTextureOffset(string p, Vector2 v) { _props[p + "_ST_offset"] = v; }
         public void SetTextureScale(string p, Vector2 v) { _props[p + "_ST_scale"] = v; }
-        public Vector2 GetTextureScale(string p) { return Get(p + "_ST_scale", Vector2.one); }
     }
 
-    public class Texture : Object
-    {
-        public int width, height;
-    }
-    public class Texture2D : Texture
-    {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
-    }
+    public class Texture : Object { }
+    public class Texture2D : Texture { }
 
     public class TextAsset : Object
     {
@@ -55,7 +46,6 @@ namespace UnityEngine
         public Vector3[] vertices = new Vector3[0];
         public Vector2[] uv = new Vector2[0];
         public int[] triangles = new int[0];
-        public Bounds bounds;
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
         {
             var v = new List<Vector3>(); var u = new List<Vector2>(); var t = new List<int>();
@@ -68,14 +58,6 @@ namespace UnityEngine
                 t.AddRange(c.mesh.triangles.Select(i => i + at));
             }
             vertices = v.ToArray(); uv = u.ToArray(); triangles = t.ToArray();
-            RecalculateBounds();
-        }
-        public void RecalculateBounds()
-        {
-            if (vertices.Length == 0) { bounds = new Bounds(); return; }
-            Bounds b = new Bounds(vertices[0], Vector3.zero);
-            foreach (Vector3 v in vertices) b.Encapsulate(v);
-            bounds = b;
         }
     }
 
@@ -116,10 +98,9 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        public Vector3[] positions = new Vector3[0];
         public bool useWorldSpace = true;
-        public void SetVertexCount(int n) { Array.Resize(ref positions, n); }
-        public void SetPosition(int i, Vector3 p) { positions[i] = p; }
+        public void SetVertexCount(int n) { }
+        public void SetPosition(int i, Vector3 p) { }
     }
     public class TrailRenderer : Renderer { public float time = 5; }
 
@@ -134,11 +115,11 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f, pitch = 1f;
+        public float volume = 1f;
         public bool loop, playOnAwake = true;
         bool _playing, _paused;
         float _startedAt;
-        public bool isPlaying { get { return _playing && !_paused && (loop || Time.unscaledTime - _startedAt < (clip == null ? 0f : clip.length / Math.Max(pitch, 0.01f))); } }
+        public bool isPlaying { get { return _playing && !_paused && (loop || Time.unscaledTime - _startedAt < (clip == null ? 0f : clip.length)); } }
         public void Play() { _playing = true; _paused = false; _startedAt = Time.unscaledTime; }
         public void Stop() { _playing = false; _paused = false; }
         public void Pause() { _paused = true; }
@@ -153,24 +134,18 @@ namespace UnityEngine
         public void Stop() { }
     }
 
-    public class AnimationState
-    {
-        public string name;
-        public float speed = 1f, time;
-        public bool enabled;
-    }
-    public class Animation : Behaviour, System.Collections.IEnumerable
+    public class AnimationState { public float speed = 1f; }
+    public class Animation : Behaviour
     {
         readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
         string _playing;
         public AnimationState this[string name]
         {
-            get { AnimationState s; if (!_states.TryGetValue(name, out s)) _states[name] = s = new AnimationState { name = name }; return s; }
+            get { AnimationState s; if (!_states.TryGetValue(name, out s)) _states[name] = s = new AnimationState(); return s; }
         }
         public bool IsPlaying(string name) { return _playing == name; }
-        public bool Play(string name) { _playing = name; this[name].time = 0; this[name].enabled = true; return true; }
+        public bool Play(string name) { _playing = name; return true; }
         public void Stop() { _playing = null; }
-        public System.Collections.IEnumerator GetEnumerator() { return _states.Values.ToList().GetEnumerator(); }
     }
 
     public enum CameraClearFlags { Skybox = 1, Depth = 3 }
@@ -186,7 +161,7 @@ namespace UnityEngine
         public int pixelWidth { get { return (int)(Screen.width * rect.width); } }
         public int pixelHeight { get { return (int)(Screen.height * rect.height); } }
         public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, pixelWidth, pixelHeight); } }
-        public float aspect { get { return pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight; } set { } }
+        public float aspect { get { return pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight; } }
 
         // Half extents of the view at a distance z in front of the camera.
         Vector2 HalfView(float z)
@@ -260,9 +235,8 @@ namespace UnityEngine
     }
     public class CharacterController : Collider
     {
-        public Vector3 velocity;
         public bool isGrounded { get { return true; } }
-        public CollisionFlags Move(Vector3 motion) { transform.position += motion; velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero; return CollisionFlags.Below; }
+        public CollisionFlags Move(Vector3 motion) { transform.position += motion; return CollisionFlags.Below; }
     }
     [Flags] public enum RigidbodyConstraints { FreezePosition = 14, FreezeRotation = 112 }
     public class Rigidbody : Component

@@ -211,7 +211,6 @@ namespace UnityEngine
                 object y = top.Current;
                 if (y is IEnumerator) { co._stack.Push((IEnumerator)y); continue; }
                 co._wait = y;
-                if (y is WaitForSeconds) co._until = Time.time + ((WaitForSeconds)y)._s;
                 return;
             }
             _coroutines.Remove(co);
@@ -222,7 +221,6 @@ namespace UnityEngine
             {
                 if (co._owner == null || !co._owner.gameObject.activeInHierarchy) co._done = true;
                 if (co._done) { _coroutines.Remove(co); continue; }
-                if (co._wait is WaitForSeconds && Time.time + 1e-5f < co._until) continue;
                 Coroutine inner = co._wait as Coroutine;
                 if (inner != null && !inner._done) continue;
                 Advance(co);
@@ -338,7 +336,7 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(src.name);
             map[src] = go;
-            go.tag = src.tag; go.layer = src.layer; go.isStatic = src.isStatic; go._activeSelf = src._activeSelf;
+            go.tag = src.tag; go.layer = src.layer; go._activeSelf = src._activeSelf;
             map[src.transform] = go.transform;
             go.transform.localPosition = src.transform.localPosition;
             go.transform.localRotation = src.transform.localRotation;

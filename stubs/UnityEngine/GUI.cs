@@ -5,16 +5,12 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class GUIStyleState { public Color textColor = Color.white; }
     public class GUIStyle
     {
-        public GUIStyleState normal = new GUIStyleState();
-        public int fontSize;
         public TextAnchor alignment;
-        public bool wordWrap;
         public GUIStyle() { }
         public static implicit operator GUIStyle(string styleName) { return new GUIStyle(); }
-        public GUIStyle(GUIStyle other) { fontSize = other.fontSize; alignment = other.alignment; wordWrap = other.wordWrap; normal.textColor = other.normal.textColor; }
+        public GUIStyle(GUIStyle other) { alignment = other.alignment; }
     }
     public class GUISkin : Object
     {

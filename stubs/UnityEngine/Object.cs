@@ -8,7 +8,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum HideFlags { HideAndDontSave = 13 }
 
     public class Object
     {
@@ -17,7 +16,6 @@ namespace UnityEngine
         readonly int _id = ++_ids;
         string _name = "";
         public virtual string name { get { return _name; } set { _name = value; } }
-        public HideFlags hideFlags;
 
         static bool Dead(Object o) { return ReferenceEquals(o, null) || o._destroyed; }
         public static bool operator ==(Object a, Object b)
@@ -54,7 +52,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null); }
 
         public static Object FindObjectOfType(Type t) { return FindObjectsOfType(t).FirstOrDefault(); }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object[] FindObjectsOfType(Type t)
         {
             var r = new List<Object>();
@@ -79,7 +76,6 @@ namespace UnityEngine
         readonly Transform _transform;
         public string tag = "Untagged";
         public int layer;
-        public bool isStatic;
 
         public GameObject(string name, params Type[] components)
         {
@@ -211,9 +207,7 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction { internal float _s; public WaitForSeconds(float seconds) { _s = seconds; } }
-    public sealed class Coroutine : YieldInstruction { internal bool _done; internal MonoBehaviour _owner; internal Stack<IEnumerator> _stack = new Stack<IEnumerator>(); internal object _wait; internal float _until; internal string _name; }
+    public sealed class Coroutine { internal bool _done; internal MonoBehaviour _owner; internal Stack<IEnumerator> _stack = new Stack<IEnumerator>(); internal object _wait; internal string _name; }
 
     public class MonoBehaviour : Behaviour
     {

@@ -9,15 +9,14 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public static float deltaTime, unscaledDeltaTime, time, unscaledTime, realtimeSinceStartup, timeSinceLevelLoad;
-        public static float timeScale = 1f, fixedDeltaTime = 0.02f;
-        public static int frameCount;
+        public static float deltaTime, unscaledDeltaTime, time, unscaledTime;
+        public static float timeScale = 1f;
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt; deltaTime = dt * timeScale; fixedDeltaTime = deltaTime;
-            time += deltaTime; unscaledTime += dt; realtimeSinceStartup += dt; timeSinceLevelLoad += deltaTime; frameCount++;
+            unscaledDeltaTime = dt; deltaTime = dt * timeScale;
+            time += deltaTime; unscaledTime += dt;
         }
-        internal static void Reset() { deltaTime = unscaledDeltaTime = time = unscaledTime = realtimeSinceStartup = timeSinceLevelLoad = 0; timeScale = 1; frameCount = 0; }
+        internal static void Reset() { deltaTime = unscaledDeltaTime = time = unscaledTime = 0; timeScale = 1; }
     }
 
     public static class Input
@@ -45,13 +44,13 @@ namespace UnityEngine
         internal static void Reset() { Array.Clear(_mouse, 0, 3); Array.Clear(_prevMouse, 0, 3); _keys.Clear(); _prevKeys.Clear(); _axes.Clear(); mousePosition = Vector3.zero; }
     }
 
-    public struct Resolution { public int width, height, refreshRate; }
+    public struct Resolution { public int height; }
 
     public static class Screen
     {
         public static int width = 1280, height = 720;
         public static float dpi = 0f;
-        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
+        public static Resolution currentResolution { get { return new Resolution { height = height }; } }
     }
 
     public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
@@ -90,7 +89,7 @@ namespace UnityEngine
                 return null;
             }
             // Art and sound are not shipped: blank placeholders.
-            if (typeof(Texture).IsAssignableFrom(type)) return new Texture2D(1, 1) { name = name };
+            if (typeof(Texture).IsAssignableFrom(type)) return new Texture2D { name = name };
             if (type == typeof(AudioClip)) return new AudioClip { name = name };
             if (type == typeof(Material)) return new Material((Shader)null) { name = name };
             return null;
@@ -156,8 +155,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         Escape = 27, Space = 32, Plus = 43, Minus = 45,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        A = 97, D = 100, I = 105, O = 111, P, S = 115, U = 117, W = 119, Y = 121,
         KeypadMinus = 269, KeypadPlus,
         UpArrow = 273, DownArrow, RightArrow, LeftArrow,
         LeftShift = 304, LeftControl = 306

@@ -1,6 +1,6 @@
 // Stand-in for the Vungle rewarded-video service (VungleServer, global namespace). A video is always available;
 // PlayAd "plays" a blank video for VideoSeconds of unscaled engine time, then calls back with true (watched).
-// SINGLETON creates the service on first use, on a hidden GameObject kept across scene loads.
+// SINGLETON creates the service on first use, on a GameObject kept across scene loads.
 using System;
 using UnityEngine;
 
@@ -19,7 +19,6 @@ public class VungleServer : MonoBehaviour
             if (_instance == null)
             {
                 GameObject go = new GameObject("VungleServer");
-                go.hideFlags = HideFlags.HideAndDontSave;
                 DontDestroyOnLoad(go);
                 _instance = go.AddComponent<VungleServer>();
             }

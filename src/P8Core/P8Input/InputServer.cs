@@ -147,7 +147,7 @@ namespace P8Core.P8Input
 		void Down(Vector2 point)
 		{
 			GameObject target = Raycast(point);
-			_press = new Press(point, target);
+			_press = new Press(target);
 			_lastPoint = point;
 			_buttons = target != null && P8Button.CanBePressed(target) ? target.GetInterfaces<IButton>() : new IButton[0];
 			_sliders = target != null ? target.GetInterfaces<IFingerSlider>() : new IFingerSlider[0];

@@ -4,5 +4,4 @@ using P8Core;
 public interface IMovementDescriptor
 {
 	P8Component Owner { get; }
-	ICar Car { get; }
 }

@@ -1,7 +1,6 @@
 /// <summary>A rule of the level set on the Grid (time limit, fuel, ...), started and ended with the mission.</summary>
 public interface IGameCondition
 {
-	bool IsInitialized { get; }
 	void Initialize();
 	void Release();
 }
