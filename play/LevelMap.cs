@@ -64,13 +64,8 @@ public static class LevelMap
 		ships.Ship1 = Ship(1, 10);
 		ships.Ship2 = Ship(2, 3);
 
-		GameObject cam = Prefabs.Child(root, "MapCamera", new Vector3(0, 20, 0));
-		cam.tag = "MainCamera";
-		cam.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-		Camera camera = cam.AddComponent<Camera>();
-		camera.orthographic = true;
-		camera.orthographicSize = 10f;
-		camera.cullingMask = ~(1 << LayerMask.NameToLayer("UI"));
+		Camera camera = Prefabs.TopCamera(root, "MapCamera", new Vector3(0, 20, 0), 10f);
+		GameObject cam = camera.gameObject;
 		MapCameraMovement movement = cam.AddComponent<MapCameraMovement>();
 		movement.m_MoveSpeed = 20f;
 		movement.m_MapSize = new Vector2(18, 10);

@@ -52,6 +52,19 @@ public static class Prefabs
 		return sprite;
 	}
 
+	/// <summary>An orthographic main camera looking down on the board from above, blind to the UI layer.</summary>
+	public static Camera TopCamera(GameObject parent, string name, Vector3 localPosition, float size)
+	{
+		GameObject cam = Child(parent, name, localPosition);
+		cam.tag = "MainCamera";
+		cam.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		Camera camera = cam.AddComponent<Camera>();
+		camera.orthographic = true;
+		camera.orthographicSize = size;
+		camera.cullingMask = ~(1 << LayerMask.NameToLayer("UI"));
+		return camera;
+	}
+
 	public static GameObject Child(GameObject parent, string name, Vector3 localPosition)
 	{
 		GameObject go = new GameObject(name);

@@ -61,15 +61,7 @@ public static class Scenes
 		Prefabs.Child(root, "AvatarManager", Vector3.zero).AddComponent<AvatarManager>();
 		Prefabs.Grid(Prefabs.Child(root, "GridPrefabsServer", Vector3.zero));
 
-		GameObject cam = Prefabs.Child(root, "GameCamera", Vector3.zero);
-		cam.tag = "MainCamera";
-		cam.transform.position = new Vector3(0f, 20f, 0f);
-		cam.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-		Camera camera = cam.AddComponent<Camera>();
-		camera.orthographic = true;
-		camera.orthographicSize = 5f;
-		camera.cullingMask = ~(1 << LayerMask.NameToLayer("UI"));
-		GameCamera gameCamera = cam.AddComponent<GameCamera>();
+		GameCamera gameCamera = Prefabs.TopCamera(root, "GameCamera", new Vector3(0f, 20f, 0f), 5f).gameObject.AddComponent<GameCamera>();
 		gameCamera.LimitCols = 5;
 		gameCamera.LimitRows = 5;
 
