@@ -81,18 +81,11 @@ public static class Gallery
 	/// <summary>A picture over the screen, under its own camera that alone takes input: SetPicInfo shows SELECTED_GALLERY_PIC.</summary>
 	static void BuildViewer(string name)
 	{
-		GameObject root = new GameObject(name);
-		root.transform.position = new Vector3(0, 100, 0);
-		Camera camera = Prefabs.Child(root, "ViewerCamera", new Vector3(0, 0, -10)).AddComponent<Camera>();
-		camera.orthographic = true;
-		camera.orthographicSize = 10f;
-		camera.depth = 1f;
+		Camera camera;
+		GameObject root = GameGui.Popup(name, new Vector3(0, 100, 0), 1f, -1, out camera);
 		PicPrefabs(root);
 		root.AddComponent<SetPicInfo>().Parent = Prefabs.Child(root, "Picture", Vector3.zero).transform;
-		root.AddComponent<DoNotPropagateInputRays>().CameraIsolated = camera;
-		GameObject close = GameGui.Button(root, "Close", new Vector3(12, 8, 0));
-		close.AddComponent<BRemoveSubSceneOnUp>();
-		close.AddComponent<BEscape>();
+		GameGui.Close(root, "Close", new Vector3(12, 8, 0));
 	}
 
 	/// <summary>The credits roll: ScriptingCredits shows the 12 sheets in turn and ends on the main menu; a tap shows SkipButton for 2 s, which goes back.</summary>

@@ -42,6 +42,30 @@ public static class GameGui
 		return go;
 	}
 
+	/// <summary>A sub-scene's root at its place, with its own camera, the only one input goes through while it is open.</summary>
+	public static GameObject Popup(string scene, Vector3 at, float depth, int cullingMask, out Camera camera)
+	{
+		GameObject root = Root(scene);
+		root.transform.position = at;
+		camera = Prefabs.Child(root, "PopupCamera", new Vector3(0, 0, -10)).AddComponent<Camera>();
+		camera.orthographic = true;
+		camera.orthographicSize = 10f;
+		camera.depth = depth;
+		camera.clearFlags = CameraClearFlags.Depth;
+		camera.cullingMask = cullingMask;
+		root.AddComponent<DoNotPropagateInputRays>().CameraIsolated = camera;
+		return root;
+	}
+
+	/// <summary>A button that removes its sub-scene, also on Escape.</summary>
+	public static GameObject Close(GameObject parent, string name, Vector3 at)
+	{
+		GameObject close = Button(parent, name, at);
+		close.AddComponent<BRemoveSubSceneOnUp>();
+		close.AddComponent<BEscape>();
+		return close;
+	}
+
 	/// <summary>The mission shown before the level starts.</summary>
 	public static void BuildPresentation()
 	{
@@ -279,9 +303,7 @@ public static class GameGui
 		root.AddComponent<AvoidESC>();
 		GameObject window = Prefabs.Child(root, "AlertWindow", new Vector3(0, 0, -3));
 		AlertShowing alert = window.AddComponent<AlertShowing>();
-		alert.Button = Button(window, "Close", new Vector3(0, -5, 0));
-		alert.Button.AddComponent<BRemoveSubSceneOnUp>();
-		alert.Button.AddComponent<BEscape>();
+		alert.Button = Close(window, "Close", new Vector3(0, -5, 0));
 
 		GameObject item = new GameObject("ItemAlert");
 		item.layer = root.layer;

@@ -133,22 +133,8 @@ public static class LevelMap
 	/// <summary>A sub-scene over the map: its own camera, the only one taking input while it is open.</summary>
 	static GameObject Popup(string scene)
 	{
-		GameObject root = GameGui.Root(scene);
-		Camera camera = Prefabs.Child(root, "PopupCamera", new Vector3(0, 0, -100)).AddComponent<Camera>();
-		camera.orthographic = true;
-		camera.orthographicSize = 10f;
-		camera.depth = 2f;
-		camera.clearFlags = CameraClearFlags.Depth;
-		camera.cullingMask = 1 << root.layer;
-		root.AddComponent<DoNotPropagateInputRays>().CameraIsolated = camera;
-		return root;
-	}
-
-	static void Close(GameObject root, Vector3 at)
-	{
-		GameObject close = GameGui.Button(root, "Close", at);
-		close.AddComponent<BRemoveSubSceneOnUp>();
-		close.AddComponent<BEscape>();
+		Camera camera;
+		return GameGui.Popup(scene, Vector3.zero, 2f, 1 << LayerMask.NameToLayer("UI"), out camera);
 	}
 
 	/// <summary>The chosen map: its mission, saved record, medal and star, and Play (or, short of credits, the shop).</summary>
@@ -181,7 +167,7 @@ public static class LevelMap
 		info.NoCreditsWindow.SetActive(false);
 		TextMesh mission = GameGui.Text(panel, "Mission", new Vector3(0, 5, 0));
 		mission.gameObject.AddComponent<GetMapName>().Mission = mission;
-		Close(panel, new Vector3(8, 7, 0));
+		GameGui.Close(panel, "Close", new Vector3(8, 7, 0));
 	}
 
 	/// <summary>The lift's floor selector: up and down through the floors whose first map is open.</summary>
@@ -201,7 +187,7 @@ public static class LevelMap
 		up.Manager = manager;
 		up.Upping = true;
 		manager.BDownObj.AddComponent<LoadShip>().Manager = manager;
-		Close(root, new Vector3(4, 6, 0));
+		GameGui.Close(root, "Close", new Vector3(4, 6, 0));
 	}
 
 	/// <summary>The rate prompt: five stars; more than three open the store's review page.</summary>

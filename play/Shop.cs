@@ -34,30 +34,8 @@ public static class Shop
 	static void BuildPopup()
 	{
 		Camera camera;
-		GameObject root = Popup(POPUP, new Vector3(300, 0, 0), 5, out camera);
-		Build(root, Close(root, "Close", new Vector3(-12, 8, 0)));
-	}
-
-	/// <summary>A popup's root at its place, with its camera.</summary>
-	static GameObject Popup(string name, Vector3 at, float depth, out Camera camera)
-	{
-		GameObject root = new GameObject(name);
-		root.transform.position = at;
-		camera = Prefabs.Child(root, "Camera", new Vector3(0, 0, -10)).AddComponent<Camera>();
-		camera.orthographic = true;
-		camera.orthographicSize = 10f;
-		camera.depth = depth;
-		camera.clearFlags = CameraClearFlags.Depth;
-		root.AddComponent<DoNotPropagateInputRays>().CameraIsolated = camera;
-		return root;
-	}
-
-	static GameObject Close(GameObject root, string name, Vector3 at)
-	{
-		GameObject close = GameGui.Button(root, name, at);
-		close.AddComponent<BRemoveSubSceneOnUp>();
-		close.AddComponent<BEscape>();
-		return close;
+		GameObject root = GameGui.Popup(POPUP, new Vector3(300, 0, 0), 5, -1, out camera);
+		Build(root, GameGui.Close(root, "Close", new Vector3(-12, 8, 0)));
 	}
 
 	/// <summary>The shop: a row per credit pack, the wallet, the time to the next free credits, the free credits and the offer.</summary>
@@ -102,8 +80,8 @@ public static class Shop
 	static void BuildOffer()
 	{
 		Camera camera;
-		GameObject root = Popup(OFFER, new Vector3(500, 0, 0), 6, out camera);
-		Close(root, "OfferClose", new Vector3(-12, 8, 0));
+		GameObject root = GameGui.Popup(OFFER, new Vector3(500, 0, 0), 6, -1, out camera);
+		GameGui.Close(root, "OfferClose", new Vector3(-12, 8, 0));
 		Rows(root, root, "OfferBuy", true);
 	}
 
@@ -114,7 +92,7 @@ public static class Shop
 	static void BuildFreeCredits()
 	{
 		Camera camera;
-		GameObject root = Popup(FREE_CREDITS, new Vector3(0, -300, 0), 7, out camera);
+		GameObject root = GameGui.Popup(FREE_CREDITS, new Vector3(0, -300, 0), 7, -1, out camera);
 		camera.transform.localPosition = Vector3.zero;
 		camera.orthographicSize = 40f;
 		camera.farClipPlane = 20f;
@@ -127,7 +105,7 @@ public static class Shop
 		manager.Slider = Prefabs.Child(root, "Slider", new Vector3(0, 0, 9.5f));
 		Prefabs.Quad(manager.Slider, "Slider");
 		manager.NoItemsText = GameGui.Text(root, "NoItems", new Vector3(0, 0, 10), "NO ITEMS").gameObject;
-		Close(root, "FreeCreditsClose", new Vector3(0, 35, 10));
+		GameGui.Close(root, "FreeCreditsClose", new Vector3(0, 35, 10));
 	}
 
 	/// <summary>A free item's prefab: a visit of its URL, or the rewarded video when it has none.</summary>
