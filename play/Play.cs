@@ -39,10 +39,10 @@ public static class Play
 		return new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
 	}
 
-	/// <summary>Presses and releases on the active object of that name (or sprite frame), at its screen point.</summary>
+	/// <summary>Presses and releases on the active object of that name (or sprite frame), the newest of them (a popup's over the scene's), at its screen point.</summary>
 	public static bool Tap(string name)
 	{
-		GameObject go = Engine.Scene().FirstOrDefault(g => (g.name == name || g.GetComponent<SpriteComponent>() is SpriteComponent s && s.CurrentFrame == name) && g.activeInHierarchy);
+		GameObject go = Engine.Scene().LastOrDefault(g => (g.name == name || g.GetComponent<SpriteComponent>() is SpriteComponent s && s.CurrentFrame == name) && g.activeInHierarchy);
 		if (go == null) return false;
 		Input.mousePosition = ScreenPointOf(go);
 		Input.SetMouseButton(0, true);
