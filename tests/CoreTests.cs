@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using P8Core;
 using UnityEngine;
 using Xunit;

@@ -11,7 +11,7 @@ public class EditorTests
 
     static void Editor()
     {
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "editor-" + System.Guid.NewGuid() + ".txt");
+        Levels.FreshSave();
         Play.Start(new[] { "SEditor" });
         Play.Wait(0.1f);
     }

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using P8Core;
 using UnityEngine;
@@ -13,7 +12,7 @@ public class GalleryTests
     /// <summary>MenuIni with SMainMenu, for a player who has played before and saved these stars.</summary>
     static void Menu(int stars)
     {
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "gallery-" + System.Guid.NewGuid() + ".txt");
+        Levels.FreshSave();
         Play.Start(new[] { Menus.MENU });
         Saved.SetBool(GLOBALS.FIRST_TIME_PLAYING, false);
         Saved.SetInt(GLOBALS.TOTAL_STARS, stars);

@@ -111,7 +111,7 @@ public class InputServerTests
     [Fact]
     public void ASwipeReachesSootsSliderPacmanThroughTheSwipePadWithItsRoseDirection()
     {
-        PlayerPrefs.FilePath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "input-" + System.Guid.NewGuid() + ".txt");
+        Levels.FreshSave();
         Levels.Play("map_100");   // Soot starts at 0,3 on the 7x7 map_100
         Play.Wait(3f);
         GridController soot = AvatarManager.SINGLETON.Player0.GridController;

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using P8Core;
 using UnityEngine;
@@ -8,8 +7,6 @@ using Xunit;
 [Collection("Engine")]
 public class LevelMapTests
 {
-    static void FreshSave() { PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "map-" + System.Guid.NewGuid() + ".txt"); }
-
     static LockUnlockButtonLevel Button(string map) { return GameObject.Find(map).GetComponent<LockUnlockButtonLevel>(); }
 
     static GameObject Target() { return GameObject.Find("Target(Clone)"); }
@@ -19,7 +16,7 @@ public class LevelMapTests
     [Fact]
     public void ThePlayButtonOfTheMainMenuReachesTheMapWithTheFirstMapOpenAndBackReturns()
     {
-        FreshSave();
+        Levels.FreshSave();
         Play.Start(new[] { Menus.MENU });
         Play.Wait(Play.Step);
         Play.Tap("PlayButton");
@@ -41,7 +38,7 @@ public class LevelMapTests
     [Fact]
     public void AfterAWinExitShowsTheMedalAndSealTheNextMapOpenAndTheFocusMovesOnThePreviewShowsTheRecord()
     {
-        FreshSave();
+        Levels.FreshSave();
         Levels.Play("map_100");
         Play.Wait(3f);
         Play.Swipe("E");
@@ -73,7 +70,7 @@ public class LevelMapTests
     [Fact]
     public void TheLiftGoesToTheSecondShipWhoseFirstMapWantsGoldMedalsAndBack()
     {
-        FreshSave();
+        Levels.FreshSave();
         Play.Start(new[] { Menus.KING });
         LevelServer.SINGLETON.UnlockMap("map_200");
         Play.Wait(6f);
@@ -99,7 +96,7 @@ public class LevelMapTests
     [Fact]
     public void BackFromTheLastMapOfAShipTheRatePromptOpensAndAStarClosesIt()
     {
-        FreshSave();
+        Levels.FreshSave();
         Levels.Play("map_109");
         Play.Wait(50f);
         Assert.True(Play.Tap("Exit"));
@@ -114,7 +111,7 @@ public class LevelMapTests
     [Fact]
     public void WithTheStarsOfANewPictureTheMapOpensThePictureAlertShowingIt()
     {
-        FreshSave();
+        Levels.FreshSave();
         Play.Start(new[] { Menus.KING });
         ConfigServer.SINGLETON.PersistentBoard.SetInt(GLOBALS.TOTAL_STARS, 3);
         Play.Wait(3f);

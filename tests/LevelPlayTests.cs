@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using P8Core;
 using P8Core.P8GUI;
@@ -12,7 +11,7 @@ public class LevelPlayTests
 {
     static void StartLevel(string map)
     {
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "level-" + System.Guid.NewGuid() + ".txt");
+        Levels.FreshSave();
         Levels.Play(map);
     }
 

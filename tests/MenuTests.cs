@@ -8,11 +8,6 @@ using Xunit;
 [Collection("Engine")]
 public class MenuTests
 {
-    static string FreshSave()
-    {
-        return PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "menu-" + System.Guid.NewGuid() + ".txt");
-    }
-
     static GameObject Active(string name)
     {
         return Engine.Scene().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
@@ -21,7 +16,7 @@ public class MenuTests
     [Fact]
     public void TheLogoInThePhonesLanguageLeadsToTheMainMenu()
     {
-        FreshSave();
+        Levels.FreshSave();
         Play.Start(new string[0]);
         Play.Wait(0.5f);
         Assert.Equal("logo_western", Active("Logo").GetComponent<Renderer>().material.name);
@@ -37,7 +32,7 @@ public class MenuTests
     [Fact]
     public void TheFirstRunGivesTheStartingCreditsAndPlaysTheIntroAndLaterPlayGoesStraightToTheLevelMap()
     {
-        string save = FreshSave();
+        string save = Levels.FreshSave();
         Play.Start(new[] { Menus.MENU });
         Play.Wait(0.5f);
         Assert.Equal("1,000", Active("Wallet").GetComponent<TextMesh>().text);
@@ -62,7 +57,7 @@ public class MenuTests
     [Fact]
     public void WithThreeStarsGalleryAndShopSwitchSectionsAndTheBackKeyReturnsToTheMainMenu()
     {
-        FreshSave();
+        Levels.FreshSave();
         Play.Start(new string[0]);
         ConfigServer.SINGLETON.PersistentBoard.SetBool(GLOBALS.FIRST_TIME_PLAYING, false);
         ConfigServer.SINGLETON.PersistentBoard.SetInt(GLOBALS.TOTAL_STARS, 3);

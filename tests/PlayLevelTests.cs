@@ -6,17 +6,12 @@ using Xunit;
 [Collection("Engine")]
 public class PlayLevelTests
 {
-    static string FreshSave()
-    {
-        return PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "play-" + System.Guid.NewGuid() + ".txt");
-    }
-
     static T Find<T>() where T : Object { return Object.FindObjectsOfType<T>()[0]; }
 
     [Fact]
     public void Map101IsWonBySwipesThePetCleansTheTilesAndTheRecordIsKeptForTheNextRun()
     {
-        string save = FreshSave();
+        string save = Levels.FreshSave();
         Levels.Play("map_101");
         Play.Wait(3f);
         Avatar soot = AvatarManager.SINGLETON.Player0;
@@ -50,7 +45,7 @@ public class PlayLevelTests
     [Fact]
     public void Map102IsLostWhenItsTimeRunsOutWithTheFloorDirtyAndTheLossCostsCredits()
     {
-        FreshSave();
+        Levels.FreshSave();
         Levels.Play("map_102");
         Play.Wait(3f);
         int credits = AvatarManager.SINGLETON.Player0.Player.Wallet;

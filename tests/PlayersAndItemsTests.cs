@@ -1,4 +1,3 @@
-using System.IO;
 using P8Core;
 using P8Core.P8Input;
 using P8Core.P8Sound;
@@ -30,11 +29,6 @@ public class PlayersAndItemsTests
         Engine.Step(Dt);
     }
 
-    static string NewSave()
-    {
-        return PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "players-" + System.Guid.NewGuid() + ".txt");
-    }
-
     static GameObject Shop()
     {
         GameObject go = new GameObject("ItemShopServer");
@@ -56,7 +50,7 @@ public class PlayersAndItemsTests
     [Fact]
     public void AnItemBoughtInTheLevelIsPaidFromTheWalletAndStoredUntilTheLevelEnds()
     {
-        NewSave();
+        Levels.FreshSave();
         PlayerPrefs.SetInt(Credits, 1000);
         Item compass = ItemPrefab("soot_item_compass", 300);
         Item dear = ItemPrefab("soot_item_swollotron", 2000);

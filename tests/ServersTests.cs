@@ -13,7 +13,7 @@ public class ServersTests
     /// <summary>A fresh saved game, and a scene with the servers plus what build adds.</summary>
     static void Load(System.Action build, bool freshSave = true, System.Action loaded = null)
     {
-        if (freshSave) PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "servers-" + System.Guid.NewGuid() + ".txt");
+        if (freshSave) Levels.FreshSave();
         Engine.Reset();
         Engine.RegisterScene("T", () => {
             new GameObject("ConfigServer").AddComponent<ConfigServer>();
@@ -80,7 +80,7 @@ public class ServersTests
     [Fact]
     public void AMapOpenedByHandDoesNotOpenTheNextUntilWonAndLockingItClosesItAgain()
     {
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "servers-" + System.Guid.NewGuid() + ".txt");
+        Levels.FreshSave();
         var buttons = LevelMap("map_104", "map_105");
         buttons["map_104"].Locked = false;
         Assert.True(Open(buttons["map_104"]));
@@ -110,7 +110,7 @@ public class ServersTests
         {
             CopyDir(root, Resources.Root);
             File.AppendAllText(Path.Combine(Resources.Root, "Maps", "map_105.txt"), "\nGOLD_MEDALS: 2\n");
-            PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "servers-" + System.Guid.NewGuid() + ".txt");
+            Levels.FreshSave();
             LockUnlockButtonLevel button = LevelMap("map_105")["map_105"];
             Assert.True(button.MedalLock.activeSelf);
             Assert.Equal("x2", button.MedalLockText.text);

@@ -19,7 +19,7 @@ public class ShopTests : IDisposable
     public ShopTests()
     {
         Engine.Output = _log;
-        _save = PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "shop-" + Guid.NewGuid() + ".txt");
+        _save = Levels.FreshSave();
     }
 
     public void Dispose() { Engine.Output = Console.Out; }

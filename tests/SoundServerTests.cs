@@ -59,7 +59,7 @@ public class SoundServerTests
     [Fact]
     public void PauseGamePausesTheMusicOnlyWhenAskedAndResumesIt()
     {
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "sound-" + System.Guid.NewGuid() + ".txt");
+        Levels.FreshSave();
         Load(() => { });
         SoundServer.SINGLETON.PlayMusic("SGameMusic");
         var pause = new GameObject("Pause").AddComponent<PauseGame>();
@@ -82,7 +82,7 @@ public class SoundServerTests
     [Fact]
     public void StopMusicFadesTheMusicOutOverFadeTime()
     {
-        PlayerPrefs.FilePath = Path.Combine(Path.GetTempPath(), "sound-" + System.Guid.NewGuid() + ".txt");
+        Levels.FreshSave();
         Load(() => { });
         SoundServer.SINGLETON.PlayMusic("SGameMusic");
         Run(0.2f);
