@@ -27,6 +27,18 @@ public class MenuTests
         Assert.Null(Active(Menus.LOGO));
         Assert.NotNull(Active(Menus.MAIN));
         Assert.Equal(Menus.MENU, Core.SINGLETON.CurrentScene);
+
+        SystemLanguage machine = Application.systemLanguage;
+        Application.systemLanguage = SystemLanguage.Chinese;
+        try
+        {
+            Play.Start(new string[0]);
+            Play.Wait(0.5f);
+            Assert.Equal("logo_chinese", Active("Logo").GetComponent<Renderer>().material.name);
+            Assert.Null(Active("Tagline"));
+            Assert.Equal("任务", LocalizationServer.SINGLETON["MISSION"]);
+        }
+        finally { Application.systemLanguage = machine; }
     }
 
     [Fact]

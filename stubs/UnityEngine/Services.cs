@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's static services: Time, Input, Screen, Application, Resources, PlayerPrefs, Debug.
-// The host sets Input and Screen; Resources reads TextAssets from the game's Resources folder; PlayerPrefs is a file.
+// The host sets Input and Screen; systemLanguage is the machine's (LANG), as Unity's is the phone's; Resources reads
+// TextAssets from the game's Resources folder; PlayerPrefs is a file.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -61,7 +62,9 @@ namespace UnityEngine
         public static string loadedLevelName;
         public static int loadedLevel;
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
-        public static SystemLanguage systemLanguage = SystemLanguage.English;
+        /// <summary>The machine's language (the phone's, in Unity): Spanish for es, Chinese for zh, else English.</summary>
+        public static SystemLanguage systemLanguage = System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName switch
+        { "es" => SystemLanguage.Spanish, "zh" => SystemLanguage.Chinese, _ => SystemLanguage.English };
         public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
         public static void LoadLevel(string name) { Engine.RequestLoad(name, false); }
         public static void LoadLevelAdditive(string name) { Engine.RequestLoad(name, true); }
