@@ -39,10 +39,14 @@ public static class Play
 		return new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
 	}
 
-	/// <summary>Presses and releases on the active object of that name (or sprite frame), the newest of them (a popup's over the scene's), at its screen point.</summary>
+	/// <summary>Presses and releases on the active object of that name (or sprite frame; PARENT/NAME: a child of the one named
+	/// PARENT), the newest of them (a popup's over the scene's), at its screen point.</summary>
 	public static bool Tap(string name)
 	{
-		GameObject go = Engine.Scene().LastOrDefault(g => (g.name == name || g.GetComponent<SpriteComponent>() is SpriteComponent s && s.CurrentFrame == name) && g.activeInHierarchy);
+		string parent = name.Contains('/') ? name.Substring(0, name.IndexOf('/')) : null;
+		name = name.Substring(name.IndexOf('/') + 1);
+		GameObject go = Engine.Scene().LastOrDefault(g => (g.name == name || g.GetComponent<SpriteComponent>() is SpriteComponent s && s.CurrentFrame == name) && g.activeInHierarchy
+			&& (parent == null || g.transform.parent?.name == parent));
 		if (go == null) return false;
 		Input.mousePosition = ScreenPointOf(go);
 		Input.SetMouseButton(0, true);
@@ -80,7 +84,7 @@ public static class Play
 	public static void Gui(string text) { GUI.Click(text); Engine.Step(Step); }
 	public static void Type(string label, string text) { GUI.Type(label, text); Engine.Step(Step); }
 
-	/// <summary>The active objects (under the one named root): name, position, text, sprite frame, enabled state.</summary>
+	/// <summary>The active objects (under the one named root): name, position, scale (not 1), line points, text, sprite frame, enabled state.</summary>
 	public static string Screen_(string root)
 	{
 		var b = new StringBuilder();
@@ -93,8 +97,11 @@ public static class Play
 	static void Describe(GameObject go, int depth, StringBuilder b)
 	{
 		if (!go.activeInHierarchy) return;
-		Vector3 p = go.transform.position;
-		b.Append(new string(' ', depth * 2)).Append(go.name).Append(string.Format(CultureInfo.InvariantCulture, " ({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z));
+		b.Append(new string(' ', depth * 2)).Append(go.name).Append(' ').Append(Xyz(go.transform.position));
+		Vector3 scale = go.transform.localScale;
+		if ((scale - Vector3.one).sqrMagnitude > 1e-6f) b.Append(" scale=").Append(Xyz(scale));
+		LineRenderer line = go.GetComponent<LineRenderer>();
+		if (line != null && line.positions.Length > 0) b.Append(" points=").Append(string.Join(" ", line.positions.Select(Xyz)));
 		TextMesh tm = go.GetComponent<TextMesh>();
 		if (tm != null) b.Append(" text=\"").Append(tm.text).Append('"');
 		foreach (MonoBehaviour m in go.GetComponents<MonoBehaviour>())
@@ -111,6 +118,8 @@ public static class Play
 		b.AppendLine();
 		foreach (Transform c in go.transform) Describe(c.gameObject, depth + 1, b);
 	}
+
+	static string Xyz(Vector3 p) { return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", p.x, p.y, p.z); }
 
 	/// <summary>Runs one command line; false on quit.</summary>
 	public static bool Command(string line, TextWriter output)

@@ -57,8 +57,11 @@ public static class Tools
 		editor._pathSpritesheet = editor._pathSprites = "Sprites";
 		editor._maxPets = editor._ropDistance = 1;   // as map_default has them
 		Prefabs.Child(root, "tools", Vector3.zero);
-		// The palette (toolsConfig: 3 columns from -18,-1) on the left of the screen, the grid on the right.
-		TopCamera(root, "GuiCamera", new Vector3(-14.5f, 10f, -6.5f), 8, new Rect(0f, 0f, 0.3f, 1f)).depth = 1f;
+		// The palette (toolsConfig: 3 columns from -18,-1, its 16 tools in rows down to z -12.5) on the left of the
+		// screen, every row framed; the grid on the right.
+		Camera palette = TopCamera(root, "GuiCamera", new Vector3(-14.5f, 10f, -7.5f), 8, new Rect(0f, 0f, 0.3f, 1f));
+		palette.depth = 1f;
+		palette.orthographicSize = 6.5f;
 		TopCamera(root, "MainCamera", new Vector3(4.5f, 10f, 4.5f), 9, new Rect(0.3f, 0f, 0.7f, 1f)).tag = "MainCamera";
 	}
 

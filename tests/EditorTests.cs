@@ -55,6 +55,10 @@ public class EditorTests
             Assert.Equal("AVATAR, PET_SOURCE", GameObject.Find("tile:0:0").GetComponent<TileInfo>().EntityName);
             Assert.Equal(-1, GameObject.Find("tile:4:0").GetComponent<TileInfo>().Dirty);
             Assert.Equal(4, GUI.Drawn.Count(c => c.StartsWith("toggle: ") && c.EndsWith("= True")));
+            Play.Type("File", "nosuchmap");   // as a file dialog closed without a choice: nothing changes
+            Play.Gui("Load Scene");
+            Play.Wait(0.1f);
+            Assert.Equal(4, GUI.Drawn.Count(c => c.StartsWith("toggle: ") && c.EndsWith("= True")));
 
             Levels.Play("map_100");
             Play.Wait(3f);

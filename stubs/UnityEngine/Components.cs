@@ -99,8 +99,10 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         public bool useWorldSpace = true;
-        public void SetVertexCount(int n) { }
-        public void SetPosition(int i, Vector3 p) { }
+        /// <summary>The line's points, as code set them.</summary>
+        public Vector3[] positions = new Vector3[0];
+        public void SetVertexCount(int n) { Array.Resize(ref positions, n); }
+        public void SetPosition(int i, Vector3 p) { positions[i] = p; }
     }
     public class TrailRenderer : Renderer { public float time = 5; }
 

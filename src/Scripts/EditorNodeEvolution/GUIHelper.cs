@@ -144,21 +144,27 @@ public class GUIHelper  {
 	
 	static string _file = string.Empty;
 
-	// A map's file: its name in a field, and the button, which calls back with its path under the game's maps.
+	// A map's file: its name in a field, and the button, which calls back with its path under the game's maps
+	// (to Load, string.Empty when the field names no map, as a file dialog closed without a choice).
 	public static void LoadBtn(string name , string filter , string localPath , OnButtomFilePressed btnPressed, bool enable){
-		GUILayout.BeginHorizontal();
-		_file = LabelTextField(_file, "File", 0.1f, enable);
-		GUI.enabled = enable;
-		if(GUILayout.Button(name) && btnPressed != null){
-			btnPressed(name, Application.dataPath + "/" + localPath + "/Maps/" + _file + "." + filter);
-		}
-		GUI.enabled = true;
-		GUILayout.EndHorizontal();
+		FileBtn(name, filter, localPath, btnPressed, enable, true);
 	}
 	
 	public static void SaveBtn(string name , string filter , string localPath , string defaultName , OnButtomFilePressed btnPressed , bool enable){
 		if(_file == string.Empty) _file = defaultName;
-		LoadBtn(name, filter, localPath, btnPressed, enable);
+		FileBtn(name, filter, localPath, btnPressed, enable, false);
+	}
+
+	static void FileBtn(string name , string filter , string localPath , OnButtomFilePressed btnPressed, bool enable, bool load){
+		GUILayout.BeginHorizontal();
+		_file = LabelTextField(_file, "File", 0.1f, enable);
+		GUI.enabled = enable;
+		if(GUILayout.Button(name) && btnPressed != null){
+			string path = Application.dataPath + "/" + localPath + "/Maps/" + _file + "." + filter;
+			btnPressed(name, load && (_file == string.Empty || !System.IO.File.Exists(path)) ? string.Empty : path);
+		}
+		GUI.enabled = true;
+		GUILayout.EndHorizontal();
 	}
 
 	public static int  BTNRadio(int indexSelected,string[] listBtnName , int groupBy , OnRadioButtomPressed onButton , object attr) {
