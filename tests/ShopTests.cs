@@ -68,12 +68,13 @@ public class ShopTests : IDisposable
     {
         OpenShop();
         CloseOffer();
-        bool waiting = false;
-        ItemShopServer.SINGLETON.Shop.OnStartTransaction += () => waiting = GameObject.Find("Waiting") != null;
 
         Assert.True(Play.Tap("Buy1"));
+        Assert.NotNull(GameObject.Find("Waiting"));   // until the store answers, the back key stays in the shop
+        Play.Key("Escape");
+        Assert.Equal(Shop.SECTION, Core.SINGLETON.CurrentSubScene);
+        Play.Wait(1.5f);
 
-        Assert.True(waiting);
         Assert.Null(GameObject.Find("Waiting"));
         Assert.Contains("purchase of " + ShopAssets.SOOT_15000_PACK_PRODUCT_ID + " not paid: failed", _log.ToString());
         Assert.Equal(1000, Player.Wallet);
@@ -89,7 +90,7 @@ public class ShopTests : IDisposable
         SoomlaStore.CompleteNextPurchaseForTest();
 
         Assert.True(Play.Tap("Buy2"));
-        Play.Wait(0.2f);
+        Play.Wait(1.2f);
 
         Assert.Equal(51000, Player.Wallet);
         Assert.Equal("51,000", Text("SShop/Wallet"));
@@ -127,6 +128,7 @@ public class ShopTests : IDisposable
         Play.Wait(1.6f);
         SoomlaStore.CompleteNextPurchaseForTest();
         Assert.True(Play.Tap("OfferBuy1"));
+        Play.Wait(1.2f);
         Assert.Equal(16000, Player.Wallet);
 
         Assert.True(Play.Tap("OfferClose"));

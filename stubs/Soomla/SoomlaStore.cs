@@ -1,7 +1,8 @@
 // Stand-in for SOOMLA Store's billing service (Soomla.Store.SoomlaStore) and its inventory (StoreInventory).
-// There is no app store behind it: it answers unpaid. A market purchase (StoreInventory.BuyItem) ends
-// failed (StoreEvents.OnMarketPurchaseFailed: no billing service) unless a test called SoomlaStore.CompleteNextPurchaseForTest()
-// first; then that one purchase delivers and raises StoreEvents.OnMarketPurchase. Balances are kept from one run
+// There is no app store behind it: it answers unpaid, a moment later (AnswerSeconds of unscaled engine time, as a
+// store answers). A market purchase (StoreInventory.BuyItem) ends failed (StoreEvents.OnMarketPurchaseFailed: no
+// billing service) unless a test called SoomlaStore.CompleteNextPurchaseForTest() first; then that one purchase
+// delivers and raises StoreEvents.OnMarketPurchase. Balances are kept from one run
 // to the next, as the store keeps them on the phone (here in PlayerPrefs, under "Soomla." and the item id).
 using System;
 using System.Collections.Generic;
@@ -35,7 +36,17 @@ namespace Soomla.Store
         /// <summary>FOR TESTS ONLY: the next market purchase is paid (delivers and raises OnMarketPurchase).</summary>
         public static void CompleteNextPurchaseForTest() { _paidNext = true; }
 
+        /// <summary>Seconds the store takes to answer a market purchase.</summary>
+        public const float AnswerSeconds = 1f;
+
         internal static void MarketBuy(PurchasableVirtualItem item)
+        {
+            GameObject go = new GameObject("SoomlaStore");
+            UnityEngine.Object.DontDestroyOnLoad(go);
+            go.AddComponent<StoreAnswer>().Item = item;
+        }
+
+        internal static void Answer(PurchasableVirtualItem item)
         {
             if (!_paidNext)
             {
@@ -48,6 +59,21 @@ namespace Soomla.Store
             if (pack != null) StoreInventory.GiveItem(pack.CurrencyItemId, pack.CurrencyAmount);
             else StoreInventory.GiveItem(item.ItemId, 1);
             StoreEvents.MarketPurchase(item);
+        }
+    }
+
+    /// <summary>A market purchase waiting for the store's answer.</summary>
+    class StoreAnswer : MonoBehaviour
+    {
+        internal PurchasableVirtualItem Item;
+        float _left = SoomlaStore.AnswerSeconds;
+
+        void Update()
+        {
+            _left -= Time.unscaledDeltaTime;
+            if (_left > 0f) return;
+            Destroy(gameObject);
+            SoomlaStore.Answer(Item);
         }
     }
 
