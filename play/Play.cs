@@ -17,7 +17,6 @@ public static class Play
 	public static void Start(string[] args)
 	{
 		Engine.Reset();
-		Application.platform = RuntimePlatform.Android;
 		Engine.LoadNow(Scenes.Register(args));
 	}
 

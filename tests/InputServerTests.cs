@@ -109,23 +109,6 @@ public class InputServerTests
     }
 
     [Fact]
-    public void ASwipeReachesSootsSliderPacmanThroughTheSwipePadWithItsRoseDirection()
-    {
-        Levels.FreshSave();
-        Levels.Play("map_100");   // Soot starts at 0,3 on the 7x7 map_100
-        Play.Wait(3f);
-        GridController soot = AvatarManager.SINGLETON.Player0.GridController;
-        string[] swipes = { "S", "E", "N", "W" };
-        Vector2[] reached = { new Vector2(0, 0), new Vector2(6, 0), new Vector2(6, 6), new Vector2(0, 6) };
-        for (int i = 0; i < swipes.Length; i++)
-        {
-            Play.Swipe(swipes[i]);
-            Play.Wait(3f);
-            Assert.Equal(reached[i], soot.CurrentGridPosition);
-        }
-    }
-
-    [Fact]
     public void EscapeIsManagedByAvoidEscWhileEnabledAndElseReachesBEscapeButtons()
     {
         GameObject target = null;

@@ -33,6 +33,9 @@ public class LevelMapTests
         Play.Wait(Play.Step);
         Assert.Equal(Menus.MENU, Application.loadedLevelName);
         Assert.NotNull(GameObject.Find(Menus.MAIN));
+        Play.Tap("PlayButton");   // no longer the first run: straight to the map, no intro
+        Play.Wait(2.5f);
+        Assert.Equal(Menus.KING, Core.SINGLETON.CurrentScene);
     }
 
     [Fact]

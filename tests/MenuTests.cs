@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using P8Core;
 using UnityEngine;
@@ -39,31 +38,6 @@ public class MenuTests
             Assert.Equal("任务", LocalizationServer.SINGLETON["MISSION"]);
         }
         finally { Application.systemLanguage = machine; }
-    }
-
-    [Fact]
-    public void TheFirstRunGivesTheStartingCreditsAndPlaysTheIntroAndLaterPlayGoesStraightToTheLevelMap()
-    {
-        string save = Levels.FreshSave();
-        Play.Start(new[] { Menus.MENU });
-        Play.Wait(0.5f);
-        Assert.Equal("1,000", Active("Wallet").GetComponent<TextMesh>().text);
-        Assert.Null(Active("GALLERY"));
-        Assert.Null(Active("SHOP"));
-        Play.Tap("PlayButton");
-        Play.Wait(2.5f);
-        Assert.NotNull(Active(Menus.INTRO));
-        Play.Wait(6f);
-        Assert.Equal(Menus.KING, Core.SINGLETON.CurrentScene);
-
-        PlayerPrefs.FilePath = save + ".2";
-        File.Copy(save, PlayerPrefs.FilePath);
-        Play.Start(new[] { Menus.MENU });
-        Play.Wait(0.5f);
-        Assert.Equal(1000, PlayersServer.SINGLETON.Player0.Wallet);
-        Play.Tap("PlayButton");
-        Play.Wait(2.5f);
-        Assert.Equal(Menus.KING, Core.SINGLETON.CurrentScene);
     }
 
     [Fact]

@@ -14,7 +14,6 @@ public class PlayersAndItemsTests
     static void Load(System.Action build)
     {
         Engine.Reset();
-        Application.platform = RuntimePlatform.Android;
         Engine.RegisterScene("T", () => {
             new GameObject("Core").AddComponent<Core>();
             new GameObject("ConfigServer").AddComponent<ConfigServer>();

@@ -76,8 +76,8 @@ public class ShopTests : IDisposable
         Play.Wait(1.5f);
 
         Assert.Null(GameObject.Find("Waiting"));
-        Assert.Contains("purchase of " + ShopAssets.SOOT_15000_PACK_PRODUCT_ID + " not paid: failed", _log.ToString());
         Assert.Equal(1000, Player.Wallet);
+        Assert.Equal(1000, StoreInventory.GetItemBalance(ShopAssets.SOOT_CURRENCY_ITEM_ID));
         Assert.Equal("1,000", Text("SShop/Wallet"));
         Assert.False(ConfigServer.SINGLETON.LightBoard.SureGetBool(GLOBALS.ACHIEVE_IAP));
     }

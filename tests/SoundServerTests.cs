@@ -33,8 +33,7 @@ public class SoundServerTests
     [Fact]
     public void BMuteSoundsPressMutesAndUnmutesItsIconFollowsAndTheChoiceHoldsAfterARestart()
     {
-        string prefs = Path.Combine(Path.GetTempPath(), "sound-" + System.Guid.NewGuid() + ".txt");
-        PlayerPrefs.FilePath = prefs;
+        string prefs = Levels.FreshSave();
         Levels.Play("map_101");
         Play.Wait(3f);
         Assert.True(Play.Tap("Mute"));

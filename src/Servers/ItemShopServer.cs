@@ -39,10 +39,7 @@ public class ItemShopServer : P8Core.P8Component
 			_factories[item.itemID] = factory;
 		}
 
-		if (Application.isMobilePlatform)
-			_shop = new MobileShop<SoomlaPurchaseServe>();
-		else
-			_shop = new PCShop<SoomlaPurchaseServe>();
+		_shop = new MobileShop<SoomlaPurchaseServe>();
 		_shop.Initialize(ShopAssets.Assets);
 	}
 

@@ -54,18 +54,15 @@ namespace UnityEngine
         public static Resolution currentResolution { get { return new Resolution { height = height }; } }
     }
 
-    public enum RuntimePlatform { IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
     public enum SystemLanguage { Chinese = 6, English = 10, Spanish = 34 }
 
     public static class Application
     {
         public static string loadedLevelName;
         public static int loadedLevel;
-        public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         /// <summary>The machine's language (the phone's, in Unity): Spanish for es, Chinese for zh, else English.</summary>
         public static SystemLanguage systemLanguage = System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName switch
         { "es" => SystemLanguage.Spanish, "zh" => SystemLanguage.Chinese, _ => SystemLanguage.English };
-        public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
         public static void LoadLevel(string name) { Engine.RequestLoad(name, false); }
         public static void LoadLevelAdditive(string name) { Engine.RequestLoad(name, true); }
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }

@@ -75,7 +75,7 @@ public class TimeStampServer : MonoBehaviour {
 		if (!string.IsNullOrEmpty (TimeString))
 			{
 				StampEnable = true;
-				StampTime = TimeServer.StringToDateTime (TimeString);
+				StampTime = P8Time.TimeServer.StringToDateTime (TimeString);
 				int m_oldSecondsOff = SecondsOff();
 				_seconds = m_oldSecondsOff%SECONDS_PER_FREE_INCOME;
 
@@ -158,7 +158,7 @@ public class TimeStampServer : MonoBehaviour {
 		if (!StampEnable)
 		{
 			StampTime = DateTime.Now;
-			ConfigServer.SINGLETON.PersistentBoard["TIME_STAMP"] = TimeServer.DateTimeToString(StampTime);
+			ConfigServer.SINGLETON.PersistentBoard["TIME_STAMP"] = P8Time.TimeServer.DateTimeToString(StampTime);
 			_seconds = 0;
 			StampEnable = true;
 		}
@@ -181,7 +181,7 @@ public class TimeStampServer : MonoBehaviour {
 
 	int SecondsOff()
 	{
-		return TimeServer.SecondsFromDateTime(StampTime, StartingDateTime);
+		return P8Time.TimeServer.SecondsFromDateTime(StampTime, StartingDateTime);
 	}
 
 	#endregion

@@ -82,7 +82,7 @@ public class PercentCleaned : P8Component
 
 	private void SetPercentBarColor(float percentage)
 	{
-		_accumTime += TimeServer.DeltaTime;
+		_accumTime += P8Time.TimeServer.DeltaTime;
 		if(_accumTime > 1f) _accumTime --;
 		Color currentColor = Color.Lerp(EmptyColor, FullColor, percentage);
 

@@ -63,7 +63,7 @@ public class ProgressBarController : P8Component
 		
 		if(_decreasing)
 		{	
-			float decreasing = MaxSizeBar * 0.5f * TimeServer.DeltaTime;
+			float decreasing = MaxSizeBar * 0.5f * P8Time.TimeServer.DeltaTime;
 			
 			float currentScale = Bar.transform.localScale.x - decreasing;
 			
@@ -142,7 +142,7 @@ public class ProgressBarController : P8Component
 			AlertText.SetActive(true);
 			NoEnergyIcon.SetActive(true);
 		
-			_accumTime += TimeServer.DeltaTime * _sign;
+			_accumTime += P8Time.TimeServer.DeltaTime * _sign;
 			if(_accumTime > _stepTime)
 			{
 				_sign = -1f;
