@@ -161,7 +161,7 @@ public class GUIHelper  {
 		GUI.enabled = enable;
 		if(GUILayout.Button(name) && btnPressed != null){
 			string path = Application.dataPath + "/" + localPath + "/Maps/" + _file + "." + filter;
-			btnPressed(name, load && (_file == string.Empty || !System.IO.File.Exists(path)) ? string.Empty : path);
+			btnPressed(name, load && !System.IO.File.Exists(path) ? string.Empty : path);
 		}
 		GUI.enabled = true;
 		GUILayout.EndHorizontal();
