@@ -29,14 +29,10 @@ public static class Tools
 		return go;
 	}
 
-	/// <summary>An orthographic camera looking down on a layer, over part of the screen.</summary>
-	static Camera TopCamera(GameObject root, string name, Vector3 at, int layer, Rect rect)
+	/// <summary>A main camera looking down on a layer, over part of the screen.</summary>
+	static Camera TopCamera(GameObject root, string name, Vector3 at, float size, int layer, Rect rect)
 	{
-		GameObject go = Prefabs.Child(root, name, at);
-		go.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-		Camera camera = go.AddComponent<Camera>();
-		camera.orthographic = true;
-		camera.orthographicSize = 6f;
+		Camera camera = Prefabs.TopCamera(root, name, at, size);
 		camera.cullingMask = 1 << layer;
 		camera.rect = rect;
 		return camera;
@@ -59,10 +55,10 @@ public static class Tools
 		Prefabs.Child(root, "tools", Vector3.zero);
 		// The palette (toolsConfig: 3 columns from -18,-1, its 16 tools in rows down to z -12.5) on the left of the
 		// screen, every row framed; the grid on the right.
-		Camera palette = TopCamera(root, "GuiCamera", new Vector3(-14.5f, 10f, -7.5f), 8, new Rect(0f, 0f, 0.3f, 1f));
+		Camera palette = TopCamera(root, "GuiCamera", new Vector3(-14.5f, 10f, -7.5f), 6.5f, 8, new Rect(0f, 0f, 0.3f, 1f));
 		palette.depth = 1f;
-		palette.orthographicSize = 6.5f;
-		TopCamera(root, "MainCamera", new Vector3(4.5f, 10f, 4.5f), 9, new Rect(0.3f, 0f, 0.7f, 1f)).tag = "MainCamera";
+		palette.tag = "Untagged";
+		TopCamera(root, "MainCamera", new Vector3(4.5f, 10f, 4.5f), 6f, 9, new Rect(0.3f, 0f, 0.7f, 1f));
 	}
 
 	static void BuildGraph(string[] args)
