@@ -57,14 +57,12 @@ public class SearchAlgoritms
 					}
 					//Sort suceors by f
 					result.Sort ();
-				} else {
-					finalFound = true;
 				}
 			}
 		} while (result.Count > 0 && !finalFound);
 		
-		//Build search path
-		path = BuildPath (actualNode);
+		//Build search path (null when the FRONTIER emptied without a FINAL node)
+		path = finalFound ? BuildPath (actualNode) : null;
 		
 		return path;
 	}
