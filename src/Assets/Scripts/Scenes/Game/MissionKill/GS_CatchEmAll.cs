@@ -52,7 +52,7 @@ public class GS_CatchEmAll : TargetGameState
     
     public override void OnUpdate()
     {
-        if (ToCatch == _avatar.EnemiesKilled)
+        if (ToCatch <= _avatar.EnemiesKilled)
             mWin();
     }
     

@@ -59,7 +59,7 @@ public class GS_CatchEmAllAndPaintedAtEnd : TargetGameState
 	
 	protected override void OnEndTime()
 	{
-		if (WholeFloorClean(AvatarManager.SINGLETON.Player0, PercentToAccomplish) && ToCatch == _avatar.EnemiesKilled)
+		if (WholeFloorClean(AvatarManager.SINGLETON.Player0, PercentToAccomplish) && ToCatch <= _avatar.EnemiesKilled)
 			mWin();
 		else
 			mLose();

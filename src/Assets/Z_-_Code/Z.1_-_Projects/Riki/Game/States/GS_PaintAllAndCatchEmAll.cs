@@ -54,7 +54,7 @@ public class GS_PaintAllAndCatchEmAll : TargetGameState
     {
 
         GUIGameServer.SINGLETON.CurrentPercent = CurrentPercentage;
-        if (WholeFloorClean(AvatarManager.SINGLETON.Player0, PercentToAccomplish) && ToCatch == _avatar.EnemiesKilled)
+        if (WholeFloorClean(AvatarManager.SINGLETON.Player0, PercentToAccomplish) && ToCatch <= _avatar.EnemiesKilled)
         {
             mWin();
         }

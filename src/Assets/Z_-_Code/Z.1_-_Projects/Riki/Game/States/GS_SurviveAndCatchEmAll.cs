@@ -57,7 +57,7 @@ public class GS_SurviveAndCatchEmAll : TargetGameState
 
     public override void OnUpdate()
     {
-        if (ToCatch==_avatar.EnemiesKilled && !AvatarManager.SINGLETON.Player0.NoPet)
+        if (ToCatch<=_avatar.EnemiesKilled && !AvatarManager.SINGLETON.Player0.NoPet)
         {
             mWin();
         }else if (AvatarManager.SINGLETON.Player0.NoPet)
