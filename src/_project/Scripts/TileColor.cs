@@ -121,7 +121,7 @@ public class TileColor : MonoBehaviour
         }
 
         int min = -5;
-        int newValue = (int)_state;
+        int newValue = _state == TileStatus.NONE ? (int)TileStatus.CLEAN : (int)_state;
 
         bool dirty = false; ;
 
