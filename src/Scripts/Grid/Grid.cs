@@ -224,6 +224,7 @@ public class Grid : MonoBehaviour {
 										p.y = this.Floor_Y_WS;
 										t.transform.position = p;
 										t.GetComponent<TileColor>().State = TileColor.TileStatus.CLEAN;
+										_tiles[ col, row ] = t.GetComponent<TileColor>();
 									}
 									
 									a.mClean();
