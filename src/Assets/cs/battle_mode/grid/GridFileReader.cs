@@ -199,7 +199,7 @@ public static class GridFileReader
     }
 
     string[] res = s.Split(RANGE);
-    if(res.Length == 0)
+    if(res.Length < 2)
     {
       return new int[0];
     }
