@@ -168,7 +168,7 @@ public class GridController : P8Core.P8Component
 	protected override void Update(){
 		base.Update();
 		
-		if(_timeToGo_internal - TimeToGo < 0.001f && OnSpeedFactorChanged != null){
+		if(Mathf.Abs(_timeToGo_internal - TimeToGo) > 0.001f && OnSpeedFactorChanged != null){
 			OnSpeedFactorChanged(this, SpeedFactorState, TimeToGo);
 		}		
 		
