@@ -83,7 +83,7 @@ public class CombiningTool : MonoBehaviour
 		
 		filter.mesh = new Mesh();
 		
-		filter.sharedMesh.CombineMeshes(combine,true,true);
+		filter.sharedMesh.CombineMeshes(System.Array.FindAll(combine, c => c.mesh != null),true,true);
 
 		target.gameObject.SetActive(true);
 	}

@@ -526,7 +526,7 @@ public class GSMain : GameState
 
         filter0.mesh = new Mesh();
 
-        filter0.sharedMesh.CombineMeshes(combine, true, true);
+        filter0.sharedMesh.CombineMeshes(System.Array.FindAll(combine, c => c.mesh != null), true, true);
 
         t.gameObject.SetActive(true);
 
