@@ -307,77 +307,77 @@ public static class GridParamsReader
   public static void SWIPE_TUTORIAL(Grid grid, string args)
   {
     bool value = true;
-    bool.TryParse(args.Trim(), out value);
+    if(!bool.TryParse(args.Trim(), out value)) value = true;
     ConfigServer.SINGLETON.LightBoard.SetBool(GLOBALS.SWIPE_TUTORIAL, value);
   }
   
   public static void STOP_TUTORIAL(Grid grid, string args)
   {
     bool value = true;;
-    bool.TryParse(args.Trim(), out value);
+    if(!bool.TryParse(args.Trim(), out value)) value = true;
     ConfigServer.SINGLETON.LightBoard.SetBool(GLOBALS.STOP_TUTORIAL, value);
   }
   
   public static void PETSOURCE_TUTORIAL(Grid grid, string args)
   {
     bool value = true;
-    bool.TryParse(args.Trim(), out value);
+    if(!bool.TryParse(args.Trim(), out value)) value = true;
     ConfigServer.SINGLETON.LightBoard.SetBool(GLOBALS.PETSOURCE_TUTORIAL, value);
   }
   
   public static void SHOP_TUTORIAL(Grid grid, string args)
   {
     bool value = true;
-    bool.TryParse(args.Trim(), out value);
+    if(!bool.TryParse(args.Trim(), out value)) value = true;
     ConfigServer.SINGLETON.LightBoard.SetBool(GLOBALS.SHOP_TUTORIAL, value);
   }
   
   public static void ITEM_TUTORIAL(Grid grid, string args)
   {
     bool value = true;
-    bool.TryParse(args.Trim(), out value);
+    if(!bool.TryParse(args.Trim(), out value)) value = true;
     ConfigServer.SINGLETON.LightBoard.SetBool(GLOBALS.ITEM_TUTORIAL, value);
   }
   
   public static void SEAL_TUTORIAL(Grid grid, string args)
   {
     bool value = true;
-    bool.TryParse(args.Trim(), out value);
+    if(!bool.TryParse(args.Trim(), out value)) value = true;
     ConfigServer.SINGLETON.LightBoard.SetBool(GLOBALS.SEAL_TUTORIAL, value);
   }
   
   public static void GAS_TUTORIAL(Grid grid, string args)
   {
     bool value = true;
-    bool.TryParse(args.Trim(), out value);
+    if(!bool.TryParse(args.Trim(), out value)) value = true;
     ConfigServer.SINGLETON.LightBoard.SetBool(GLOBALS.GAS_TUTORIAL, value);
   }
   
   public static void M_PALL_TUTORIAL(Grid grid, string args)
   {
     bool value = true;
-    bool.TryParse(args.Trim(), out value);
+    if(!bool.TryParse(args.Trim(), out value)) value = true;
     ConfigServer.SINGLETON.LightBoard.SetBool(GLOBALS.M_PALL_TUTORIAL, value);
   }
   
   public static void M_CATCH_TUTORIAL(Grid grid, string args)
   {
     bool value = true;
-    bool.TryParse(args.Trim(), out value);
+    if(!bool.TryParse(args.Trim(), out value)) value = true;
     ConfigServer.SINGLETON.LightBoard.SetBool(GLOBALS.M_CATCH_TUTORIAL, value);
   }
   
   public static void M_SURV_TUTORIAL(Grid grid, string args)
   {
     bool value = true;
-    bool.TryParse(args.Trim(), out value);
+    if(!bool.TryParse(args.Trim(), out value)) value = true;
     ConfigServer.SINGLETON.LightBoard.SetBool(GLOBALS.M_SURV_TUTORIAL, value);
   }
   
   public static void M_PEND_TUTORIAL(Grid grid, string args)
   {
     bool value = true;
-    bool.TryParse(args.Trim(), out value);
+    if(!bool.TryParse(args.Trim(), out value)) value = true;
     ConfigServer.SINGLETON.LightBoard.SetBool(GLOBALS.M_PEND_TUTORIAL, value);
   }
 }
