@@ -225,7 +225,7 @@ public class MultiGridModel : IEnumerable<GridTile>
 		}
 			
         bool result = false;
-		if(!IsOutOfBounds(col, row))
+		if(t != null && !IsOutOfBounds(col, row))
 		{
 			this[col, row].Add(new GridBuck(t, ethereal));
 			if(t.parent != _transform)
@@ -255,7 +255,7 @@ public class MultiGridModel : IEnumerable<GridTile>
 		if (!IsOutOfBounds(col, row))
 		{
 			this[col, row].Add(gridBuck);
-			if (gridBuck.transform.parent != _transform)
+			if (gridBuck.transform != null && gridBuck.transform.parent != _transform)
 			{
 				gridBuck.transform.parent = _transform;
 			}
