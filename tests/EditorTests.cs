@@ -92,6 +92,29 @@ public class EditorTests
     }
 
     [Fact]
+    public void TheTileSearchGivesNoPathFromAWalledInStartNorToACellOutOfReach()
+    {
+        WithMapSaved("map_100", () =>
+        {
+            Editor();
+            Play.Type("Rows", "3");
+            Play.Type("Colls", "3");
+            Play.Gui("Create grid");
+            foreach (string tap in new[] { "pet_source_on.png", "tile:0:0", "pet_source_wall.png", "tile:0:1", "wall.png", "tile:1:0", "tool_dirt_add.png", "tile:2:2" })
+                Assert.True(Play.Tap(tap));
+            Play.Gui("GS_PaintAll");
+            Play.Type("File", "map_100");
+            Play.Gui("Save Scene");
+            Levels.Play("map_100");
+            System.Func<int, int, int, int, System.Collections.Generic.List<ANode>> search = (c0, r0, c1, r1) =>
+                SearchAlgoritms.BestFirstSearch(new TileProblem(new TileNode(new Vector2(c0, r0)), new TileNode(new Vector2(c1, r1))));
+            Assert.Null(search(0, 0, 2, 2));                  // Soot at 0,0 walled in by the source's wall and the wall
+            Assert.Null(search(2, 2, 0, 0));
+            Assert.Equal(new Vector2(0, 2), ((TileNode)search(2, 0, 0, 2)[0]).Tile);
+        });
+    }
+
+    [Fact]
     public void TheGraphViewerDrawsTheLevelGraphAndPrintsItsThreeSearches()
     {
         StringWriter log = new StringWriter();
