@@ -117,6 +117,20 @@ public class LevelPlayTests
     }
 
     [Fact]
+    public void MoreCatchesThanAskedStillWinTheCatchMissions()
+    {
+        foreach (string map in new[] { "map_104", "map_106", "map_107", "map_109" })   // catch, clean-and-catch, survive-and-catch, catch-and-clean-at-the-end
+        {
+            StartLevel(map);
+            Play.Wait(2.5f);
+            Soot.EnemiesKilled = 2;                        // two vacuums caught in one frame, where one is asked
+            foreach (TileColor tile in Grid.SINGLETON.Tiles) if (tile != null) tile.Clean(Soot);
+            Play.Wait(map == "map_109" ? 41f : 0.2f);
+            Assert.True(Object.FindObjectsOfType<GS_Win>()[0].Active, map);
+        }
+    }
+
+    [Fact]
     public void SootTouchingAThiefsVacuumWhileTheThiefTeleportsIsKnockedOut()
     {
         StartLevel("map_104");
