@@ -92,6 +92,44 @@ public class EditorTests
     }
 
     [Fact]
+    public void ASavedMapKeepsItsGridsSizeAndItsWholeFloatParametersAfterTheSizeFieldsChange()
+    {
+        WithMapSaved("map_100", () =>
+        {
+            Editor();
+            StringWriter log = new StringWriter();
+            Engine.Output = log;
+            try
+            {
+                Play.Type("Rows", "5");
+                Play.Type("Colls", "5");
+                Play.Gui("Create grid");
+                foreach (string tap in new[] { "wall.png", "tile:4:4", "tool_select.png", "tile:4:3" })
+                    Assert.True(Play.Tap(tap));
+                Play.Type("Rows", "9");   // for the next grid: the grid on screen and its selected tile stay
+                Play.Type("Rows", "3");
+                Play.Type("File", "map_100");
+                Play.Gui("Save Scene");
+                Play.Type("Colls", "3");
+                Play.Gui("Create grid");   // a smaller grid: the tile selected on the last one is gone
+            }
+            finally { Engine.Output = System.Console.Out; }
+            Assert.DoesNotContain("Exception", log.ToString());
+
+            Editor();
+            Play.Type("File", "map_100");
+            Play.Gui("Load Scene");
+            Play.Wait(0.1f);
+            Assert.Equal("WALL", GameObject.Find("tile:4:4").GetComponent<TileInfo>().ToolName);
+
+            File.WriteAllText(MapFile("map_100"), "COLS : 3\nROWS : 3\n1, 1, 0 :TURBO {direction=\"E\"; speed=2.0; }\n#.\n");
+            Play.Gui("Load Scene");
+            Play.Gui("Save Scene");
+            Assert.Equal(2f, GameObject.Find("tile:1:1").GetComponent<TileInfo>().BlackBoard.GetParameter<float>("speed"));
+        });
+    }
+
+    [Fact]
     public void TheGraphViewerDrawsTheLevelGraphAndPrintsItsThreeSearches()
     {
         StringWriter log = new StringWriter();

@@ -116,7 +116,7 @@ public class BlackBoard {
 	}
 
 	protected static string _Serialized(float a){
-		return string.Empty+a;
+		return a % 1 == 0 ? a.ToString("0.0") : string.Empty+a;
 	}
 
 	protected static string _Serialized(string a){

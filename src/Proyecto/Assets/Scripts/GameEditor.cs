@@ -125,6 +125,8 @@ public class GameEditor : P8Core.P8Component {
 
     protected int _rowsData = 10;
     protected int _collData = 10;
+    protected int _gridRows;
+    protected int _gridColls;
 
     protected Vector2 scrollPosition = Vector2.zero;
     protected Vector2 scrollPosition2 = Vector2.zero;
@@ -493,7 +495,7 @@ public class GameEditor : P8Core.P8Component {
 
         GUIHelper.LabelLayaut("Nivel de suciedad total " + -_numDirtyPoints);
         if (_tileSelectedX >= 0 && _tileSelectedY >= 0) {
-            BlackBoard blackboard = _grid[_tileSelectedX * _rowsData + _tileSelectedY].GetComponent<TileInfo>().BlackBoard;
+            BlackBoard blackboard = _grid[_tileSelectedX * _gridRows + _tileSelectedY].GetComponent<TileInfo>().BlackBoard;
             ShowParameters(blackboard);
         }
     }
@@ -593,6 +595,8 @@ public class GameEditor : P8Core.P8Component {
 
     protected void OnCreateGrid(string btnName, object attr) {
         DeleteGrid();
+        _gridColls = _collData;
+        _gridRows = _rowsData;
         for (int i = 0; i < _collData; ++i) {
             for (int j = 0; j < _rowsData; ++j) {
 
@@ -836,6 +840,8 @@ public class GameEditor : P8Core.P8Component {
             Destroy(t);
         }
         _grid.Clear();
+        _tileSelectedX = -1;
+        _tileSelectedY = -1;
         UnselectedMissions();
         UnselectedScripts();
         UnselectedItems();
@@ -848,8 +854,8 @@ public class GameEditor : P8Core.P8Component {
             sw.WriteLine("#         COLS & ROWS              #");
             sw.WriteLine("####################################");
             sw.WriteLine(string.Empty);
-            sw.WriteLine("COLS : " + _collData);
-            sw.WriteLine("ROWS : " + _rowsData);
+            sw.WriteLine("COLS : " + _gridColls);
+            sw.WriteLine("ROWS : " + _gridRows);
             sw.WriteLine(string.Empty);
             sw.WriteLine("####################################");
             sw.WriteLine("# Parameter whose describes a map  #");
