@@ -168,7 +168,7 @@ public class GameEditor : P8Core.P8Component {
         XmlNodeList toolsList = xmlDoc.GetElementsByTagName("tools");
         XmlNode toolNode = toolsList[0];
         XmlAttributeCollection toolsParams = toolNode.Attributes;
-        string position = string.Empty, cols = string.Empty;
+        string position = string.Empty, cols = string.Empty + _toolcools;
 
         if (toolsParams["position"] != null) {
             position = toolsParams["position"].Value;
@@ -224,7 +224,7 @@ public class GameEditor : P8Core.P8Component {
             tool.m_spriteComponent.Configure(tool.m_icon, tool.m_source, _pathSpritesheet, _pathSprites, false);
             Vector2 size = tool.m_spriteComponent.GetSize();
             toolPos.x += i % colls * (size.x + _margin.x);
-            toolPos.z -= i / colls * (size.y + +_margin.x);
+            toolPos.z -= i / colls * (size.y + _margin.y);
             tool.m_gameObject.transform.localPosition = toolPos;
             i++;
         }
@@ -652,7 +652,7 @@ public class GameEditor : P8Core.P8Component {
             UnselectedMissions();
             UnselectedScripts();
             UnselectedItems();
-            StreamReader sr = new StreamReader(path);
+            using StreamReader sr = new StreamReader(path);
             string line = null;
             int colData = 0, rowData = 0;
 
@@ -690,7 +690,7 @@ public class GameEditor : P8Core.P8Component {
                         if (!parameter.EndsWith("}")) {
                             Debug.LogError("incorrect format " + parameter);
                         }
-                        parameter = parameter.Substring(0, parameter.LastIndexOf("}"));
+                        parameter = parameter.Contains("}") ? parameter.Substring(0, parameter.LastIndexOf("}")) : parameter;
                     }
                     BlackBoard blackboard = ProcessParameters(parameter);
                     bool found = false;
@@ -719,7 +719,7 @@ public class GameEditor : P8Core.P8Component {
                             if (!parameter.EndsWith("}")) {
                                 Debug.LogError("incorrect format " + parameter);
                             }
-                            parameter = parameter.Substring(0, parameter.LastIndexOf("}"));
+                            parameter = parameter.Contains("}") ? parameter.Substring(0, parameter.LastIndexOf("}")) : parameter;
                         }
 
                         BlackBoard blackBoard = ProcessParameters(parameter);
@@ -799,7 +799,7 @@ public class GameEditor : P8Core.P8Component {
                     if (!parameterText.EndsWith("}")) {
                         Debug.LogError("icorrect format " + parameterText);
                     }
-                    parameterText = parameterText.Substring(0, parameterText.LastIndexOf("}"));
+                    parameterText = parameterText.Contains("}") ? parameterText.Substring(0, parameterText.LastIndexOf("}")) : parameterText;
                 }
                 BlackBoard parameters = ProcessParameters(parameterText);
 
