@@ -125,6 +125,8 @@ public class GameEditor : P8Core.P8Component {
 
     protected int _rowsData = 10;
     protected int _collData = 10;
+    protected int _gridRows;
+    protected int _gridColls;
 
     protected Vector2 scrollPosition = Vector2.zero;
     protected Vector2 scrollPosition2 = Vector2.zero;
@@ -166,7 +168,7 @@ public class GameEditor : P8Core.P8Component {
         XmlNodeList toolsList = xmlDoc.GetElementsByTagName("tools");
         XmlNode toolNode = toolsList[0];
         XmlAttributeCollection toolsParams = toolNode.Attributes;
-        string position = string.Empty, cols = string.Empty;
+        string position = string.Empty, cols = string.Empty + _toolcools;
 
         if (toolsParams["position"] != null) {
             position = toolsParams["position"].Value;
@@ -222,7 +224,7 @@ public class GameEditor : P8Core.P8Component {
             tool.m_spriteComponent.Configure(tool.m_icon, tool.m_source, _pathSpritesheet, _pathSprites, false);
             Vector2 size = tool.m_spriteComponent.GetSize();
             toolPos.x += i % colls * (size.x + _margin.x);
-            toolPos.z -= i / colls * (size.y + +_margin.x);
+            toolPos.z -= i / colls * (size.y + _margin.y);
             tool.m_gameObject.transform.localPosition = toolPos;
             i++;
         }
@@ -493,7 +495,7 @@ public class GameEditor : P8Core.P8Component {
 
         GUIHelper.LabelLayaut("Nivel de suciedad total " + -_numDirtyPoints);
         if (_tileSelectedX >= 0 && _tileSelectedY >= 0) {
-            BlackBoard blackboard = _grid[_tileSelectedX * _rowsData + _tileSelectedY].GetComponent<TileInfo>().BlackBoard;
+            BlackBoard blackboard = _grid[_tileSelectedX * _gridRows + _tileSelectedY].GetComponent<TileInfo>().BlackBoard;
             ShowParameters(blackboard);
         }
     }
@@ -593,6 +595,8 @@ public class GameEditor : P8Core.P8Component {
 
     protected void OnCreateGrid(string btnName, object attr) {
         DeleteGrid();
+        _gridColls = _collData;
+        _gridRows = _rowsData;
         for (int i = 0; i < _collData; ++i) {
             for (int j = 0; j < _rowsData; ++j) {
 
@@ -648,7 +652,7 @@ public class GameEditor : P8Core.P8Component {
             UnselectedMissions();
             UnselectedScripts();
             UnselectedItems();
-            StreamReader sr = new StreamReader(path);
+            using StreamReader sr = new StreamReader(path);
             string line = null;
             int colData = 0, rowData = 0;
 
@@ -686,7 +690,7 @@ public class GameEditor : P8Core.P8Component {
                         if (!parameter.EndsWith("}")) {
                             Debug.LogError("incorrect format " + parameter);
                         }
-                        parameter = parameter.Substring(0, parameter.LastIndexOf("}"));
+                        parameter = parameter.Contains("}") ? parameter.Substring(0, parameter.LastIndexOf("}")) : parameter;
                     }
                     BlackBoard blackboard = ProcessParameters(parameter);
                     bool found = false;
@@ -715,7 +719,7 @@ public class GameEditor : P8Core.P8Component {
                             if (!parameter.EndsWith("}")) {
                                 Debug.LogError("incorrect format " + parameter);
                             }
-                            parameter = parameter.Substring(0, parameter.LastIndexOf("}"));
+                            parameter = parameter.Contains("}") ? parameter.Substring(0, parameter.LastIndexOf("}")) : parameter;
                         }
 
                         BlackBoard blackBoard = ProcessParameters(parameter);
@@ -795,7 +799,7 @@ public class GameEditor : P8Core.P8Component {
                     if (!parameterText.EndsWith("}")) {
                         Debug.LogError("icorrect format " + parameterText);
                     }
-                    parameterText = parameterText.Substring(0, parameterText.LastIndexOf("}"));
+                    parameterText = parameterText.Contains("}") ? parameterText.Substring(0, parameterText.LastIndexOf("}")) : parameterText;
                 }
                 BlackBoard parameters = ProcessParameters(parameterText);
 
@@ -836,6 +840,8 @@ public class GameEditor : P8Core.P8Component {
             Destroy(t);
         }
         _grid.Clear();
+        _tileSelectedX = -1;
+        _tileSelectedY = -1;
         UnselectedMissions();
         UnselectedScripts();
         UnselectedItems();
@@ -848,8 +854,8 @@ public class GameEditor : P8Core.P8Component {
             sw.WriteLine("#         COLS & ROWS              #");
             sw.WriteLine("####################################");
             sw.WriteLine(string.Empty);
-            sw.WriteLine("COLS : " + _collData);
-            sw.WriteLine("ROWS : " + _rowsData);
+            sw.WriteLine("COLS : " + _gridColls);
+            sw.WriteLine("ROWS : " + _gridRows);
             sw.WriteLine(string.Empty);
             sw.WriteLine("####################################");
             sw.WriteLine("# Parameter whose describes a map  #");
