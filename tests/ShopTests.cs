@@ -156,6 +156,23 @@ public class ShopTests : IDisposable
     }
 
     [Fact]
+    public void OfflineIncomeIsPaidOnceNotAgainOnTheNextStart()
+    {
+        Play.Start(new[] { Menus.MENU });
+        Play.Wait(0.1f);   // the first run: 1,000 credits
+        Player.DecreaseWallet(1000);
+        Player.SaveWalletInDB();
+        ConfigServer.SINGLETON.PersistentBoard["TIME_STAMP"] = P8Core.P8Time.TimeServer.DateTimeToString(DateTime.Now.AddSeconds(-150));
+
+        Play.Start(new[] { Menus.MENU });
+        Play.Wait(0.1f);
+        Assert.Equal(200, Player.Wallet);   // two minutes away
+        Play.Start(new[] { Menus.MENU });
+        Play.Wait(0.1f);
+        Assert.Equal(200, Player.Wallet);
+    }
+
+    [Fact]
     public void NoTimedIncomeWhileInALevel()
     {
         Levels.Play("map_102");

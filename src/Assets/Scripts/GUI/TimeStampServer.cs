@@ -86,6 +86,8 @@ public class TimeStampServer : MonoBehaviour {
 				freeAmount = freeAmount<0                    ? 0                       : freeAmount;
 				Debug.Log("Free Amount"+freeAmount);
 				IncreasePlayerCredits(freeAmount);
+				StampTime = StampTime.AddSeconds(freePeriods*SECONDS_PER_FREE_INCOME);
+				ConfigServer.SINGLETON.PersistentBoard["TIME_STAMP"] = P8Time.TimeServer.DateTimeToString(StampTime);
 			}
 		}
 	}
