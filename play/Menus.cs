@@ -36,7 +36,7 @@ public static class Menus
 		return root;
 	}
 
-	/// <summary>A slideshow of LogoSceneController going on to a scene; it starts at index 1, so slide 0 is never shown.</summary>
+	/// <summary>A slideshow of LogoSceneController going on to a scene.</summary>
 	static LogoSceneController Slides(GameObject root, string sceneToGo, params string[] slides)
 	{
 		LogoSceneController controller = Prefabs.Child(root, "Slides", Vector3.zero).AddComponent<LogoSceneController>();
@@ -56,9 +56,9 @@ public static class Menus
 	{
 		Camera camera;
 		GameObject root = Scene(LOGO, out camera);
-		LogoSceneController controller = Slides(root, MENU, "Black", "Logo");
+		LogoSceneController controller = Slides(root, MENU, "Logo");
 		controller.enabled = false;
-		GameObject logo = controller.Logos[1].Logo;
+		GameObject logo = controller.Logos[0].Logo;
 		logo.AddComponent<SharedMaterialByQuality>().LowQualityMaterial = Prefabs.Material("logo_low");
 		GameGui.Text(logo, "Tagline", new Vector3(0, -0.4f, 0), "Presents").gameObject.AddComponent<ShowOnLocalization>().Chinese = false;
 		LogoChanging changing = root.AddComponent<LogoChanging>();
@@ -132,6 +132,6 @@ public static class Menus
 	static void BuildIntro()
 	{
 		Camera camera;
-		Slides(Scene(INTRO, out camera), KING, "Black", "Intro1", "Intro2", "Intro3");
+		Slides(Scene(INTRO, out camera), KING, "Intro1", "Intro2", "Intro3");
 	}
 }

@@ -39,7 +39,7 @@ public class LogoSceneController : MonoBehaviour {
 		}
 
 		// Activate the first the logo
-		_currentIndexLogo = 1;
+		_currentIndexLogo = 0;
 		// Set timeout to next logo if current exists.
 		EnableLogo (_currentIndexLogo, true);
 	}
