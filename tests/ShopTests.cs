@@ -204,7 +204,7 @@ public class ShopTests : IDisposable
     }
 
     [Fact]
-    public void RewardedVideoGivesItsCreditsOnceWatched()
+    public void RewardedVideoGivesItsCreditsOnceWatchedAndNothingWhenSkipped()
     {
         OpenShop();
         CloseOffer();
@@ -216,6 +216,11 @@ public class ShopTests : IDisposable
         Play.Wait(1.2f);
         Assert.Equal(1100, Player.Wallet);
         Assert.NotNull(GameObject.Find("Video(Clone)"));
+
+        VungleServer.SkipNextVideoForTest();   // a video closed before its end gives nothing
+        Assert.True(Play.Tap("Video(Clone)"));
+        Play.Wait(1.2f);
+        Assert.Equal(1100, Player.Wallet);
     }
 
     [Fact]

@@ -32,7 +32,7 @@ public class BPlayVungle : MonoBehaviour, IButton
 					SoundServer.SINGLETON.Unmute();
 				
 				// killed this gui
-				if (this != null && enabled && Item != null)
+				if (success && this != null && enabled && Item != null)
 				{
 					FlurryManager.LogEvent(FLURRY_EVENTS.PLAY_VUNGLE, false);
 					PlayersServer.SINGLETON.Player0.IncreaseWallet(Item.Credits);
