@@ -190,9 +190,11 @@ public class ShopTests : IDisposable
         CloseOffer();
         Assert.True(Play.Tap("FreeCredits"));
         Play.Wait(0.1f);
+        Assert.Equal(0.5f, GameObject.Find("Slider").transform.localScale.x);   // two items: a column
         Assert.True(Play.Tap("Visit(Clone)"));
 
         Assert.Equal(1200, Player.Wallet);
+        Assert.Equal(0.5f, GameObject.Find("Slider").transform.localScale.x);   // the video alone: still a column
         Assert.Contains("OpenURL: http://studio.example/", _log.ToString());
         Assert.Equal("visit_studio", ConfigServer.SINGLETON.PersistentBoard[GLOBALS.FREE_CREDITS_USED]);
         Assert.True(Play.Tap("FreeCreditsClose"));

@@ -46,6 +46,7 @@ public class FreeItemsManager : MonoBehaviour
 	public GameObject Slider;
 	public GameObject NoItemsText;
 	public MapCameraMovement CameraMovement;
+	private float _sliderScaleX;
 	
 	void Awake()
 	{
@@ -97,6 +98,7 @@ public class FreeItemsManager : MonoBehaviour
 		
 		DeserializeUsedFreeItems();
 		
+		_sliderScaleX = Slider.transform.localScale.x;
 		ResetProducts();
 	}
 	
@@ -115,7 +117,7 @@ public class FreeItemsManager : MonoBehaviour
 		freeItemsGameObjects.Clear();
 		
 		// sets the slider circle to arc of a circle length
-		Slider.transform.localScale = new Vector3( Slider.transform.localScale.x * len * 0.5f , Slider.transform.localScale.y, Slider.transform.localScale.z );
+		Slider.transform.localScale = new Vector3( _sliderScaleX * len * 0.5f , Slider.transform.localScale.y, Slider.transform.localScale.z );
 		
 		// sets the slider center to make it embracing the items
 		int l_mapsize = (int)(len*0.5f + spaceX);
