@@ -31,7 +31,7 @@ public class SliderPropagator : P8Component, IFingerSlider {
 
     public void mButtonDown (Press press)
     {
-        if(_iFingers != null)
+        if(_iFingers.Count > 0)
         {
             for (int i = 0; i < _iFingers.Count; i++) {
                 _iFingers[i].mButtonDown(press);
@@ -45,7 +45,7 @@ public class SliderPropagator : P8Component, IFingerSlider {
 
     public void mButtonRelease ()
     {
-        if(_iFingers != null)
+        if(_iFingers.Count > 0)
         {
             for (int i = 0; i < _iFingers.Count; i++) {
                 _iFingers[i].mButtonRelease();
@@ -59,7 +59,7 @@ public class SliderPropagator : P8Component, IFingerSlider {
 
     public void mMovement (MovementStruct movement)
     {
-        if(_iFingers != null)
+        if(_iFingers.Count > 0)
         {
             for (int i = 0; i < _iFingers.Count; i++) {
                 _iFingers[i].mMovement(movement);
