@@ -65,5 +65,9 @@ public class MenuTests
         Play.Wait(2f);
         Assert.NotNull(Active(Shop.SECTION));
         Assert.Equal(100f, Active("MainCamera").transform.position.x, 2);
+
+        ConfigServer.SINGLETON.LightBoard[GLOBALS.MAIN_SECTION] = Gallery.SECTION;   // straight from the shop to the gallery
+        Play.Wait(1f);
+        Assert.Equal(-100f, Active("MainCamera").transform.position.x, 2);
     }
 }

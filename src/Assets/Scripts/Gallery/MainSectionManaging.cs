@@ -30,7 +30,7 @@ public class MainSectionManaging : P8Core.P8Component {
 	private string _actualScene;
 	private Vector3 GetNewCamPosition(string scene)
 	{
-		Vector3 newPos = MainCamera.transform.localPosition;
+		Vector3 newPos = new Vector3(0,0,-10);
 		switch(scene)
 		{
 		case "SGallery":
