@@ -44,6 +44,16 @@ public class CoreTests
         Assert.Null(GameObject.Find("Sub"));
         Assert.Equal("A", Application.loadedLevelName);
         Assert.Equal("A", Core.SINGLETON.CurrentScene);
+
+        Core.SINGLETON.GoBack();   // A alone on the stack: it stays there, and B still goes back to it
+        Input.SetKey(KeyCode.Space, true);
+        Engine.Step(Dt);
+        Input.SetKey(KeyCode.Space, false);
+        Engine.Step(Dt);
+        Assert.True(Core.SINGLETON.RemoveSubScene());
+        Engine.Step(Dt);
+        Engine.Step(Dt);
+        Assert.Equal("A", Application.loadedLevelName);
     }
 
 }

@@ -101,9 +101,9 @@ namespace P8Core
 		/// <summary>Returns to the previous scene.</summary>
 		public void GoBack()
 		{
-			PopScene();
-			if (_scenes.Count == 0)
+			if (_scenes.Count < 2)
 				return;
+			PopScene();
 			string previous = CurrentScene;
 			PopScene();
 			LoadScene(previous);
