@@ -9,7 +9,7 @@ public class ConfigServer : P8Core.P8Component
 {
 	static ConfigServer _instance = null;
 
-	ConfigBoard _lightBoard = new ConfigBoard(null, "settings");
+	ConfigBoard _lightBoard;
 	ConfigBoard _persistentBoard;
 	readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
 
@@ -28,6 +28,7 @@ public class ConfigServer : P8Core.P8Component
 	void Awake()
 	{
 		_instance = this;
+		_lightBoard = new ConfigBoard(null, "settings");
 		_persistentBoard = new ConfigBoard("PersistentBoard");
 		DontDestroyOnLoad(gameObject);
 	}
