@@ -142,7 +142,7 @@ public static class LevelMap
 	{
 		GameObject root = Popup(PREVIEW);
 		GameObject panel = Prefabs.Child(root, "Info", Vector3.zero);
-		GetSavedMapInfo info = panel.AddComponent<GetSavedMapInfo>();
+		GetStoredMapInfo info = panel.AddComponent<GetStoredMapInfo>();
 		info.StartPos = new Vector3(0, -20, 0);
 		info.EndPos = Vector3.zero;
 		info.MapName = GameGui.Text(panel, "MapName", new Vector3(0, 7, 0));

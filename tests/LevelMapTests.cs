@@ -11,7 +11,7 @@ public class LevelMapTests
 
     static GameObject Target() { return GameObject.Find("Target(Clone)"); }
 
-    static GetSavedMapInfo Preview() { return GameObject.Find(LevelMap.PREVIEW).transform.Find("Info").GetComponent<GetSavedMapInfo>(); }
+    static GetStoredMapInfo Preview() { return GameObject.Find(LevelMap.PREVIEW).transform.Find("Info").GetComponent<GetStoredMapInfo>(); }
 
     [Fact]
     public void ThePlayButtonOfTheMainMenuReachesTheMapWithTheFirstMapOpenAndBackReturns()

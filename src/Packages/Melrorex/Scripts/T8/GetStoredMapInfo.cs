@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// This component get the map information and shows it before play  
 /// </summary>
-public class GetSavedMapInfo : MonoBehaviour {
+public class GetStoredMapInfo : MonoBehaviour {
 
    public TextMesh MapName;
 
@@ -131,4 +131,4 @@ public class GetSavedMapInfo : MonoBehaviour {
 
       return map_name;
 	}
-} // /GetSavedMapInfo
+} // /GetStoredMapInfo
