@@ -13,9 +13,9 @@ public class ShopOnAppear : MonoBehaviour
     {
         bool play_Animation = false;
         ConfigServer.SINGLETON.LightBoard.GetBool("PLAY_SHOP_ANIMATION", ref play_Animation);
+        _endPosition_LS = this.transform.localPosition;
         if (play_Animation){
             ConfigServer.SINGLETON.LightBoard.SetBool("PLAY_SHOP_ANIMATION",false);
-            _endPosition_LS = this.transform.localPosition;
             this.transform.localPosition = _endPosition_LS + StartPositionVector_LS;
             StartCoroutine(UTILS.CoPosition(this.transform, this.transform.localPosition, _endPosition_LS, TimeToTravel));
         }    
