@@ -72,8 +72,8 @@ public class MapCameraMovement : MonoBehaviour, IFingerSlider
                 }
              
 
-                if ((position.z - moveThePos.z) < m_MoveLimit.y
-                    && (position.z - moveThePos.z) > -(m_MapSize.y + m_MoveLimit.y))
+                if ((position.z - moveThePos.y) < m_MoveLimit.y
+                    && (position.z - moveThePos.y) > -(m_MapSize.y + m_MoveLimit.y))
                 {
                     position.z -= moveThePos.y;
                 }
