@@ -15,6 +15,7 @@ public class BFXPlayOnPress : MonoBehaviour, IButton
 
 	public void mButtonUp (Press press)
 	{		
+		if(!enabled) return;
 		if(SoundServer.SINGLETON != null) {
 			SoundServer.SINGLETON.PlaySound (SoundName);
 		}
