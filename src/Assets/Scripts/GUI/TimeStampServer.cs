@@ -93,6 +93,9 @@ public class TimeStampServer : MonoBehaviour {
 	}
 
 	void OnEnable () {
+		// back on after OnDisable (Start, before the first income, adds it the first time)
+		if (!_firstIncome)
+			Core.SINGLETON.OnLevelLoaded += SINGLETON_OnLevelLoaded;
 	}
 
 	void OnDisable () {
