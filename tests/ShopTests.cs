@@ -156,6 +156,23 @@ public class ShopTests : IDisposable
     }
 
     [Fact]
+    public void OfflineIncomeIsPaidOnceNotAgainOnTheNextStart()
+    {
+        Play.Start(new[] { Menus.MENU });
+        Play.Wait(0.1f);   // the first run: 1,000 credits
+        Player.DecreaseWallet(1000);
+        Player.SaveWalletInDB();
+        ConfigServer.SINGLETON.PersistentBoard["TIME_STAMP"] = P8Core.P8Time.TimeServer.DateTimeToString(DateTime.Now.AddSeconds(-150));
+
+        Play.Start(new[] { Menus.MENU });
+        Play.Wait(0.1f);
+        Assert.Equal(200, Player.Wallet);   // two minutes away
+        Play.Start(new[] { Menus.MENU });
+        Play.Wait(0.1f);
+        Assert.Equal(200, Player.Wallet);
+    }
+
+    [Fact]
     public void NoTimedIncomeWhileInALevel()
     {
         Levels.Play("map_102");
@@ -173,9 +190,11 @@ public class ShopTests : IDisposable
         CloseOffer();
         Assert.True(Play.Tap("FreeCredits"));
         Play.Wait(0.1f);
+        Assert.Equal(0.5f, GameObject.Find("Slider").transform.localScale.x);   // two items: a column
         Assert.True(Play.Tap("Visit(Clone)"));
 
         Assert.Equal(1200, Player.Wallet);
+        Assert.Equal(0.5f, GameObject.Find("Slider").transform.localScale.x);   // the video alone: still a column
         Assert.Contains("OpenURL: http://studio.example/", _log.ToString());
         Assert.Equal("visit_studio", ConfigServer.SINGLETON.PersistentBoard[GLOBALS.FREE_CREDITS_USED]);
         Assert.True(Play.Tap("FreeCreditsClose"));
@@ -187,7 +206,7 @@ public class ShopTests : IDisposable
     }
 
     [Fact]
-    public void RewardedVideoGivesItsCreditsOnceWatched()
+    public void RewardedVideoGivesItsCreditsOnceWatchedAndNothingWhenSkipped()
     {
         OpenShop();
         CloseOffer();
@@ -199,6 +218,11 @@ public class ShopTests : IDisposable
         Play.Wait(1.2f);
         Assert.Equal(1100, Player.Wallet);
         Assert.NotNull(GameObject.Find("Video(Clone)"));
+
+        VungleServer.SkipNextVideoForTest();   // a video closed before its end gives nothing
+        Assert.True(Play.Tap("Video(Clone)"));
+        Play.Wait(1.2f);
+        Assert.Equal(1100, Player.Wallet);
     }
 
     [Fact]

@@ -86,11 +86,16 @@ public class TimeStampServer : MonoBehaviour {
 				freeAmount = freeAmount<0                    ? 0                       : freeAmount;
 				Debug.Log("Free Amount"+freeAmount);
 				IncreasePlayerCredits(freeAmount);
+				StampTime = StampTime.AddSeconds(freePeriods*SECONDS_PER_FREE_INCOME);
+				ConfigServer.SINGLETON.PersistentBoard["TIME_STAMP"] = P8Time.TimeServer.DateTimeToString(StampTime);
 			}
 		}
 	}
 
 	void OnEnable () {
+		// back on after OnDisable (Start, before the first income, adds it the first time)
+		if (!_firstIncome)
+			Core.SINGLETON.OnLevelLoaded += SINGLETON_OnLevelLoaded;
 	}
 
 	void OnDisable () {
