@@ -149,4 +149,29 @@ public class ServersTests
         Assert.Contains("[Flurry] PLAYER_VISIT_SHOP {LEVEL_NAME=map_102}", log.ToString());
     }
 
+    static SpriteAnimation.AnimationInfo Anim(string name, bool loop)
+    {
+        return new SpriteAnimation.AnimationInfo { Name = name, Prefix = "soot_" + name, NumFrames = 2, FramesPerSecond = 10, Loop = loop };
+    }
+
+    [Fact]
+    public void InDebugAnAnimationThatEndsGivesWayToTheDefaultOne()
+    {
+        SpriteAnimation anim = null;
+        Load(() => {
+            GameObject go = new GameObject("Soot");
+            Prefabs.Sprite(go, "soot_quiet_front.png");
+            anim = go.AddComponent<SpriteAnimation>();
+            anim.animations = new[] { Anim("quiet_front", true), Anim("win", false) };
+            anim._defaultAnimation = "quiet_front";
+            anim._debug = true;
+        });
+        anim.PlayAnim("win");
+        Engine.Step(Dt);
+        Assert.Equal("win", anim.CurrentAnimation);
+        for (int i = 0; i < 10; i++) Engine.Step(Dt);
+        Assert.Equal("quiet_front", anim.CurrentAnimation);
+        Assert.StartsWith("soot_quiet_front_", anim._sprite.CurrentFrame);
+    }
+
 }

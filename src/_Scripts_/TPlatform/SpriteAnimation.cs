@@ -224,7 +224,8 @@ public class SpriteAnimation : MonoBehaviour
 		_Awake();
 		if (_animationDictionary.ContainsKey(anim))
 		{
-			StopAnim();
+			if (_playing)
+				StopAnim();
 			
 			_playing = true;
 			_currentAnimInfo = _animationDictionary[anim];
