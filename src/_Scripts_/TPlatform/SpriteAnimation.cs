@@ -42,7 +42,7 @@ public class SpriteAnimation : MonoBehaviour
 		// This will convert a number of the module 1000
 		string BuildFrameName(int i)
 		{
-			if (FramesPerSecond == 1) 
+			if (NumFrames == 1) 
 				return (Prefix + ".png");
 
 			string n = (i + Numerator).ToString().Remove(0, 1);
