@@ -149,6 +149,26 @@ public class ServersTests
         Assert.Contains("[Flurry] PLAYER_VISIT_SHOP {LEVEL_NAME=map_102}", log.ToString());
     }
 
+    const string TrimSheet = "{\"frames\": {"
+        + "\"trim.png\": {\"frame\": {\"x\": 0, \"y\": 0, \"w\": 48, \"h\": 24}, \"rotated\": false, \"trimmed\": true, \"spriteSourceSize\": {\"x\": 0, \"y\": 0, \"w\": 48, \"h\": 24}, \"sourceSize\": {\"w\": 64, \"h\": 32}},"
+        + "\"full.png\": {\"frame\": {\"x\": 64, \"y\": 0, \"w\": 64, \"h\": 32}, \"rotated\": false, \"trimmed\": false, \"spriteSourceSize\": {\"x\": 0, \"y\": 0, \"w\": 64, \"h\": 32}, \"sourceSize\": {\"w\": 64, \"h\": 32}}},"
+        + "\"meta\": {\"size\": {\"w\": 128, \"h\": 32}}}";
+
+    [Fact]
+    public void ATrimmedFrameSitsInItsSourceRectangleAndAnUntrimmedOneAfterItFillsTheQuadAgain()
+    {
+        SpriteComponent sprite = null;
+        Load(() => {
+            sprite = Prefabs.Sprite(new GameObject("Sprite"), "trim.png");
+            sprite.m_spriteSheetInfo = new TextAsset(TrimSheet) { name = "trim" };
+        });
+        Vector3[] v = sprite.GetComponent<MeshFilter>().mesh.vertices;
+        Assert.Equal(new Vector3(-0.5f, -0.25f, 0), v[0]);   // the 48x24 frame at the top left of its 64x32 source
+        Assert.Equal(new Vector3(0.25f, 0.5f, 0), v[1]);
+        sprite.CurrentFrame = "full.png";
+        Assert.Equal(new Vector3(-0.5f, -0.5f, 0), sprite.GetComponent<MeshFilter>().mesh.vertices[0]);
+    }
+
     static SpriteAnimation.AnimationInfo Anim(string name, bool loop)
     {
         return new SpriteAnimation.AnimationInfo { Name = name, Prefix = "soot_" + name, NumFrames = 2, FramesPerSecond = 10, Loop = loop };

@@ -530,8 +530,8 @@ public class SpriteComponent : MonoBehaviour
 
         ResetUvs();
 
-        m_RealDimension.x = frameInfo.sourceSize.h;
-        m_RealDimension.y = frameInfo.sourceSize.w;
+        m_RealDimension.x = frameInfo.sourceSize.w;
+        m_RealDimension.y = frameInfo.sourceSize.h;
         m_InitialPoint.x = frameInfo.spriteSourceSize.x;
         m_InitialPoint.y = frameInfo.spriteSourceSize.y;
 
@@ -668,6 +668,10 @@ public class SpriteComponent : MonoBehaviour
             
             m_mesh.mesh.vertices = m_newVercorPosition;
 		}
+        else
+        {
+            m_mesh.mesh.vertices = m_vectorCopy;
+        }
     }
 
 }	
