@@ -169,6 +169,22 @@ public class ServersTests
         Assert.Equal(new Vector3(-0.5f, -0.5f, 0), sprite.GetComponent<MeshFilter>().mesh.vertices[0]);
     }
 
+    [Fact]
+    public void ASpriteWithoutASheetShowsItsFrameAsAWholeTexture()
+    {
+        SpriteComponent sprite = null;
+        Load(() => {
+            GameObject go = new GameObject("Wall");
+            go.AddComponent<MeshFilter>().sharedMesh = Quad();
+            go.AddComponent<MeshRenderer>();
+            sprite = go.AddComponent<SpriteComponent>();
+            sprite.m_folderSprites = "Sprites";
+            sprite.m_spriteSheetInfoName = "nosuchsheet.json";
+            sprite.m_currentFrame = "wall.png";
+        });
+        Assert.Equal(new Vector2(1, 1), sprite.GetComponent<MeshFilter>().mesh.uv[1]);
+    }
+
     static SpriteAnimation.AnimationInfo Anim(string name, bool loop)
     {
         return new SpriteAnimation.AnimationInfo { Name = name, Prefix = "soot_" + name, NumFrames = 2, FramesPerSecond = 10, Loop = loop };

@@ -378,7 +378,7 @@ public class SpriteComponent : MonoBehaviour
                         LogServer.SINGLETON.Log(this, "The TextAsset " + m_folderSpriteSheet + "/" + UTILS.ResourceName(m_spriteSheetInfoName) + " don't have been loaded");
             }
         }
-        if (m_spriteSheet == null)
+        if (m_spriteSheet == null && m_spriteSheetInfo != null)
         {
             m_spriteSheet = new SpriteSheet(m_spriteSheetInfo);
         }
