@@ -66,6 +66,10 @@ public class SpriteSheet
 	public SpriteSheet(string fileName)
 	{
 		m_spriteSheetFileName =(TextAsset) Resources.Load(fileName, typeof(TextAsset));
+		if (m_spriteSheetFileName == null)
+		{
+			throw new System.Exception("ERROR on SpriteSheet Ctror: the JSON " + fileName + " is not found");
+		}
 		ParseSpriteSheet();
     }
 	
@@ -313,7 +317,7 @@ public class SpriteComponent : MonoBehaviour
         {
             if (m_currentFrame != value)
             {
-                ChangeFrame(value);
+                ChangeFrame(value, m_mirrored);
             }
         }
     } 
