@@ -77,4 +77,33 @@ public class TimeServerTests
         }
     }
 
+    static float Distance(string name)
+    {
+        var m = System.Text.RegularExpressions.Regex.Match(Play.Screen_(name), "_Distance=(-?[0-9.]+)");
+        return float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    [Fact]
+    public void AShaderEffectDeactivatedWhileItPlaysPlaysAgainOnceReactivated()
+    {
+        Engine.Reset();
+        Engine.RegisterScene("T", () => {
+            new GameObject("Time").AddComponent<TimeServer>();
+            Prefabs.Quad(new GameObject("Bloom"), "bloom").gameObject.AddComponent<MaterialBloomEffect>();
+            Prefabs.Quad(new GameObject("Mark"), "mark").gameObject.AddComponent<MaterialShaderTransition>();
+        });
+        Engine.LoadNow("T");
+        Run(2.5f);   // the ping-pong starts after TransitionTime
+        foreach (string name in new[] { "Bloom", "Mark" }) {
+            Assert.True(Distance(name) > 0.1f);
+            GameObject go = GameObject.Find(name);
+            go.SetActive(false);
+            Engine.Step(Dt);
+            go.SetActive(true);
+        }
+        Run(2.3f);
+        Assert.True(Distance("Bloom") > 0.1f);
+        Assert.True(Distance("Mark") > 0.1f);
+    }
+
 }

@@ -33,6 +33,7 @@ public class MaterialBloomEffect : P8Component
         for (int i = 0; i < MarkMaterials.Count; i++) {
             MarkMaterials[i].SetFloat ("_Distance", 0);
         }
+        _doingPingPong = false;
     }
 
     protected override void UpdateByTime (float timePassed)

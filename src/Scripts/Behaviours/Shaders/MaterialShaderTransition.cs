@@ -27,6 +27,7 @@ public class MaterialShaderTransition : P8Component {
     private void OnDisable ()
     {
         MarkMaterial.SetFloat ("_Distance", 0);
+        _doingPingPong = false;
     }
 
     protected override void UpdateByTime (float timePassed)
