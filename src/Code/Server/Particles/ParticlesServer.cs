@@ -218,6 +218,10 @@ public class ParticlesServer : MonoBehaviour
                     }
                 }
             }
+            else
+            {
+                released = true;
+            }
         }
         #endregion
     }
@@ -318,7 +322,8 @@ public class ParticlesServer : MonoBehaviour
     public void Release(ParticleEnqueueable p)
     {
         p.Release();
-        _executing.Remove(p);
+        if (_executing.Remove(p))
+            _pool.Release(p);
     }
 
     void Update()
