@@ -149,4 +149,65 @@ public class ServersTests
         Assert.Contains("[Flurry] PLAYER_VISIT_SHOP {LEVEL_NAME=map_102}", log.ToString());
     }
 
+    const string TrimSheet = "{\"frames\": {"
+        + "\"trim.png\": {\"frame\": {\"x\": 0, \"y\": 0, \"w\": 48, \"h\": 24}, \"rotated\": false, \"trimmed\": true, \"spriteSourceSize\": {\"x\": 0, \"y\": 0, \"w\": 48, \"h\": 24}, \"sourceSize\": {\"w\": 64, \"h\": 32}},"
+        + "\"full.png\": {\"frame\": {\"x\": 64, \"y\": 0, \"w\": 64, \"h\": 32}, \"rotated\": false, \"trimmed\": false, \"spriteSourceSize\": {\"x\": 0, \"y\": 0, \"w\": 64, \"h\": 32}, \"sourceSize\": {\"w\": 64, \"h\": 32}}},"
+        + "\"meta\": {\"size\": {\"w\": 128, \"h\": 32}}}";
+
+    [Fact]
+    public void ATrimmedFrameSitsInItsSourceRectangleAndAnUntrimmedOneAfterItFillsTheQuadAgain()
+    {
+        SpriteComponent sprite = null;
+        Load(() => {
+            sprite = Prefabs.Sprite(new GameObject("Sprite"), "trim.png");
+            sprite.m_spriteSheetInfo = new TextAsset(TrimSheet) { name = "trim" };
+        });
+        Vector3[] v = sprite.GetComponent<MeshFilter>().mesh.vertices;
+        Assert.Equal(new Vector3(-0.5f, -0.25f, 0), v[0]);   // the 48x24 frame at the top left of its 64x32 source
+        Assert.Equal(new Vector3(0.25f, 0.5f, 0), v[1]);
+        sprite.CurrentFrame = "full.png";
+        Assert.Equal(new Vector3(-0.5f, -0.5f, 0), sprite.GetComponent<MeshFilter>().mesh.vertices[0]);
+    }
+
+    [Fact]
+    public void ASpriteWithoutASheetShowsItsFrameAsAWholeTexture()
+    {
+        SpriteComponent sprite = null;
+        Load(() => {
+            GameObject go = new GameObject("Wall");
+            go.AddComponent<MeshFilter>().sharedMesh = Quad();
+            go.AddComponent<MeshRenderer>();
+            sprite = go.AddComponent<SpriteComponent>();
+            sprite.m_folderSprites = "Sprites";
+            sprite.m_spriteSheetInfoName = "nosuchsheet.json";
+            sprite.m_currentFrame = "wall.png";
+        });
+        Assert.Equal(new Vector2(1, 1), sprite.GetComponent<MeshFilter>().mesh.uv[1]);
+    }
+
+    static SpriteAnimation.AnimationInfo Anim(string name, bool loop)
+    {
+        return new SpriteAnimation.AnimationInfo { Name = name, Prefix = "soot_" + name, NumFrames = 2, FramesPerSecond = 10, Loop = loop };
+    }
+
+    [Fact]
+    public void InDebugAnAnimationThatEndsGivesWayToTheDefaultOne()
+    {
+        SpriteAnimation anim = null;
+        Load(() => {
+            GameObject go = new GameObject("Soot");
+            Prefabs.Sprite(go, "soot_quiet_front.png");
+            anim = go.AddComponent<SpriteAnimation>();
+            anim.animations = new[] { Anim("quiet_front", true), Anim("win", false) };
+            anim._defaultAnimation = "quiet_front";
+            anim._debug = true;
+        });
+        anim.PlayAnim("win");
+        Engine.Step(Dt);
+        Assert.Equal("win", anim.CurrentAnimation);
+        for (int i = 0; i < 10; i++) Engine.Step(Dt);
+        Assert.Equal("quiet_front", anim.CurrentAnimation);
+        Assert.StartsWith("soot_quiet_front_", anim._sprite.CurrentFrame);
+    }
+
 }

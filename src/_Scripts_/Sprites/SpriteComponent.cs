@@ -66,6 +66,10 @@ public class SpriteSheet
 	public SpriteSheet(string fileName)
 	{
 		m_spriteSheetFileName =(TextAsset) Resources.Load(fileName, typeof(TextAsset));
+		if (m_spriteSheetFileName == null)
+		{
+			throw new System.Exception("ERROR on SpriteSheet Ctror: the JSON " + fileName + " is not found");
+		}
 		ParseSpriteSheet();
     }
 	
@@ -313,7 +317,7 @@ public class SpriteComponent : MonoBehaviour
         {
             if (m_currentFrame != value)
             {
-                ChangeFrame(value);
+                ChangeFrame(value, m_mirrored);
             }
         }
     } 
@@ -378,7 +382,7 @@ public class SpriteComponent : MonoBehaviour
                         LogServer.SINGLETON.Log(this, "The TextAsset " + m_folderSpriteSheet + "/" + UTILS.ResourceName(m_spriteSheetInfoName) + " don't have been loaded");
             }
         }
-        if (m_spriteSheet == null)
+        if (m_spriteSheet == null && m_spriteSheetInfo != null)
         {
             m_spriteSheet = new SpriteSheet(m_spriteSheetInfo);
         }
@@ -530,8 +534,8 @@ public class SpriteComponent : MonoBehaviour
 
         ResetUvs();
 
-        m_RealDimension.x = frameInfo.sourceSize.h;
-        m_RealDimension.y = frameInfo.sourceSize.w;
+        m_RealDimension.x = frameInfo.sourceSize.w;
+        m_RealDimension.y = frameInfo.sourceSize.h;
         m_InitialPoint.x = frameInfo.spriteSourceSize.x;
         m_InitialPoint.y = frameInfo.spriteSourceSize.y;
 
@@ -668,6 +672,10 @@ public class SpriteComponent : MonoBehaviour
             
             m_mesh.mesh.vertices = m_newVercorPosition;
 		}
+        else
+        {
+            m_mesh.mesh.vertices = m_vectorCopy;
+        }
     }
 
 }	
