@@ -137,6 +137,21 @@ public class LevelPlayTests
     }
 
     [Fact]
+    public void AnExitOnlyPortalStaysSoAfterSootComesOutOfIt()
+    {
+        StartLevel("map_104");
+        Play.Wait(3f);
+        Play.Key("P");                                     // the thief stays, driven by the keys
+        Portal exit = Object.FindObjectsOfType<Portal>().First(p => p.GetComponent<GridSetter>().CurrentPosition == new Vector2(4, 0));
+        exit.Type = Portal.PortalType.OUT;
+        Play.Swipe("N"); Play.Wait(2f);
+        Play.Swipe("E"); Play.Wait(3f);                   // in at 2,6, out at 4,0, on to 6,0
+        Play.Swipe("W"); Play.Wait(2f);                   // back over the exit: it takes nobody in
+        Assert.Equal(new Vector2(4, 0), Soot.GridController.CurrentGridPosition);
+        Assert.Equal(Portal.PortalType.OUT, exit.Type);
+    }
+
+    [Fact]
     public void ARobbedSootGetsAFreeVacuumFromTheSourceWhenTheThiefStaysOnTheCell()
     {
         StartLevel("map_104");

@@ -132,9 +132,10 @@ public class Portal : MonoBehaviour, ImOver
                     if (GridUtils.CanGoTo(gridController.GridSetter, exitPosition))
                     {
 
+                        PortalType exitType = exit.Type;
                         exit.Type = Portal.PortalType.OUT;
                         gridController.SetPosition(exit.GridSetter.CurrentPosition);
-                        exit.Type = Portal.PortalType.IN;
+                        exit.Type = exitType;
                     }
 
 
