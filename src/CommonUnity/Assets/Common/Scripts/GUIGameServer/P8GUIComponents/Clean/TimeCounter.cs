@@ -41,6 +41,7 @@ public class TimeCounter : P8Component
 		base.UpdateByTime(timePassed);
 
 		_seconds = _currentSeconds.TimeLeft;
+		TimeToUpdate = 1f;
 
 		if(_seconds <= 30)
 		{
@@ -63,6 +64,5 @@ public class TimeCounter : P8Component
 		}
 		
 		if(_minute != _minutes) _minute = _minutes;
-		TimeToUpdate = 1f;
 	}
 }
