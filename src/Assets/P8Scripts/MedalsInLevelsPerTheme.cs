@@ -36,6 +36,7 @@ public class MedalsInGame : P8Core.P8Component
     {
         base.UpdateByTime(timePassed);
         int time = (int)GameplayTimeServer.SINGLETON.Time;
+        TimeToUpdate = 1f;
         if (time <= _gold)
             ChangeMedal(MedalTypeEnum.GOLD);
         else if (time <= _silver)
@@ -47,8 +48,6 @@ public class MedalsInGame : P8Core.P8Component
             Display.SetActive(false); 
             TimeToUpdate = int.MaxValue;   
         }
-        
-        TimeToUpdate = 1f;
     }
 
     void ChangeMedal (MedalTypeEnum medalType)
