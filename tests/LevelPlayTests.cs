@@ -176,6 +176,26 @@ public class LevelPlayTests
         Assert.Equal(0, Soot.EnemiesKilled);
     }
 
+    class LoseCount : MonoBehaviour { public int Count; void mLose() { Count++; } }
+
+    [Fact]
+    public void WithoutHisVacuumSootLosesOnceWhenTheCountdownOfItsRealLengthEnds()
+    {
+        StartLevel("map_101");
+        Play.Wait(3f);
+        Object.FindObjectsOfType<RecoverPetCountdown>()[0].RealLength = 7;   // 5 digits of 1.4 s, then the loss
+        LoseCount lose = GameObject.Find("GameStateManager").AddComponent<LoseCount>();
+        Play.Swipe("E"); Play.Wait(2f);                    // off the pet source, to 4,0
+        Pet own = Soot.Pet;
+        Soot.mFreePet(own);
+        PetSourcesManager.SINGLETON.SacrifePet(own);
+        Play.Wait(7.5f);
+        Assert.False(Object.FindObjectsOfType<GS_Lose>()[0].Active);
+        Play.Wait(1.5f);
+        Assert.True(Object.FindObjectsOfType<GS_Lose>()[0].Active);
+        Assert.Equal(1, lose.Count);
+    }
+
     [Fact]
     public void EscapeOnTheLoseScreenGoesTheWayOfItsExitButton()
     {

@@ -38,7 +38,7 @@ public class RecoverPetCountdown : P8Component
 		{
 			_started = true;
 			_i = VirtualLength;
-			_alarmTime = RealLength / _i;
+			_alarmTime = (float)RealLength / _i;
 			TimeToUpdate = 0f;
 		}
 	}
@@ -63,6 +63,7 @@ public class RecoverPetCountdown : P8Component
 
 		if(_i == -1)
 		{
+			_i = VirtualLength;
 			Hide();
 			GameStateManager gs = FindObjectOfType( typeof(GameStateManager) ) as GameStateManager;
 			gs.SendMessage("mLose",SendMessageOptions.DontRequireReceiver);
