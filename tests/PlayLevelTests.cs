@@ -59,4 +59,16 @@ public class PlayLevelTests
         Assert.Equal(credits - 100, AvatarManager.SINGLETON.Player0.Player.Wallet);
         Assert.Equal("", ConfigServer.SINGLETON.PersistentBoard["map_102"]);
     }
+
+    [Fact]
+    public void Map102sCountdownTimesItsTenDigitsByItsRealLength()
+    {
+        Levels.FreshSave();
+        Levels.Play("map_102");
+        while (Object.FindObjectsOfType<CountdownManager>().Length == 0) Play.Wait(Play.Step);
+        Find<CountdownManager>().InitCountTime = 15;   // from the start of the 10 s: a digit each 1.5 s
+        TextMesh digit = Find<TenToOneCounter>().CountdownText;
+        Play.Wait(2.2f);
+        Assert.Equal("8", digit.text);
+    }
 }

@@ -36,7 +36,8 @@ public class TenToOneCounter : P8Component
 	{
 		if(!_started)
 		{
-			_alarmTime = _realLength / _i;
+			_i = 10;
+			_alarmTime = (float)_realLength / _i;
 			_startedDigitOff = true;
 			_started = true;
 			TimeToUpdate = 0f;
