@@ -84,7 +84,7 @@ public class GameCamera : P8Component, IFingerSlider
             }
             else
             {
-                GetComponent<Camera>().orthographicSize = ((width / 2f) * GetComponent<Camera>().aspect);
+                GetComponent<Camera>().orthographicSize = ((width / 2f) / GetComponent<Camera>().aspect);
             }
         }
         else
