@@ -75,7 +75,7 @@ public class OnViewPlayer : P8Component
 	private bool IsColWay(ref Vector2 petPos_GR, ref Vector2 pos_GR)
 	{
 		bool res = true;
-		int dir = petPos_GR.x - pos_GR.x < 0 ? -1 : 1;
+		int dir = Math.Sign(petPos_GR.x - pos_GR.x);
 		int row = (int)pos_GR.y;
 
 		int col = (int)pos_GR.x + dir;
