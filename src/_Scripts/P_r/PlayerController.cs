@@ -53,7 +53,7 @@ public class PlayerController : P8Component
 		UpdateRun();
 		move += -Vector3.up * Gravity;			
 		move += _dir;
-		CollisionFlags = _controller.Move(move);
+		CollisionFlags = _controller.Move(move * TimeServer.DeltaTime);
 		
 		D_Move = move;
 		D_Right = _controller.transform.right;
