@@ -92,6 +92,25 @@ public class EditorTests
     }
 
     [Fact]
+    public void AMapSavedWithoutSootPlaysWithAnAvatarMadeForThePlayer()
+    {
+        WithMapSaved("map_100", () =>
+        {
+            Editor();
+            Play.Type("Rows", "5");
+            Play.Type("Colls", "5");
+            Play.Gui("Create grid");
+            Play.Gui("GS_PaintAll");
+            Play.Type("File", "map_100");
+            Play.Gui("Save Scene");
+            Levels.Play("map_100");
+            Play.Wait(3f);
+            Assert.NotNull(AvatarManager.SINGLETON.Player0);
+            Assert.NotNull(GameObject.Find("SGameGUI"));
+        });
+    }
+
+    [Fact]
     public void TheGraphViewerDrawsTheLevelGraphAndPrintsItsThreeSearches()
     {
         StringWriter log = new StringWriter();

@@ -52,6 +52,7 @@ public class AvatarManager : P8Component
 			if( player.Enable )
 			{				
 				var avatar = FindAvatarForPlayer( player );
+				if( avatar == null ) avatar = CreateAvatarForPlayer( player );
 				avatar.PlayerInitialization( player );				
 			}			
 		}
