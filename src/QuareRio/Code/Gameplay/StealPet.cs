@@ -109,7 +109,7 @@ public class StealPet : MonoBehaviour
             {
                 GUIGameServer.SINGLETON.EnemyKilled();
             }
-            else
+            else if (lastOwner.IsPlayer)
             {
                 int dec = 0;
                 ConfigServer.SINGLETON.LightBoard.GetInt("CREDITS_ON_LOSE_VACCUM", ref dec);
