@@ -95,7 +95,7 @@ public class SliderPacman : P8Component, IFingerSlider, IMovementDescriptor
 	public ICar Car 
 	{
 		get {
-			return _pacman;
+			return Pacman;
 		}
 	}
 	
