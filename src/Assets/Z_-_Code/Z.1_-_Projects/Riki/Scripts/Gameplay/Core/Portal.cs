@@ -21,8 +21,9 @@ public class Portal : MonoBehaviour, ImOver
     {
         get
         {
-            if (_portalReference == null)
+            if (_portalReference == null || !PORTALS.Contains(_portalReference))
             {
+                _portalReference = null;
                 for (int i = 0; _portalReference == null && i < PORTALS.Count; i++)
                 {
                     if (PORTALS[i] != this && Connector == PORTALS[i].Connector && PORTALS[i].CanBeExit)
