@@ -16,14 +16,18 @@ public class GameStateManager : P8Component, IGameStateManager
     void Awake()
     {
         _instance = this;
-        InputServer.SINGLETON.OnEscapePressed += OnEscapePressed;
-        Core.SINGLETON.OnLoadLevel += SINGLETON_OnLoadLevel;
 
         GameState[] gameStates = GetComponents<GameState>();
         foreach (var item in gameStates)
         {
             item.GameStateManager = this;
         }
+    }
+
+    void OnEnable()
+    {
+        InputServer.SINGLETON.OnEscapePressed += OnEscapePressed;
+        Core.SINGLETON.OnLoadLevel += SINGLETON_OnLoadLevel;
     }
 
     void SINGLETON_OnLoadLevel()
