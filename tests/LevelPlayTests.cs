@@ -151,6 +151,21 @@ public class LevelPlayTests
     }
 
     [Fact]
+    public void AnExitOnlyPortalStaysSoAfterSootComesOutOfIt()
+    {
+        StartLevel("map_104");
+        Play.Wait(3f);
+        Play.Key("P");                                     // the thief stays, driven by the keys
+        Portal exit = Object.FindObjectsOfType<Portal>().First(p => p.GetComponent<GridSetter>().CurrentPosition == new Vector2(4, 0));
+        exit.Type = Portal.PortalType.OUT;
+        Play.Swipe("N"); Play.Wait(2f);
+        Play.Swipe("E"); Play.Wait(3f);                   // in at 2,6, out at 4,0, on to 6,0
+        Play.Swipe("W"); Play.Wait(2f);                   // back over the exit: it takes nobody in
+        Assert.Equal(new Vector2(4, 0), Soot.GridController.CurrentGridPosition);
+        Assert.Equal(Portal.PortalType.OUT, exit.Type);
+    }
+
+    [Fact]
     public void ARobbedSootGetsAFreeVacuumFromTheSourceWhenTheThiefStaysOnTheCell()
     {
         StartLevel("map_104");
@@ -173,6 +188,26 @@ public class LevelPlayTests
         Assert.Same(Soot, fresh.AvatarOwner);
         Assert.Equal("pet_source_off.png", Object.FindObjectsOfType<PetSource>()[0].SpriteComponent.CurrentFrame);
         Assert.Equal(0, Soot.EnemiesKilled);
+    }
+
+    class LoseCount : MonoBehaviour { public int Count; void mLose() { Count++; } }
+
+    [Fact]
+    public void WithoutHisVacuumSootLosesOnceWhenTheCountdownOfItsRealLengthEnds()
+    {
+        StartLevel("map_101");
+        Play.Wait(3f);
+        Object.FindObjectsOfType<RecoverPetCountdown>()[0].RealLength = 7;   // 5 digits of 1.4 s, then the loss
+        LoseCount lose = GameObject.Find("GameStateManager").AddComponent<LoseCount>();
+        Play.Swipe("E"); Play.Wait(2f);                    // off the pet source, to 4,0
+        Pet own = Soot.Pet;
+        Soot.mFreePet(own);
+        PetSourcesManager.SINGLETON.SacrifePet(own);
+        Play.Wait(7.5f);
+        Assert.False(Object.FindObjectsOfType<GS_Lose>()[0].Active);
+        Play.Wait(1.5f);
+        Assert.True(Object.FindObjectsOfType<GS_Lose>()[0].Active);
+        Assert.Equal(1, lose.Count);
     }
 
     [Fact]

@@ -21,8 +21,9 @@ public class Portal : MonoBehaviour, ImOver
     {
         get
         {
-            if (_portalReference == null)
+            if (_portalReference == null || !PORTALS.Contains(_portalReference))
             {
+                _portalReference = null;
                 for (int i = 0; _portalReference == null && i < PORTALS.Count; i++)
                 {
                     if (PORTALS[i] != this && Connector == PORTALS[i].Connector && PORTALS[i].CanBeExit)
@@ -132,9 +133,10 @@ public class Portal : MonoBehaviour, ImOver
                     if (GridUtils.CanGoTo(gridController.GridSetter, exitPosition))
                     {
 
+                        PortalType exitType = exit.Type;
                         exit.Type = Portal.PortalType.OUT;
                         gridController.SetPosition(exit.GridSetter.CurrentPosition);
-                        exit.Type = Portal.PortalType.IN;
+                        exit.Type = exitType;
                     }
 
 
