@@ -89,7 +89,7 @@ public class OnViewPet : P8Component
     {
         bool visible = true;
 
-        int dir = petPos_GR.x - pos_GR.x < 0 ? -1 : 1;
+        int dir = Math.Sign(petPos_GR.x - pos_GR.x);
         int staticRowIndex = (int)pos_GR.y;
         int startColIndex = (int)pos_GR.x + dir;
         int endColIndex = (int)petPos_GR.x;
