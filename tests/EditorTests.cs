@@ -16,6 +16,15 @@ public class EditorTests
         Play.Wait(0.1f);
     }
 
+    /// <summary>The editor with a new grid of size x size tiles.</summary>
+    static void NewGrid(string size)
+    {
+        Editor();
+        Play.Type("Rows", size);
+        Play.Type("Colls", size);
+        Play.Gui("Create grid");
+    }
+
     /// <summary>Runs the test with a map of that name saved by the editor, then puts the shipped one back.</summary>
     static void WithMapSaved(string map, System.Action test)
     {
@@ -29,10 +38,7 @@ public class EditorTests
     {
         WithMapSaved("map_100", () =>
         {
-            Editor();
-            Play.Type("Rows", "5");
-            Play.Type("Colls", "5");
-            Play.Gui("Create grid");
+            NewGrid("5");
             foreach (string tap in new[] { "wall.png", "tile:2:2", "pet_source_on.png", "tile:0:0", "pet_source_wall.png", "tile:0:1",
                                            "tool_dirt_add.png", "tile:1:0", "tile:2:0", "tile:3:0", "tile:4:0" })
                 Assert.True(Play.Tap(tap));
@@ -96,10 +102,7 @@ public class EditorTests
     {
         WithMapSaved("map_100", () =>
         {
-            Editor();
-            Play.Type("Rows", "3");
-            Play.Type("Colls", "3");
-            Play.Gui("Create grid");
+            NewGrid("3");
             foreach (string tap in new[] { "pet_source_on.png", "tile:0:0", "pet_source_wall.png", "tile:0:1", "wall.png", "tile:1:0", "tool_dirt_add.png", "tile:2:2" })
                 Assert.True(Play.Tap(tap));
             Play.Gui("GS_PaintAll");
@@ -157,10 +160,7 @@ public class EditorTests
     {
         WithMapSaved("map_100", () =>
         {
-            Editor();
-            Play.Type("Rows", "5");
-            Play.Type("Colls", "5");
-            Play.Gui("Create grid");
+            NewGrid("5");
             Play.Gui("GS_PaintAll");
             Play.Type("File", "map_100");
             Play.Gui("Save Scene");
