@@ -100,29 +100,26 @@ public class SpriteSheet
 		{
 			try
 			{
-				var keyFrame = item.Value;
-				
-				
-				var keyFrameAsArray1 = keyFrame as Dictionary<string, object>;
-				var keyFrameFrame1 = keyFrameAsArray1[FRAME] as Dictionary<string, object>;
+				var keyFrame = item.Value as Dictionary<string, object>;
+				var keyFrameFrame = keyFrame[FRAME] as Dictionary<string, object>;
 				
 				SpriteDim frame = new SpriteDim();
-				frame.x = (float)System.Convert.ToDecimal("" + keyFrameFrame1["x"]);
-				frame.y = (float)System.Convert.ToDecimal("" + keyFrameFrame1["y"]);
-				frame.w = (float)System.Convert.ToDecimal("" + keyFrameFrame1["w"]);
-				frame.h = (float)System.Convert.ToDecimal("" + keyFrameFrame1["h"]);
+				frame.x = (float)System.Convert.ToDecimal("" + keyFrameFrame["x"]);
+				frame.y = (float)System.Convert.ToDecimal("" + keyFrameFrame["y"]);
+				frame.w = (float)System.Convert.ToDecimal("" + keyFrameFrame["w"]);
+				frame.h = (float)System.Convert.ToDecimal("" + keyFrameFrame["h"]);
 				
-				bool rotated = System.Convert.ToBoolean("" + keyFrameAsArray1[ROTATED]);
-				bool trimmed = System.Convert.ToBoolean("" + keyFrameAsArray1[TRIMMED]);
+				bool rotated = System.Convert.ToBoolean("" + keyFrame[ROTATED]);
+				bool trimmed = System.Convert.ToBoolean("" + keyFrame[TRIMMED]);
 				
-				var keyFrameSpriteSourceSize = keyFrameAsArray1[SPRITE_SOURCE_SIZE] as Dictionary<string, object>;
+				var keyFrameSpriteSourceSize = keyFrame[SPRITE_SOURCE_SIZE] as Dictionary<string, object>;
 				SpriteDim spriteSourceSize = new SpriteDim();
 				spriteSourceSize.x = (float)System.Convert.ToDecimal("" + keyFrameSpriteSourceSize["x"]);
 				spriteSourceSize.y = (float)System.Convert.ToDecimal("" + keyFrameSpriteSourceSize["y"]);
 				spriteSourceSize.w = (float)System.Convert.ToDecimal("" + keyFrameSpriteSourceSize["w"]);
 				spriteSourceSize.h = (float)System.Convert.ToDecimal("" + keyFrameSpriteSourceSize["h"]);
 				
-				var keyFrameSourceSize = keyFrameAsArray1[SOURCE_SIZE] as Dictionary<string, object>;
+				var keyFrameSourceSize = keyFrame[SOURCE_SIZE] as Dictionary<string, object>;
 				SpriteSize sourceSize = new SpriteSize();
 				sourceSize.w = (float)System.Convert.ToDecimal("" + keyFrameSourceSize["w"]);
 				sourceSize.h = (float)System.Convert.ToDecimal("" + keyFrameSourceSize["h"]);
@@ -376,7 +373,7 @@ public class SpriteComponent : MonoBehaviour
             {
 				if (LogServer.Enable)
 					LogServer.SINGLETON.Log("Sprite Component loading " + m_folderSpriteSheet + "/" + UTILS.ResourceName(m_spriteSheetInfoName));
-                m_spriteSheetInfo = (TextAsset)Resources.Load(m_folderSpriteSheet + "/" + UTILS.ResourceName(m_spriteSheetInfoName), typeof(TextAsset)) as TextAsset;
+                m_spriteSheetInfo = Resources.Load(m_folderSpriteSheet + "/" + UTILS.ResourceName(m_spriteSheetInfoName), typeof(TextAsset)) as TextAsset;
                 if (m_spriteSheetInfo == null)
                     if (LogServer.Enable)
                         LogServer.SINGLETON.Log(this, "The TextAsset " + m_folderSpriteSheet + "/" + UTILS.ResourceName(m_spriteSheetInfoName) + " don't have been loaded");
