@@ -30,7 +30,7 @@ public class SpriteAnimation : MonoBehaviour
 
 		public void Initialize(float speedFactor)
 		{
-			inverse_FramesPerSecond = (1.0f / ((float)FramesPerSecond * speedFactor));
+			inverse_FramesPerSecond = (1.0f / (FramesPerSecond * speedFactor));
 			Frames = new string[NumFrames];
 			
 			for(int i = 0; i < NumFrames; i++)
@@ -137,9 +137,7 @@ public class SpriteAnimation : MonoBehaviour
 				if(_timeUntilNextFrame <= 0.0f)
 				{
 
-					float fps = _currentAnimInfo.inverse_FramesPerSecond;
-			
-					_timeUntilNextFrame = fps;
+					_timeUntilNextFrame = _currentAnimInfo.inverse_FramesPerSecond;
 					_sprite.UnsafeChangeFrame(_currentAnimInfo.Frames[_currentFrame], _currentAnimInfo.Mirrored);
 
 					_currentFrame += _currentAnimInfo.Increment;
