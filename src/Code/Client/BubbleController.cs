@@ -2,7 +2,7 @@ using UnityEngine;
 using P8Core;
 using P8Core.P8Time;
 
-public class BurbutaserController : MonoBehaviour
+public class BubbleController : MonoBehaviour
 {
     #region Fields
     
