@@ -5,8 +5,8 @@ using P8Core.P8Time;
 public class LocalTime : P8Component
 {	
     public float SecondsTimePoints = 0.8f;
+    public TextMesh HourText = null;
     public TextMesh MinuteText = null;
-    public TextMesh SecondText = null;
     public TextMesh ColonText = null;
 
     private int _seconds;
@@ -19,16 +19,16 @@ public class LocalTime : P8Component
     {
         _alarm = TimeServer.SINGLETON.addAlarm(this, SecondsTimePoints, false, OnAlarm, false);
         _colon = ":";
-        MinuteText.text = System.DateTime.Now.ToString("HH");
+        HourText.text = System.DateTime.Now.ToString("HH");
         ColonText.text = _colon;
-        SecondText.text = System.DateTime.Now.ToString("mm");
+        MinuteText.text = System.DateTime.Now.ToString("mm");
     }
 
     protected override void Update ()
     {
         base.Update();
-        MinuteText.text = System.DateTime.Now.ToString("HH");
-        SecondText.text = System.DateTime.Now.ToString("mm");
+        HourText.text = System.DateTime.Now.ToString("HH");
+        MinuteText.text = System.DateTime.Now.ToString("mm");
     }
 
 
