@@ -14,7 +14,7 @@ public class TimeCounter : P8Component
 	void Awake()
 	{
 		_originalColor = TextMesh.color;
-		_currentSeconds = FindObjectOfType( typeof(GR_TimerCondition) ) as GR_TimerCondition;
+		_timerCondition = FindObjectOfType( typeof(GR_TimerCondition) ) as GR_TimerCondition;
 		TimeToUpdate = 0f;
 	}
 	
@@ -34,13 +34,13 @@ public class TimeCounter : P8Component
 	int _minutes;
 	int _secondsLeft;
 
-	GR_TimerCondition _currentSeconds;
+	GR_TimerCondition _timerCondition;
 	
 	protected override void UpdateByTime(float timePassed)
 	{
 		base.UpdateByTime(timePassed);
 
-		_seconds = _currentSeconds.TimeLeft;
+		_seconds = _timerCondition.TimeLeft;
 		TimeToUpdate = 1f;
 
 		if(_seconds <= 30)
