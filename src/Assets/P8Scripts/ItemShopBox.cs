@@ -48,7 +48,7 @@ public class ItemShopBox : P8Core.P8Component, P8Core.P8GUI.IButton
         if (_disableChangeItem)
             return null;
         if (ItemBoxManager.SINGLETON.ItemsForShopping.Count > 0) {
-            int i = (int)(UnityEngine.Random.Range(0, ItemBoxManager.SINGLETON.ItemsForShopping.Count));
+            int i = UnityEngine.Random.Range(0, ItemBoxManager.SINGLETON.ItemsForShopping.Count);
             return ItemBoxManager.SINGLETON.ItemsForShopping[i];
         }
       
@@ -61,7 +61,7 @@ public class ItemShopBox : P8Core.P8Component, P8Core.P8GUI.IButton
 
         if (_prefabItemShop != null) {
             Icon.ChangeFrame(_prefabItemShop.IconFrame, false);
-            Price.text = UTILS.FormatMoney(_prefabItemShop.Price).ToString();
+            Price.text = UTILS.FormatMoney(_prefabItemShop.Price);
             ItemBoxManager.SINGLETON.CurrentItemInShop = _prefabItemShop;
         }
     }

@@ -73,7 +73,7 @@ public class OnViewPet : P8Component
 
     private bool PetIsVisible(ref Vector2 pos_GR, Pet pet)
     {
-        Vector2 petPos_GR = (pet as Pet).GridController.CurrentGridPosition;
+        Vector2 petPos_GR = pet.GridController.CurrentGridPosition;
         if (UTILS.SameRow(petPos_GR, pos_GR))
         {
             return IsColWay(ref petPos_GR, ref pos_GR);

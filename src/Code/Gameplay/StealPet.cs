@@ -4,7 +4,7 @@ using P8Core.P8Sound;
 public class StealPet : MonoBehaviour
 {
     public string Snatch_Animation_Name = "snatch";
-    public int MaxStolenPets = 2147483647;
+    public int MaxStolenPets = int.MaxValue;
     public Avatar _avatar;
 
 	public OnOverPet _overPetComponent;

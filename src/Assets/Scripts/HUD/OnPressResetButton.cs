@@ -22,7 +22,7 @@ public class OnPressResetButton : MonoBehaviour , IButton
 	public void mButtonUp (Press press)
 	{
 		
-		Dictionary<string,string> ht = new Dictionary<string, string>();;
+		Dictionary<string,string> ht = new Dictionary<string, string>();
 		ht.Add(FLURR_EVENTS_PARAMETERS.LEVEL_NAME, LevelServer.SINGLETON.CurrentMapName);
 		ht.Add(FLURR_EVENTS_PARAMETERS.END_LEVEL_RESULT, FLURR_EVENTS_PARAMETERS.END_LEVEL_RESULT_RESET);
 		Hashtable parameters = new Hashtable(ht);
