@@ -28,8 +28,6 @@ public class OnPetClean : P8Component
 
         _tilePool = new List<SpriteComponent>();
 
-        Shader shader = Shader;
-
         for (int i = 0; i < _tilePoolSize; ++i)
         {
             GameObject instance = Instantiate(_prefabTile, new Vector3(-1, -1), Quaternion.identity) as GameObject;
@@ -37,7 +35,7 @@ public class OnPetClean : P8Component
 
             instance.transform.parent = Grid.SINGLETON.transform;
 
-            instance.GetComponent<Renderer>().material.shader = shader;
+            instance.GetComponent<Renderer>().material.shader = Shader;
         }
     }
 

@@ -317,8 +317,7 @@ public class Pet : P8Component
         bool playSound = false;
         for (int i = 0; tile != null && i < cleaningPower; ++i)
         {
-            bool playSoundChunk = tile.Clean(avatar, true);
-            playSound |= playSoundChunk;
+            playSound |= tile.Clean(avatar, true);
         }
 
         if (playSound)

@@ -179,7 +179,7 @@ public class AvatarManager : P8Component
 			
 	Avatar CreateAvatarForPlayer( PlayerSoot p )
 	{
-		GameObject go = GameObject.Instantiate( GridPrefabsServer.SINGLETON["AVATAR"]) as GameObject;
+		GameObject go = GameObject.Instantiate( GridPrefabsServer.SINGLETON["AVATAR"]);
 		go.transform.parent = transform;
 		Avatar instanceAvatar = go.GetComponent<Avatar>();			
 		RegisterAvatar( instanceAvatar );

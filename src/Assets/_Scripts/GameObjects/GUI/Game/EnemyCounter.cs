@@ -35,7 +35,7 @@ public class EnemyCounter : P8Core.P8Component
         _iconArray = new GameObject[GUIGameServer.SINGLETON.EnemiesToKill];
         for (int i = 0; i < GUIGameServer.SINGLETON.EnemiesToKill; i++)
         {
-            _iconArray[i] = (GameObject)Instantiate(PrefabEnemyIcon);
+            _iconArray[i] = Instantiate(PrefabEnemyIcon);
             _iconArray[i].transform.parent = IconCapsule;
             _iconArray[i].transform.localPosition = new Vector3(i*Padding, 0, 0);
             _counter++;
