@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // https://www.youtube.com/watch?v=v3HQ-v-gBhE
-public static class GridDKjistra {
+public static class GridDijkstra {
 	#region Para debug
 	public static void Calculate( string nodo, GridModel grid ) {
 		Dictionary<string, Label> labels = new Dictionary<string, Label>();
@@ -227,7 +227,7 @@ public static class GridDKjistra {
 		}
 
 		public static string NameFromColAndRow( Vector2 p ) {
-			return GridDKjistra.Label.NameFromColAndRow( (int)p.x, (int)p.y );
+			return GridDijkstra.Label.NameFromColAndRow( (int)p.x, (int)p.y );
 		}
 	}
 	#endregion
