@@ -27,31 +27,3 @@ public class SetPicInfo : P8Component{
 		GalleryServer.SINGLETON.ViewNewPic(pic);
 	}
 }
-
-public class Absorb : P8Component
-{
-
-	ICar _car;
-	public ICar Car{ 
-		get{
-			if(_car == null){
-				_car = P8Utils.GetInterface<ICar>(this);
-			}
-			
-			return _car;
-		}
-	}
-
-	void OnEnable(){
-		Car.OnNewPositionReached += Car_OnNewPositionReached;
-	}
-	
-	void OnDisable(){
-		Car.OnNewPositionReached -= Car_OnNewPositionReached;
-	}
-	
-	void Car_OnNewPositionReached (ICar owner)
-	{
-		Grid.Model[owner.GridController.CurrentGridPosition].SendMessage(transform, "mAbsorb", this);
-	}
-}
