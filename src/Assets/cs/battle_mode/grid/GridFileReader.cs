@@ -13,7 +13,7 @@ public static class GridFileReader
   public static string COMMENT = "#";
   public static string EMPTY = "EMPTY";
   public static string HOLE = "HOLE";
-  public static int DIRTY_NO_VALUE = 2147483647;
+  public static int DIRTY_NO_VALUE = int.MaxValue;
 
   public static MultiGridModel LoadFromResources(Transform owner, string resourceName, 
                                                 out string[,] gridTypes, ref Dictionary<string,string> parameters, out int[,] dirty)
