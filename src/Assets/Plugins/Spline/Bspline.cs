@@ -29,11 +29,11 @@ namespace SPLINE
 
             if (interpolateZ)
             {
-                Vector3[] vyNaN = Zinterpolation(pointList, stepsPerPoints);
-                if (vyNaN.Length == newPoints.Count)
+                Vector3[] zValues = Zinterpolation(pointList, stepsPerPoints);
+                if (zValues.Length == newPoints.Count)
                 {
-                    for (int i = 0; i < vyNaN.Length; i++)
-                        newPoints[i] = new Vector3(newPoints[i].x, newPoints[i].y, vyNaN[i].y);
+                    for (int i = 0; i < zValues.Length; i++)
+                        newPoints[i] = new Vector3(newPoints[i].x, newPoints[i].y, zValues[i].y);
                 }
 
             }
