@@ -33,7 +33,7 @@ namespace P8Core.P8Common
 
 		GameObject Create()
 		{
-			GameObject o = (GameObject)Object.Instantiate(_prefab);
+			GameObject o = Object.Instantiate(_prefab);
 			o.AddComponent<FactoryMember>().Factory = this;
 			o.transform.parent = _parent;
 			o.SetActive(false);
