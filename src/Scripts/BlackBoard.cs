@@ -28,30 +28,30 @@ public class BlackBoard {
 	}
 
 	public static object Deserialized(string str) {
-		object position = null;
+		object value = null;
 		
 		str = str.Trim();
 
 		int result ;
 		if(Int32.TryParse(str, out result) ){
-			position = result;
+			value = result;
 		}
 
 		float resultFloat;
-		if( position == null && float.TryParse(str, out resultFloat) ){
-			position = resultFloat;
+		if( value == null && float.TryParse(str, out resultFloat) ){
+			value = resultFloat;
 		}
 		
 		bool resultBool;
-		if( position == null && bool.TryParse(str, out resultBool) ){
-			position = resultBool;
+		if( value == null && bool.TryParse(str, out resultBool) ){
+			value = resultBool;
 		}
 
-		if(position == null){
+		if(value == null){
 			if(str.StartsWith("\"") && str.EndsWith("\"")){
 				string newStr = str.Substring(1);
 				newStr = newStr.Substring(0,newStr.LastIndexOf("\""));
-				position = newStr;
+				value = newStr;
 			}else{
 				string[] points = str.Split(' ');
 				
@@ -59,20 +59,20 @@ public class BlackBoard {
 					if( points.Length == 2 ) {
 						float x = (float)System.Convert.ToDecimal(points[0].Trim());
 						float y = (float)System.Convert.ToDecimal(points[1].Trim());
-						position = new Vector2(x,y);
+						value = new Vector2(x,y);
 					}
 					else if( points.Length == 3 ) {
 						float x = (float)System.Convert.ToDecimal(points[0].Trim());
 						float y = (float)System.Convert.ToDecimal(points[1].Trim());
 						float z = (float)System.Convert.ToDecimal(points[2].Trim());
-						position = new Vector3(x,y,z);
+						value = new Vector3(x,y,z);
 					}
 					else if( points.Length == 4 ) {
 						float x = (float)System.Convert.ToDecimal(points[0].Trim());
 						float y = (float)System.Convert.ToDecimal(points[1].Trim());
 						float z = (float)System.Convert.ToDecimal(points[2].Trim());
 						float w = (float)System.Convert.ToDecimal(points[3].Trim());
-						position = new Quaternion(x,y,z,w);
+						value = new Quaternion(x,y,z,w);
 					}
 					else{
 						Debug.LogError("Parameter "+str+" format error");
@@ -83,10 +83,10 @@ public class BlackBoard {
 			}
 		}
 		
-		if(position == null){
+		if(value == null){
 			Debug.LogWarning("Parameter is NULL ");
 		}
-		return position;
+		return value;
 	}
 
 	public static string Serialized(object a) {
