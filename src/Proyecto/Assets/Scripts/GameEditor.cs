@@ -904,7 +904,7 @@ public class GameEditor : P8Core.P8Component {
 
             sw.WriteLine(string.Empty);
             sw.WriteLine("#Defines the items for the ItemBoxes in level.");
-            string previousLine = "ITEM_BOX : ";
+            string itemsLine = "ITEM_BOX : ";
             foreach (TMacro items in _itemList) {
                 if (items.Selected) {
                     string line = string.Empty;
@@ -912,14 +912,14 @@ public class GameEditor : P8Core.P8Component {
                         line = ParseParameters(items.Parameters);
                     }
                     if (line == string.Empty) {
-                        previousLine += previousLine == "ITEM_BOX : " ? items.Name : ", " + items.Name;
+                        itemsLine += itemsLine == "ITEM_BOX : " ? items.Name : ", " + items.Name;
                     } else {
-                        previousLine += previousLine == "ITEM_BOX : " ? items.Name + " " + line : ", " + items.Name + " " + line;
+                        itemsLine += itemsLine == "ITEM_BOX : " ? items.Name + " " + line : ", " + items.Name + " " + line;
                     }
                 }
             }
 
-            sw.WriteLine(previousLine);
+            sw.WriteLine(itemsLine);
             sw.WriteLine(string.Empty);
             sw.WriteLine("#Rope distance from Avatar to Pet");
             sw.WriteLine("ROPE_DISTANCE : " + _ropDistance);
