@@ -46,7 +46,7 @@ namespace P8Graph.View
 		/// </summary>
 		private void CreateNode(Node n, GameObject prefab_node, Transform parentTransform)
 		{
-			GameObject go = (GameObject)GameObject.Instantiate(prefab_node);
+			GameObject go = GameObject.Instantiate(prefab_node);
 			go.transform.parent = parentTransform;
 			go.transform.localPosition = n.Position;
 			go.name = n.name;
@@ -61,7 +61,7 @@ namespace P8Graph.View
 		/// <param name="parentTransform">Parent transform.</param>
 		private void CreateConnection(Node n, Node target, GameObject prefab_connection, Transform parentTransform)
 		{
-			GameObject go = (GameObject)GameObject.Instantiate(prefab_connection);
+			GameObject go = GameObject.Instantiate(prefab_connection);
 			go.transform.parent = parentTransform;
 			go.transform.localPosition = Vector3.zero;
 			
