@@ -38,9 +38,9 @@ public class GetStoredMapInfo : MonoBehaviour {
 
 		if (IsAvailable(map_name)) {
 			// Let's see if the PersistentBoard has the resource...
-			string mapFantasy = ConfigServer.SINGLETON.PersistentBoard[map_name];
-			if(!string.IsNullOrEmpty(mapFantasy)) {
-            string[] parts = mapFantasy.Split(new[]{", "}, System.StringSplitOptions.RemoveEmptyEntries);
+			string mapInfo = ConfigServer.SINGLETON.PersistentBoard[map_name];
+			if(!string.IsNullOrEmpty(mapInfo)) {
+            string[] parts = mapInfo.Split(new[]{", "}, System.StringSplitOptions.RemoveEmptyEntries);
             int min;
             int seconds;
             int milliseconds = 0;
