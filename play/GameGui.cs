@@ -311,7 +311,7 @@ public static class GameGui
 		descriptor.Icon = Prefabs.Sprite(Prefabs.Child(item, "Icon", new Vector3(0, 2, 0)), "item_random.png");
 		descriptor.NameMesh = Text(item, "Name", new Vector3(0, 0, 0)).gameObject.AddComponent<LocalizedTextMesh>();
 		descriptor.DescriptorMesh = Text(item, "Description", new Vector3(0, -2, 0)).gameObject.AddComponent<LocalizedTextMesh>();
-		alert.Prebab_AlertItem = Engine.Prefab(item);
+		alert.Prefab_AlertItem = Engine.Prefab(item);
 		AlertPrefabServer alerts = root.AddComponent<AlertPrefabServer>();
 		alerts.soot_item_breaker = alerts.soot_item_compass = item;
 	}

@@ -8,7 +8,7 @@ public class AlertShowing : P8Component
 	
 	GameObject _currentAlertPrefab;
 	IAlarmData _alarm;
-	public GameObject Prebab_AlertItem;
+	public GameObject Prefab_AlertItem;
 	
 	protected override void Start()
 	{
@@ -24,7 +24,7 @@ public class AlertShowing : P8Component
 			_currentAlertPrefab = null;
 		}
 		
-		_currentAlertPrefab = Instantiate(Prebab_AlertItem) as GameObject;
+		_currentAlertPrefab = Instantiate(Prefab_AlertItem) as GameObject;
 		_currentAlertPrefab.transform.parent = transform;
 		_currentAlertPrefab.transform.localPosition = Vector3.zero;
 		
