@@ -29,9 +29,9 @@ public class MilkyWay : MonoBehaviour {
    void CreateGraph(Dictionary<string, Vector3> maps) {
       foreach (var p in maps) {
          P8Graph.Node node = LevelServer.SINGLETON.Graph.NodesDictionary[p.Key];
-         foreach (var p8 in node.Connections) {
-            if (maps.ContainsKey(p8.Key)) {
-               CreateSegment(p.Value, maps[p8.Key]);
+         foreach (var connection in node.Connections) {
+            if (maps.ContainsKey(connection.Key)) {
+               CreateSegment(p.Value, maps[connection.Key]);
             }
          }
       }
