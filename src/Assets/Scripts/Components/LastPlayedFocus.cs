@@ -32,7 +32,7 @@ public class LastPlayedFocus : P8Core.P8Component
 
         ClearList();
 
-        _targetIcon = (GameObject)Instantiate(TargetIconPrefab);        
+        _targetIcon = Instantiate(TargetIconPrefab);        
         _targetIcon.transform.parent = transform.parent;
         _targetList.Add(_targetIcon);
 
@@ -100,7 +100,7 @@ public class LastPlayedFocus : P8Core.P8Component
         {
             if(LevelServer.SINGLETON.UnfinishedButAvailable(connection.Key))
             {
-                var showTarget = (GameObject)Instantiate(TargetIconPrefab);
+                var showTarget = Instantiate(TargetIconPrefab);
                  showTarget.transform.parent = transform.parent;
                 _targetList.Add(showTarget);
 

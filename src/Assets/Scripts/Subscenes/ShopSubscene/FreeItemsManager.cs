@@ -134,7 +134,7 @@ public class FreeItemsManager : MonoBehaviour
 			if(prefabFreeItem!=null)
 			{
 				// instatianting the item
-				GameObject item = (GameObject)GameObject.Instantiate(prefabFreeItem.gameObject);
+				GameObject item = GameObject.Instantiate(prefabFreeItem.gameObject);
 				item.transform.parent = transform;
 				
 				// posicionating it

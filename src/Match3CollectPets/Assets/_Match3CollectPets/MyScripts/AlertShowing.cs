@@ -24,7 +24,7 @@ public class AlertShowing : P8Component
 			_currentAlertPrefab = null;
 		}
 		
-		_currentAlertPrefab = Instantiate(Prefab_AlertItem) as GameObject;
+		_currentAlertPrefab = Instantiate(Prefab_AlertItem);
 		_currentAlertPrefab.transform.parent = transform;
 		_currentAlertPrefab.transform.localPosition = Vector3.zero;
 		
