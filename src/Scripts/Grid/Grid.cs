@@ -47,7 +47,7 @@ public class Grid : MonoBehaviour {
 	}
 
 	public static GameObject Create() {
-		GameObject go = (GameObject)Instantiate( GridPrefabsServer.SINGLETON[ "GRID" ] );
+		GameObject go = Instantiate( GridPrefabsServer.SINGLETON[ "GRID" ] );
 		return go;
 	}
 
@@ -216,7 +216,7 @@ public class Grid : MonoBehaviour {
 									
 									// if needed, create normal clean tile
 									if( _tiles[ col, row ] == null ) {
-										GameObject t = (GameObject)GameObject.Instantiate( PrefabTile );
+										GameObject t = GameObject.Instantiate( PrefabTile );
 										t.tag = GLOBALS.TAG_FLOOR;
 										t.name = "Tile-" + col + "-" + row + " ALWAYS CLEAN";
 										Vector3 p = this._grid.FromGridToWorld( col, row, FLOOR );
@@ -233,7 +233,7 @@ public class Grid : MonoBehaviour {
 
 							// if needed, create normal tile
 							if( _tiles[ col, row ] == null ) {
-								GameObject t = (GameObject)GameObject.Instantiate( PrefabTile );
+								GameObject t = GameObject.Instantiate( PrefabTile );
 								t.name = "Tile-" + col + "-" + row;
 								Vector3 p = this._grid.FromGridToWorld( col, row, FLOOR );
 								t.transform.parent = TilesParent.transform;
@@ -250,7 +250,7 @@ public class Grid : MonoBehaviour {
 							_tiles[ col, row ].State = TileColor.GetTileStatus(value);
 						} else if( showShadows ) {
 							if( _tiles[ col, row ] == null ) {
-								GameObject t = (GameObject)GameObject.Instantiate( PrefabTile );
+								GameObject t = GameObject.Instantiate( PrefabTile );
 								t.tag = GLOBALS.TAG_FLOOR;
 								t.name = "Tile-" + col + "-" + row + " ALWAYS CLEAN";
 								Vector3 p = this._grid.FromGridToWorld( col, row, FLOOR );
@@ -280,7 +280,7 @@ public class Grid : MonoBehaviour {
 							Vector3 p = this.GridModel.FromGridToWorld( col, row, this.Floor_Y_WS - 1f );
 							p.z += Z_TileBorderDisplacement;
 
-							GameObject t = (GameObject)GameObject.Instantiate( PrefabTileBorder );
+							GameObject t = GameObject.Instantiate( PrefabTileBorder );
 							t.transform.position = p;
 							t.transform.parent = transform;
 						}
@@ -301,7 +301,7 @@ public class Grid : MonoBehaviour {
 				for ( int row = 0; row < Rows; row++ ) {
 
 					if ( !GridModel[ col, row ].IsHole() ) {
-						GameObject o = (GameObject)GameObject.Instantiate( floor );
+						GameObject o = GameObject.Instantiate( floor );
 						o.transform.parent = this.transform;
 						o.transform.position = Model.FromGridToWorld( col, row, Floor_Y_WS );
 					}
@@ -391,7 +391,7 @@ public class Grid : MonoBehaviour {
 		
 		if( prefab == null ) return null;
 		
-		GameObject o = (GameObject) GameObject.Instantiate( prefab );
+		GameObject o = GameObject.Instantiate( prefab );
 
 		SetAt( o, position_GRID, null );
 

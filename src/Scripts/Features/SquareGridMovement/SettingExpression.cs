@@ -11,7 +11,7 @@ public class SettingExpression : MonoBehaviour
         // Cache and instantiate balloon
         if (Balloon == null )
         {
-	        Balloon = UnityEngine.Object.Instantiate( GridPrefabsServer.SINGLETON["ICON_QUAD"]) as GameObject;
+	        Balloon = UnityEngine.Object.Instantiate( GridPrefabsServer.SINGLETON["ICON_QUAD"]);
        	 	ExpressionIcon = Balloon.GetComponent<SpriteComponent>();
        	 	Balloon.transform.parent = transform;
        	 	Balloon.transform.localPosition = new Vector3( 0.5f, 1.0f, -0.1f );

@@ -20,7 +20,7 @@ public class SetPicInfo : P8Component{
 			picPrefab = PicPrefabServer.SINGLETON[ PicPrefabServer.DefaultPic ];
 		}
 		
-		_currentPicPrefab = GameObject.Instantiate( picPrefab ) as GameObject;
+		_currentPicPrefab = GameObject.Instantiate( picPrefab );
 		_currentPicPrefab.transform.parent = Parent;
 		_currentPicPrefab.transform.localPosition = Vector3.zero;
 		

@@ -15,7 +15,7 @@ public class BakeShadows : MonoBehaviour {
 	public void mBake(){
 		
 		if(Shadow == null){
-			Shadow = (GameObject)Instantiate(Prefab_BakedShadows);
+			Shadow = Instantiate(Prefab_BakedShadows);
 			Transform t = Shadow.transform;
 			t.parent = this.transform;
 			t.localPosition = ShadowLocalPos;
