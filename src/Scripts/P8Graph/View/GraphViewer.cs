@@ -80,7 +80,7 @@ namespace P8Graph.View
 			if(DKJISTRA)
 			{
 				DKJISTRA = false;
-				DKjistra.Calculate(START, _graph);
+				Dijkstra.Calculate(START, _graph);
 			}
 			if(IS_WAY)
 			{

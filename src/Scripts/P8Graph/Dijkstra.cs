@@ -6,7 +6,7 @@ namespace P8Graph
 	/// <summary>
 	/// Dijkstra's search: the shortest way from one node to every node it reaches, by the costs of the connections.
 	/// </summary>
-	public static class DKjistra
+	public static class Dijkstra
 	{
 		public static Dictionary<string, Way> Calculate(string start, Graph graph)
 		{
